@@ -1,0 +1,3 @@
+namespace Fenvevo.Core.LoggingManager.Gui
+{
+}
