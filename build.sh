@@ -1,0 +1,33 @@
+#!/bin/bash
+# Builds every assembly and lays out dist/ (bin, conf, addins, template) as the program expects.
+# "bash build.sh test" also runs the tests and ends with one line "N passed, N failed".
+set -eo pipefail
+cd "$(dirname "$0")"
+ROOT=$(pwd)
+
+dotnet build Fenvevo.slnx -c Release -nologo -v q -clp:ErrorsOnly
+
+rm -rf dist
+mkdir -p dist/bin dist/conf dist/addins dist/template
+cp -r src/Main/bin/Release/net48/. dist/bin/
+cp conf/log4net.config dist/conf/
+for addin in src/*/*.addin; do
+    module=$(basename "$addin" .addin)
+    mkdir -p "dist/addins/$module"
+    cp "$addin" "dist/addins/$module/"
+done
+# The template database is made from the schema script; no binary database is committed.
+sed "s|@DATABASE@|$ROOT/dist/template/garvezo.gdb|" template/garvezo.sql > dist/template/garvezo.tmp.sql
+isql-fb -q -i dist/template/garvezo.tmp.sql
+rm dist/template/garvezo.tmp.sql
+
+if [ "$1" = "test" ]; then
+    RUNNER=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48)/xunit.console.exe
+    set +e
+    MONO_IOMAP=all xvfb-run -a mono "$RUNNER" tests/Fenvevo.Tests/bin/Release/net48/Fenvevo.Tests.dll -noshadow 2>&1 | tee /tmp/fenvevo-tests.log
+    status=${PIPESTATUS[0]}
+    set -e
+    awk '/Total: [0-9]+/ { gsub(",", ""); for (i = 1; i <= NF; i++) { if ($i == "Total:") t = $(i+1); if ($i == "Failed:") f = $(i+1); if ($i == "Errors:") e = $(i+1); if ($i == "Skipped:") s = $(i+1) } }
+         END { printf "%d passed, %d failed\n", t - f - s, f + e }' /tmp/fenvevo-tests.log
+    exit $status
+fi

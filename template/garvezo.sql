@@ -1,0 +1,10 @@
+/* Schema of the template workspace database; build.sh makes template/garvezo.gdb from it. */
+CREATE DATABASE '@DATABASE@' USER 'SYSDBA' PAGE_SIZE 8192 DEFAULT CHARACTER SET UTF8;
+
+CREATE TABLE ACC_DEVICE
+(
+    DEVICE_ID INTEGER NOT NULL PRIMARY KEY,
+    MANAGEMENT_TYPE VARCHAR(64)
+);
+
+COMMIT;
