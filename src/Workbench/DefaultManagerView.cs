@@ -23,6 +23,12 @@ namespace Fenvevo.Core.Workbench
 		public DataRow dr;
 		private int nType = 1;
 
+		/// <summary>
+		/// The tree images of a view without art of its own: a blank 16 x 16 image, the size of
+		/// the workbench image list (which takes no null image).
+		/// </summary>
+		private static readonly Image blankImage = new Bitmap(16, 16);
+
 		public DefaultManagerView()
 		{
 			treeNode = new TreeNode();
@@ -249,7 +255,7 @@ namespace Fenvevo.Core.Workbench
 		{
 			get
 			{
-				return null;
+				return blankImage;
 			}
 		}
 
@@ -257,7 +263,7 @@ namespace Fenvevo.Core.Workbench
 		{
 			get
 			{
-				return null;
+				return blankImage;
 			}
 		}
 
@@ -265,7 +271,7 @@ namespace Fenvevo.Core.Workbench
 		{
 			get
 			{
-				return null;
+				return blankImage;
 			}
 		}
 

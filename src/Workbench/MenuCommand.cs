@@ -10,7 +10,6 @@ using Fenvevo.Core.Workbench.Gui;
 using Fenvevo.Core.Services.Configuration;
 using System.Data;
 using System.IO;
-using Fenvevo.Controller.DeviceController;
 
 
 namespace Fenvevo.Core.Workbench
@@ -430,7 +429,7 @@ namespace Fenvevo.Core.Workbench
 
             // checking whether the device supports the omni box feature
             Type opClassTypes = Assembly.LoadFrom(garvezoPath+"\\system\\Device.Base\\Device.Controllers.DeviceController.dll").GetType("Fenvevo.Device.Controllers.DeviceController.Operators.Search.OmniSupportCheck");
-            Object opClass = Activator.CreateInstance(opClassTypes, null);
+            Object opClass = System.Activator.CreateInstance(opClassTypes, null);
             System.Reflection.MethodInfo opClassMethod = opClassTypes.GetMethod("GetMultiPropSupported");
             List<int> idList = new List<int>();
             // Single quotes are doubled so the typed name can sit inside a DataTable filter
@@ -443,7 +442,7 @@ namespace Fenvevo.Core.Workbench
             if (siblingID == 0)// is a top level element
             {
                 Type topOpClassTypes = Assembly.LoadFrom(garvezoPath+"\\addins\\Device\\Device.NetworkSettings\\Device.NetworkSettings.dll").GetType("Fenvevo.Device.Applications.DeviceNetworkSettings.OmniPublicConditionEval");
-                Object topOpClass = Activator.CreateInstance(topOpClassTypes, null);
+                Object topOpClass = System.Activator.CreateInstance(topOpClassTypes, null);
                 System.Reflection.MethodInfo topOpClassMethod = topOpClassTypes.GetMethod("OmniTopLevelSettingSupported");
                 Object[] topArgs = { omniTBox.Text };
 
@@ -515,7 +514,7 @@ namespace Fenvevo.Core.Workbench
             // folder, and the type whose Run method opens the setting.
             Type classTypes = Assembly.LoadFrom(garvezoPath+rows[0][2].ToString()).GetType(rows[0][3].ToString());
             MethodInfo info = classTypes.GetMethod("Run");
-            Object obj = Activator.CreateInstance(classTypes, null);
+            Object obj = System.Activator.CreateInstance(classTypes, null);
             info.Invoke(obj, null);
         }
 

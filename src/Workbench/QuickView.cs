@@ -12,6 +12,7 @@ namespace Fenvevo.Core.Workbench
 	public class QuickView
 	{
 		public const int		QV_TYPE_UNKNOWN		= -1;
+		public const int		QV_TYPE_NONE		= QV_TYPE_UNKNOWN;
 		public const int		QV_TYPE_FOLDER		= 0;
 		public const int		QV_TYPE_DYNAMIC		= 1;
 		public const int		QV_TYPE_MANUAL		= 2;

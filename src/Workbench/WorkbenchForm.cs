@@ -238,7 +238,19 @@ namespace Fenvevo.Core.Workbench
             get
             {
                 Control ftn = null;
-                IntPtr ptrF = GetFocus();
+                IntPtr ptrF;
+                try
+                {
+                    ptrF = GetFocus();
+                }
+                catch (DllNotFoundException)
+                {
+                    // No user32 under Mono: follow the active controls down to the focused one.
+                    for (ftn = this; ftn is ContainerControl && (ftn as ContainerControl).ActiveControl != null; ftn = (ftn as ContainerControl).ActiveControl)
+                    {
+                    }
+                    return ftn;
+                }
                 if (ptrF != IntPtr.Zero)
                 {
                     ftn = Control.FromHandle(ptrF);
@@ -3359,6 +3371,11 @@ namespace Fenvevo.Core.Workbench
 			{
 				workbenchShown = true;
 				WorkspaceManager.Instance.InitializeWorkspace(true);
+				// A workspace chosen in the selection dialog fills the trees now.
+				if (WorkspaceManager.WS_LOADED)
+				{
+					UpdateUIOnLoadedWS();
+				}
 			}
 
             spcMain.PerformLayout();
