@@ -132,7 +132,7 @@ namespace Fenvevo.Core.Launcher
 					launcherName = "workbench";
 				}
 				
-                ILauncher launcher = Launchers[launcherName];
+                ILauncher launcher = Launchers.ContainsKey(launcherName) ? Launchers[launcherName] : null;
 
 				if (launcher != null)
 				{

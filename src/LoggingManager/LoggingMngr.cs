@@ -70,7 +70,7 @@ namespace Fenvevo.Core.LoggingManager
         /// <summary>
         /// Fires audit log event through event manager
         /// </summary>
-        public static void FireAuditLogEvent(object action, object[] parameters)
+        public static void FireAuditLogEvent(object action, params object[] parameters)
         {
             GlobalEventArgs args = new GlobalEventArgs(AUDIT_LOG_OPERATION);
             args.GetProperties().Add("action_type", action);
@@ -154,7 +154,7 @@ namespace Fenvevo.Core.LoggingManager
         {
             switch (actionType)
             {
-                case ActionType.Add:
+                case ActionType.AddRecord:
                     AddOperationToStorage(parameters);
                     break;
                 default:

@@ -495,8 +495,16 @@ namespace Fenvevo.Core.Main
             // The user name is stored as LoginUser for both branches below.
             string sCurUserName = GetProcessUserName(Process.GetCurrentProcess().Handle);
 
-            getOperatingSystemInfo();
-            getRAMCapacity();
+            // WMI is not implemented under Mono; the start goes on without these log lines.
+            try
+            {
+                getOperatingSystemInfo();
+                getRAMCapacity();
+            }
+            catch (NotImplementedException ex)
+            {
+                logger.Debug("FenvevoMain.verifyExecution()", ex);
+            }
             getProcessorInfo();
 
             PropertyService.Set("LoginUser", sCurUserName);
