@@ -68,18 +68,7 @@ namespace Fenvevo.Core.Extension
 		/// </summary>
 		public static void InitializeAddins(Dictionary<string, string[]> args)
 		{
-			foreach (IActivator activator in activators)
-			{
-				try
-				{
-					logger.Debug("ExtensionHandler.InitializeAddins(): " + activator.GetType().FullName);
-					activator.Initialize(args);
-				}
-				catch (Exception ex)
-				{
-					logger.Error("ExtensionHandler.InitializeAddins(): " + activator.GetType().FullName, ex);
-				}
-			}
+			RunEach("InitializeAddins", activators, activator => activator.Initialize(args));
 		}
 
 		/// <summary>
@@ -90,18 +79,7 @@ namespace Fenvevo.Core.Extension
 		public static void StartAddins(Dictionary<string, string[]> args, ISplashUpdator updator)
 		{
 			updator.UpdateStatus(ResourceService.GetString("status_starting_workbench"));
-			foreach (IActivator activator in activators)
-			{
-				try
-				{
-					logger.Debug("ExtensionHandler.StartAddins(): " + activator.GetType().FullName);
-					activator.Start(args);
-				}
-				catch (Exception ex)
-				{
-					logger.Error("ExtensionHandler.StartAddins(): " + activator.GetType().FullName, ex);
-				}
-			}
+			RunEach("StartAddins", activators, activator => activator.Start(args));
 		}
 
 		/// <summary>
@@ -113,26 +91,31 @@ namespace Fenvevo.Core.Extension
 			List<IActivator> stopping = new List<IActivator>(activators);
 			stopping.Reverse();
 
-			Thread stopper = new Thread(() =>
-			{
-				foreach (IActivator activator in stopping)
-				{
-					try
-					{
-						logger.Debug("ExtensionHandler.EndAddins(): " + activator.GetType().FullName);
-						activator.Stop(args);
-					}
-					catch (Exception ex)
-					{
-						logger.Error("ExtensionHandler.EndAddins(): " + activator.GetType().FullName, ex);
-					}
-				}
-			});
+			Thread stopper = new Thread(() => RunEach("EndAddins", stopping, activator => activator.Stop(args)));
 			stopper.IsBackground = true;
 			stopper.Start();
 			if (!stopper.Join(timeoutMs))
 			{
 				logger.Error("ExtensionHandler.EndAddins(): add-ins did not stop within " + timeoutMs + " ms");
+			}
+		}
+
+		/// <summary>
+		/// Runs one step on each activator; a failing one is logged and the others go on.
+		/// </summary>
+		private static void RunEach(string step, List<IActivator> list, Action<IActivator> action)
+		{
+			foreach (IActivator activator in list)
+			{
+				try
+				{
+					logger.Debug("ExtensionHandler." + step + "(): " + activator.GetType().FullName);
+					action(activator);
+				}
+				catch (Exception ex)
+				{
+					logger.Error("ExtensionHandler." + step + "(): " + activator.GetType().FullName, ex);
+				}
 			}
 		}
 		#endregion
