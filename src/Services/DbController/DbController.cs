@@ -126,30 +126,13 @@ namespace Fenvevo.Core.Services.DbController
 		#region Private Properties
 
 		/// <summary>
-		/// The database set by SetDbSource; before that, the "DBFullPath" of the open workspace or
-		/// its garvezo.gdb.
+		/// The database set by SetDbSource.
 		/// </summary>
 		private string DbSource
 		{
 			get
 			{
-				if (!String.IsNullOrEmpty(sDbSource))
-				{
-					return sDbSource;
-				}
-				if (Configuration.Configuration.WorkspaceProperty != null)
-				{
-					string sDBFullPath = Configuration.Configuration.WorkspaceProperty.Get("DBFullPath");
-					if (!String.IsNullOrEmpty(sDBFullPath))
-					{
-						return sDBFullPath;
-					}
-				}
-				if (String.IsNullOrEmpty(Configuration.Configuration.WorkspaceDirectory))
-				{
-					return null;
-				}
-				return Path.Combine(Configuration.Configuration.WorkspaceDirectory, DB_FILE_NAME);
+				return sDbSource;
 			}
 		}
 

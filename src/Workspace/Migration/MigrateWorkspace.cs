@@ -5,6 +5,8 @@ using System.ComponentModel;
 using ICSharpCode.Core;
 using log4net;
 
+using Fenvevo.Core.Services.Configuration;
+using Fenvevo.Core.Services.DbController;
 using Fenvevo.Core.Workspace.Gui;
 
 namespace Fenvevo.Core.Workspace.Migration
@@ -54,6 +56,8 @@ namespace Fenvevo.Core.Workspace.Migration
 			try
 			{
 				logger.DebugFormat("MigrateWorkspace.StartMigration() from version {0}", oldVersion);
+				// UpdateDatabase works on the database of the workspace being loaded.
+				DbControllerFactory.GetDbController().SetDbSource(Configuration.WorkspaceProperty.Get("DBFullPath"));
 				List<IWSModuleMigration> listModuleMigration = AddInTree.BuildItems<IWSModuleMigration>(PATH_WS_MODULE_MIGRATION, null, false);
 				UpdateDatabase updateDatabase = new UpdateDatabase();
 				foreach (IWSModuleMigration moduleMigration in listModuleMigration)
