@@ -133,7 +133,7 @@ namespace ICSharpCode.Core
 			Runtime current = null;
 			while (reader.Read())
 			{
-				if (reader.NodeType != XmlNodeType.Element)
+				if (reader.NodeType != XmlNodeType.Element || (current == null && reader.LocalName != "Import"))
 				{
 					continue;
 				}

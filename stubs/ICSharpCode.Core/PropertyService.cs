@@ -6,7 +6,8 @@ namespace ICSharpCode.Core
 {
 	/// <summary>
 	/// The application's settings: one <see cref="Properties"/> bag kept in
-	/// <c>&lt;ConfigDirectory&gt;/&lt;PropertiesName&gt;.xml</c>. Before initialization it works in memory only.
+	/// <c>&lt;ConfigDirectory&gt;/&lt;PropertiesName&gt;.xml</c> (root element <c>Properties</c>, entries as
+	/// <see cref="Properties.WriteProperties"/> writes them). Before initialization it works in memory only.
 	/// </summary>
 	public static class PropertyService
 	{
@@ -75,7 +76,7 @@ namespace ICSharpCode.Core
 				}
 				Directory.CreateDirectory(configDirectory);
 				string temp = file + ".tmp";
-				properties.Save(temp, propertiesName);
+				properties.Save(temp);
 				if (File.Exists(file))
 				{
 					File.Delete(file);
