@@ -1,0 +1,282 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Fenvevo.Core.Extension;
+using Fenvevo.Core.Launcher;
+using Fenvevo.Core.Services.Configuration;
+using Fenvevo.Core.Services.Splash;
+using Fenvevo.Core.Workbench;
+using Fenvevo.Core.Workspace;
+using ICSharpCode.Core;
+using Xunit;
+
+namespace Fenvevo.Tests
+{
+	/// <summary>
+	/// The main window: its start through LaunchPad and the activators, the quick-view jobs, the
+	/// condition evaluators and the name checks of a renamed quick view.
+	/// </summary>
+	public class WorkbenchTests
+	{
+		#region Set-up
+
+		private static readonly Dictionary<string, string[]> noArgs = new Dictionary<string, string[]>();
+
+		/// <summary>The add-ins of the laid-out dist/ folder, loaded once through ExtensionHandler.</summary>
+		private static readonly Lazy<string> addIns = new Lazy<string>(() =>
+		{
+			string dir = AppDomain.CurrentDomain.BaseDirectory;
+			while (!File.Exists(Path.Combine(dir, "build.sh")))
+			{
+				dir = Path.GetDirectoryName(dir);
+			}
+			CoreStartup coreStartup = new CoreStartup("FenvevoWorkbenchTests");
+			coreStartup.ConfigDirectory = NewFolder();
+			coreStartup.StartCoreServices();
+			Configuration.CommandLine = false;
+			ExtensionHandler.Initialize(coreStartup, Path.Combine(dir, "dist", "bin"), false);
+			ExtensionHandler.InitializeAddins(noArgs);
+			return dir;
+		});
+
+		private static string NewFolder()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "fenvevo-wb-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			return dir;
+		}
+
+		/// <summary>
+		/// Points the program at an empty workspace folder (its knvws.xml only), marked loaded so
+		/// that the window fills its trees without asking.
+		/// </summary>
+		private static void UseWorkspace(string dir)
+		{
+			PropertyService.Set("workspace.dir", dir);
+			Configuration.WorkspaceDirectory = dir;
+			Configuration.LoadWorkspace();
+			WorkspaceManager.WS_LOADED = true;
+		}
+
+		/// <summary>
+		/// A new main window on this thread (the activator's single instance is made again), shown
+		/// on a workspace.
+		/// </summary>
+		private static WorkbenchForm ShowWorkbench(string workspace)
+		{
+			string unused = addIns.Value;
+			UseWorkspace(workspace);
+			typeof(WorkbenchForm).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			WorkbenchForm.InitializeWorkbench();
+			WorkbenchForm form = WorkbenchForm.Instance;
+			form.Show();
+			Application.DoEvents();
+			return form;
+		}
+
+		private static TreeView Tree(WorkbenchForm form, string name)
+		{
+			return (TreeView)typeof(WorkbenchForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+		}
+
+		private static void Call(WorkbenchForm form, string handler, object args)
+		{
+			typeof(WorkbenchForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, args });
+			Application.DoEvents();
+		}
+
+		/// <summary>Runs <paramref name="action"/> and closes the message boxes it shows; gives their number.</summary>
+		private static int ClosingMessageBoxes(Action action)
+		{
+			int count = 0;
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 200;
+				timer.Tick += delegate
+				{
+					foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+					{
+						if (!(open is WorkbenchForm))
+						{
+							count++;
+							open.Close();
+						}
+					}
+				};
+				timer.Start();
+				action();
+			}
+			return count;
+		}
+
+		private static List<string> Names(TreeNodeCollection nodes)
+		{
+			List<string> names = new List<string>();
+			foreach (TreeNode node in nodes)
+			{
+				names.Add(((QuickView)node.Tag).ViewName);
+				names.AddRange(Names(node.Nodes).Select(n => ((QuickView)node.Tag).ViewName + "/" + n));
+			}
+			return names;
+		}
+
+		#endregion
+
+		#region Jobs
+
+		[Fact]
+		public void GuiStartRunsTheWorkbenchLauncherUntilTheWindowCloses()
+		{
+			string unused = addIns.Value;
+			UseWorkspace(NewFolder());
+			typeof(WorkbenchForm).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			ExtensionHandler.StartAddins(noArgs, new SplashUpdator());
+			WorkbenchForm form = WorkbenchForm.Instance;
+			List<string> menus = null;
+			string title = null;
+			form.Shown += delegate
+			{
+				menus = form.Controls.OfType<MenuStrip>().Single().Items.Cast<ToolStripItem>().Select(i => i.AccessibleName).ToList();
+				title = form.Text;
+				form.BeginInvoke(new MethodInvoker(form.Close));
+			};
+
+			new LaunchPad().BeginLaunch(noArgs);
+
+			Assert.True(form.IsDisposed);
+			Assert.Equal(new[] { "File", "Edit", "View", "Tools", "Help" }, menus);
+			Assert.Equal("Contoso Net Viewer - General", title);
+		}
+
+		[Fact]
+		public void QuickViewsAreMadeMovedDeletedAndRestored()
+		{
+			string workspace = NewFolder();
+			WorkbenchForm form = ShowWorkbench(workspace);
+			TreeView tree = Tree(form, "tvQuickView");
+			Assert.Equal("Device|DeviceInfo_MV_General", form.ActiveManagerView.ViewId);
+
+			ClosingMessageBoxes(() =>
+			{
+				form.AddQuickViewFolder();
+				tree.SelectedNode = null;
+				form.AddQuickView(QuickView.QV_TYPE_DYNAMIC);
+				form.AddQuickView(QuickView.QV_TYPE_MANUAL);
+				form.DuplicateQuickView();
+				Application.DoEvents();
+			});
+			Assert.Equal(new[] { "New Folder", "New View", "Copy of New View", "New View (2)" }, Names(tree.Nodes));
+
+			// Drag "New View" onto the folder, then delete its copy.
+			TreeNode folder = tree.Nodes[0];
+			TreeNode view = tree.Nodes[1];
+			System.Drawing.Point drop = tree.PointToScreen(new System.Drawing.Point(folder.Bounds.X + 5, folder.Bounds.Y + 5));
+			Call(form, "tvQuickView_DragDrop", new DragEventArgs(new DataObject(view), 0, drop.X, drop.Y, DragDropEffects.Move, DragDropEffects.Move));
+			tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Copy of New View");
+			form.DeleteQuickView();
+			Assert.Equal(new[] { "New Folder", "New Folder/New View", "New View (2)" }, Names(tree.Nodes));
+
+			tree.SelectedNode = tree.Nodes[0].Nodes[0];
+			form.Close();
+			form = ShowWorkbench(workspace);
+			tree = Tree(form, "tvQuickView");
+			Assert.Equal(new[] { "New Folder", "New Folder/New View", "New View (2)" }, Names(tree.Nodes));
+			Assert.Equal("New View", form.SelectedQuickView.ViewName);
+			form.Close();
+		}
+
+		#endregion
+
+		#region Rules
+
+		/// <summary>
+		/// A name longer than 64 characters, with one of @.,!/\&lt;&gt;, already used (in any case)
+		/// or empty is refused with a message; a new one is taken.
+		/// </summary>
+		[Theory]
+		[InlineData("12345678901234567890123456789012345678901234567890123456789012345", false)]
+		[InlineData("1234567890123456789012345678901234567890123456789012345678901234", true)]
+		[InlineData("a/b", false)]
+		[InlineData("a@b", false)]
+		[InlineData("new folder", false)]
+		[InlineData("", false)]
+		[InlineData("Sales", true)]
+		public void RenameChecksTheName(string name, bool taken)
+		{
+			WorkbenchForm form = ShowWorkbench(NewFolder());
+			TreeView tree = Tree(form, "tvQuickView");
+			ClosingMessageBoxes(() =>
+			{
+				form.AddQuickViewFolder();
+				tree.SelectedNode = null;
+				form.AddQuickView(QuickView.QV_TYPE_DYNAMIC);
+				Application.DoEvents();
+			});
+			TreeNode node = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "New View");
+			NodeLabelEditEventArgs e = new NodeLabelEditEventArgs(node, name);
+
+			int messages = ClosingMessageBoxes(() => Call(form, "tvQuickView_AfterLabelEdit", e));
+
+			Assert.Equal(taken ? 0 : 1, messages);
+			Assert.Equal(!taken, e.CancelEdit);
+			Assert.Equal(taken ? name : "New View", ((QuickView)node.Tag).ViewName);
+			form.Close();
+		}
+
+		/// <summary>
+		/// The evaluators on a window with a folder and a view in its quick-view tree: the selection
+		/// and focus give Nothing, Disable or Exclude.
+		/// </summary>
+		[Theory]
+		[InlineData("none", "tvQuickView", "SelectedQV Disable|SelectedQVF Exclude|SelectedQVDisable Disable|Renameable Disable|AddDQV Nothing|DeleteView Exclude|DeleteFolder Exclude")]
+		[InlineData("folder", "tvQuickView", "SelectedQV Exclude|SelectedQVF Nothing|SelectedQVDisable Disable|Renameable Nothing|SelectMQV Disable|DeleteView Exclude|DeleteFolder Nothing")]
+		[InlineData("manual", "tvQuickView", "SelectedQV Nothing|SelectedQVF Exclude|SelectMQV Nothing|SelectDQV Disable|AddDQV Disable|UpdateQV Disable|DeleteView Nothing|DeleteFolder Exclude")]
+		[InlineData("dynamic", "tvMgnView", "SelectDQV Nothing|AddDQV Nothing|DeleteView Disable|DeleteFolder Exclude|RemoveFromView Disable")]
+		[InlineData("dynamic", "menuMain", "ActiveMV Nothing|SelectedMV Disable|CutCopy Disable|Paste Disable|NotEmptyDisplay Disable|SingleSelect Disable|Select Disable|DeleteView Exclude|Invisible Exclude|Disable Disable")]
+		public void EvaluatorsFollowTheSelectionAndFocus(string selected, string focused, string expected)
+		{
+			WorkbenchForm form = ShowWorkbench(NewFolder());
+			TreeView tree = Tree(form, "tvQuickView");
+			ClosingMessageBoxes(() =>
+			{
+				form.AddQuickViewFolder();
+				tree.SelectedNode = null;
+				form.AddQuickView(QuickView.QV_TYPE_MANUAL);
+				tree.SelectedNode = null;
+				form.AddQuickView(QuickView.QV_TYPE_DYNAMIC);
+				Application.DoEvents();
+			});
+			Dictionary<string, int> types = new Dictionary<string, int> { { "folder", 0 }, { "dynamic", 1 }, { "manual", 2 } };
+			tree.SelectedNode = selected == "none" ? null : tree.Nodes.Cast<TreeNode>().Single(n => ((QuickView)n.Tag).ViewType == types[selected]);
+			form.ActiveControl = (Control)typeof(WorkbenchForm).GetField(focused, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+
+			foreach (string pair in expected.Split('|'))
+			{
+				string[] parts = pair.Split(' ');
+				Condition condition = new Condition(parts[0], new ICSharpCode.Core.Properties());
+				Assert.True(parts[1] == condition.Evaluate(form).ToString(), pair + " gave " + condition.Evaluate(form));
+			}
+			form.Close();
+		}
+
+		[Fact]
+		public void EvaluatorsNeedALoadedWorkspace()
+		{
+			WorkbenchForm form = ShowWorkbench(NewFolder());
+			typeof(WorkbenchForm).GetField("bWorkspaceLoaded", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, false);
+			foreach (string pair in "WorkspaceLoaded Disable|ActiveMV Disable|SelectedQV Exclude|SelectedQVF Exclude|DeleteFolder Exclude|DeleteView Disable|Renameable Disable".Split('|'))
+			{
+				string[] parts = pair.Split(' ');
+				Assert.True(parts[1] == new Condition(parts[0], null).Evaluate(form).ToString(), pair);
+			}
+			form.Close();
+			typeof(WorkbenchForm).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			Assert.Equal(ConditionFailedAction.Disable, new Condition("WorkspaceLoaded", null).Evaluate(null));
+		}
+
+		#endregion
+	}
+}
