@@ -258,21 +258,21 @@ namespace Fenvevo.Core.Manager
                     this.txbPort.Text = prop["Port"];
                     this.txbUserId.Text = prop["UserId"];
 
-                    if (!prop["Password"].Equals(string.Empty))
+                    if (!string.IsNullOrEmpty(prop["Password"]))
                     {
                         byte[] data = Convert.FromBase64String(prop["Password"]);
                         this.txbPassword.Text = Encoding.Unicode.GetString(ProtectionService.Instance.DataProtector.Unprotect(data));
                     }
 
-                    if (prop["EnableSSL"].ToString() == "false")
+                    if (prop["EnableSSL"] == "false")
                     {
                         cmbSecurity.SelectedIndex = 0;
                     }
-                    else if (prop["EnableSSL"].ToString() == "true")
+                    else if (prop["EnableSSL"] == "true")
                     {
                         cmbSecurity.SelectedIndex = 1;
                     }
-                    else if (prop["EnableSSL"].ToString() == "starttls")
+                    else if (prop["EnableSSL"] == "starttls")
                     {
                         cmbSecurity.SelectedIndex = 2;
                     }

@@ -57,6 +57,11 @@ namespace Fenvevo.Core.Common.Gui
 					expandedHeight = this.Height;
 				}
 				collapsed = value;
+				// The focus leaves the controls that are about to be hidden.
+				if (value && this.ContainsFocus && this.FindForm() != null)
+				{
+					this.FindForm().SelectNextControl(this, true, true, true, true);
+				}
 				// Hidden children also leave the tab order while the panel is collapsed.
 				foreach (Control child in this.Controls)
 				{
