@@ -68,7 +68,8 @@ namespace Fenvevo.Core.Workspace
                     // is also required. A rooted path is at least one character long, so
                     // Substring(1, 2) can still throw on a short one such as "\"; the catch below
                     // turns that into the load-failure message.
-                    if (!Path.IsPathRooted(workspacePath) || (workspacePath.Substring(1, 2) != @":\" && workspacePath.Substring(1, 2) != @":/")) 
+                    // Where paths have no drive letters (Mono on Linux) the rooted path alone is required.
+                    if (!Path.IsPathRooted(workspacePath) || (Path.DirectorySeparatorChar == '\\' && workspacePath.Substring(1, 2) != @":\" && workspacePath.Substring(1, 2) != @":/")) 
                     {
                         WorkspaceManager.Instance.ShowErrorMessage(ERROR_CODE.INVALID_DIRECTORY_NAME);
                     }

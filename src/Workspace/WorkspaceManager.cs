@@ -1457,6 +1457,8 @@ namespace Fenvevo.Core.Workspace
 				{
 					using (FileStream fsLock = File.Open(sLockFullPath, FileMode.Open, FileAccess.Write))
 					{
+						// Fails while another process holds LockWorkspace's byte lock.
+						fsLock.Lock(0, 1);
 					}
 					logger.Debug("WorkspaceManager.CheckWorkspaceLocked(" + sWSFullPath + ") workspace is unsafe");
 					return WorkspaceManager.WORKSPACE_UNSAFE;
@@ -1489,7 +1491,16 @@ namespace Fenvevo.Core.Workspace
 		internal bool IsLocalDrive(String sFullPath)
 		{
 			//4-remote, network
-			int iDriveType = GetDriveType(System.IO.Path.GetPathRoot(sFullPath));
+			int iDriveType;
+			try
+			{
+				iDriveType = GetDriveType(System.IO.Path.GetPathRoot(sFullPath));
+			}
+			catch (Exception)
+			{
+				// No kernel32 (Mono on Linux): DriveType has the same values as GetDriveType.
+				iDriveType = (int)new DriveInfo(System.IO.Path.GetPathRoot(sFullPath)).DriveType;
+			}
 			// Only fixed and removable drives count as local. Network, CD-ROM, RAM disk, unknown
 			// and rootless paths all go through the temp-copy handling.
 			if (iDriveType == DRIVE_FIXED || iDriveType == DRIVE_REMOVABLE)
@@ -1700,7 +1711,9 @@ namespace Fenvevo.Core.Workspace
 				// The stream is kept in fsWSLockFile with FileShare.None for as long as the
 				// workspace is open; CheckWorkspaceLocked in another process then fails to open
 				// it. Failures are only logged, so the workspace can load without the lock.
-				fsWSLockFile = File.Open(sLockFullPath, FileMode.OpenOrCreate, FileAccess.Read, FileShare.None);
+				fsWSLockFile = File.Open(sLockFullPath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+				// FileShare.None is not seen by other processes under Mono; a byte lock is.
+				fsWSLockFile.Lock(0, 1);
 			}
 			catch (Exception e)
 			{
