@@ -54,9 +54,10 @@ namespace Fenvevo.Core.Security.Protection
 
 		#region Constructor
 		/// <summary>
-		/// Creates the gate over the auth files of the given folder.
+		/// Creates a gate over the auth files of the given folder; the start uses
+		/// <see cref="Instance"/>, the folder of the installation.
 		/// </summary>
-		internal ApplicationAuth(string authDirectory)
+		public ApplicationAuth(string authDirectory)
 		{
 			this.authDirectory = authDirectory;
 			this.authFile = Path.Combine(authDirectory, AUTH_FILE_NAME);
