@@ -243,7 +243,7 @@ namespace Fenvevo.Core.Workbench
                 {
                     ptrF = GetFocus();
                 }
-                catch (DllNotFoundException)
+                catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
                 {
                     // No user32 under Mono: follow the active controls down to the focused one.
                     for (ftn = this; ftn is ContainerControl && (ftn as ContainerControl).ActiveControl != null; ftn = (ftn as ContainerControl).ActiveControl)
@@ -3594,7 +3594,8 @@ namespace Fenvevo.Core.Workbench
             protected override void OnClosed(ToolStripDropDownClosedEventArgs e)
             {
                 base.OnClosed(e);
-                UpdateToolStrip();
+                // Mono still walks the menu's items while it closes, so the swap waits until then.
+                BeginInvoke(new MethodInvoker(UpdateToolStrip));
             }
         }
     }

@@ -23,14 +23,17 @@ namespace ICSharpCode.Core
 			set { language = value; }
 		}
 
-		/// <summary>Adds a manager to the search; a manager with the same base name is registered once.</summary>
+		/// <summary>
+		/// Adds a manager to the search; the same manager is registered once. (Managers made from a
+		/// type share its simple name as base name, e.g. every module's "StringResource".)
+		/// </summary>
 		public static void RegisterNeutralStrings(ResourceManager manager)
 		{
 			lock (managers)
 			{
 				foreach (ResourceManager known in managers)
 				{
-					if (known.BaseName == manager.BaseName)
+					if (known == manager)
 					{
 						return;
 					}

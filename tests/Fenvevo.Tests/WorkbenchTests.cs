@@ -88,6 +88,19 @@ namespace Fenvevo.Tests
 			Application.DoEvents();
 		}
 
+		/// <summary>Runs one of the window's internal quick-view jobs.</summary>
+		private static void Job(WorkbenchForm form, string job)
+		{
+			typeof(WorkbenchForm).GetMethod(job, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+		}
+
+		/// <summary>Nothing when the named condition holds, else the action its evaluator chose.</summary>
+		private static string Evaluate(string name, object caller)
+		{
+			Condition condition = new Condition(name, null);
+			return condition.IsValid(caller) ? "Nothing" : condition.Action.ToString();
+		}
+
 		/// <summary>Runs <paramref name="action"/> and closes the message boxes it shows; gives their number.</summary>
 		private static int ClosingMessageBoxes(Action action)
 		{
@@ -161,11 +174,11 @@ namespace Fenvevo.Tests
 
 			ClosingMessageBoxes(() =>
 			{
-				form.AddQuickViewFolder();
+				Job(form, "AddQuickViewFolder");
 				tree.SelectedNode = null;
 				form.AddQuickView(QuickView.QV_TYPE_DYNAMIC);
 				form.AddQuickView(QuickView.QV_TYPE_MANUAL);
-				form.DuplicateQuickView();
+				Job(form, "DuplicateQuickView");
 				Application.DoEvents();
 			});
 			Assert.Equal(new[] { "New Folder", "New View", "Copy of New View", "New View (2)" }, Names(tree.Nodes));
@@ -176,7 +189,7 @@ namespace Fenvevo.Tests
 			System.Drawing.Point drop = tree.PointToScreen(new System.Drawing.Point(folder.Bounds.X + 5, folder.Bounds.Y + 5));
 			Call(form, "tvQuickView_DragDrop", new DragEventArgs(new DataObject(view), 0, drop.X, drop.Y, DragDropEffects.Move, DragDropEffects.Move));
 			tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Copy of New View");
-			form.DeleteQuickView();
+			Job(form, "DeleteQuickView");
 			Assert.Equal(new[] { "New Folder", "New Folder/New View", "New View (2)" }, Names(tree.Nodes));
 
 			tree.SelectedNode = tree.Nodes[0].Nodes[0];
@@ -210,7 +223,7 @@ namespace Fenvevo.Tests
 			TreeView tree = Tree(form, "tvQuickView");
 			ClosingMessageBoxes(() =>
 			{
-				form.AddQuickViewFolder();
+				Job(form, "AddQuickViewFolder");
 				tree.SelectedNode = null;
 				form.AddQuickView(QuickView.QV_TYPE_DYNAMIC);
 				Application.DoEvents();
@@ -242,7 +255,7 @@ namespace Fenvevo.Tests
 			TreeView tree = Tree(form, "tvQuickView");
 			ClosingMessageBoxes(() =>
 			{
-				form.AddQuickViewFolder();
+				Job(form, "AddQuickViewFolder");
 				tree.SelectedNode = null;
 				form.AddQuickView(QuickView.QV_TYPE_MANUAL);
 				tree.SelectedNode = null;
@@ -256,8 +269,7 @@ namespace Fenvevo.Tests
 			foreach (string pair in expected.Split('|'))
 			{
 				string[] parts = pair.Split(' ');
-				Condition condition = new Condition(parts[0], new ICSharpCode.Core.Properties());
-				Assert.True(parts[1] == condition.Evaluate(form).ToString(), pair + " gave " + condition.Evaluate(form));
+				Assert.True(parts[1] == Evaluate(parts[0], form), pair + " gave " + Evaluate(parts[0], form));
 			}
 			form.Close();
 		}
@@ -270,11 +282,11 @@ namespace Fenvevo.Tests
 			foreach (string pair in "WorkspaceLoaded Disable|ActiveMV Disable|SelectedQV Exclude|SelectedQVF Exclude|DeleteFolder Exclude|DeleteView Disable|Renameable Disable".Split('|'))
 			{
 				string[] parts = pair.Split(' ');
-				Assert.True(parts[1] == new Condition(parts[0], null).Evaluate(form).ToString(), pair);
+				Assert.True(parts[1] == Evaluate(parts[0], form), pair + " gave " + Evaluate(parts[0], form));
 			}
 			form.Close();
 			typeof(WorkbenchForm).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			Assert.Equal(ConditionFailedAction.Disable, new Condition("WorkspaceLoaded", null).Evaluate(null));
+			Assert.Equal("Disable", Evaluate("WorkspaceLoaded", null));
 		}
 
 		#endregion

@@ -59,12 +59,17 @@ namespace Fenvevo.Core.Services.Configuration
 		}
 
 		/// <summary>
-		/// Gets or sets the folder of the open workspace; null when none.
+		/// Gets or sets the folder of the open workspace; null when none. It is kept in the
+		/// "workspace.dir" setting, which the workspace start and the main window read.
 		/// </summary>
 		public static string WorkspaceDirectory
 		{
-			get;
-			set;
+			get
+			{
+				string dir = PropertyService.Get("workspace.dir");
+				return string.IsNullOrEmpty(dir) ? null : dir;
+			}
+			set { PropertyService.Set("workspace.dir", value ?? string.Empty); }
 		}
 
 		/// <summary>

@@ -51,9 +51,13 @@ namespace Fenvevo.Core.Workbench.Gui {
 			DropDownItems.Clear();
 			foreach (object item in subItems) {
 				if (item is ToolStripItem) {
-					DropDownItems.Add((ToolStripItem)item);
 					if (item is IStatusUpdate) {
 						((IStatusUpdate)item).UpdateStatus();
+					}
+					// Items their conditions exclude stay out: Mono paints a drop down empty when
+					// the workbench takes hidden items out of it while it opens.
+					if (((ToolStripItem)item).Available) {
+						DropDownItems.Add((ToolStripItem)item);
 					}
 				} else if (item is ISubmenuBuilder) {
 					DropDownItems.AddRange(((ISubmenuBuilder)item).BuildSubmenu(codon, caller));
@@ -73,19 +77,14 @@ namespace Fenvevo.Core.Workbench.Gui {
 
 		#region Helper Methods required to build Menu
 		/// <summary>
-		/// Exclude hides the menu and Disable disables it; the shown sub items follow their own
-		/// conditions.
+		/// Exclude hides the menu and Disable disables it; the sub items follow their own
+		/// conditions when the drop down opens.
 		/// </summary>
 		public void UpdateStatus() {
 			if (codon != null) {
 				ConditionFailedAction action = codon.GetFailedAction(caller);
 				this.Visible = action != ConditionFailedAction.Exclude;
 				this.Enabled = action != ConditionFailedAction.Disable;
-			}
-			foreach (ToolStripItem item in DropDownItems) {
-				if (item is IStatusUpdate) {
-					((IStatusUpdate)item).UpdateStatus();
-				}
 			}
 		}
 		#endregion
