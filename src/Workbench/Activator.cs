@@ -55,8 +55,13 @@ namespace Fenvevo.Core.Workbench
 
         public void Stop(Dictionary<string, string[]> args)
         {
-            // Requires Start to have run so that WorkbenchForm.Instance exists.
-            WorkbenchForm.Instance.Close();
+            // Requires Start to have run so that WorkbenchForm.Instance exists. Once the message
+            // loop has ended the window is closed already; closing it again from the stopping
+            // thread would reach its handles from a second thread.
+            if (!WorkbenchForm.Instance.IsDisposed)
+            {
+                WorkbenchForm.Instance.Close();
+            }
         }
         #endregion
 
