@@ -3562,7 +3562,8 @@ namespace Fenvevo.Core.Workbench
                         ToolStripItem oldItem = GetByAccessibilityName(collection, accessibilityObjectName);
                         int index = collection.IndexOf(oldItem);
                         collection.Remove(oldItem);
-                        (builtItem as ToolStripMenuItem).DropDown = this;
+                        // The rebuilt item keeps its own drop down: Mono shows a drop down handed
+                        // over to another item empty.
                         collection.Insert(index, builtItem as ToolStripItem);
                         return;
                     }
@@ -3577,7 +3578,9 @@ namespace Fenvevo.Core.Workbench
                 ToolStripItemCollection hiddenItems = new ToolStripItemCollection(this, new ToolStripItem[0]);
                 foreach (ToolStripItem item in this.Items)
                 {
-                    if (!this.DisplayedItems.Contains(item))
+                    // Mono fills DisplayedItems only at layout, after Opening; hidden items are
+                    // the ones not Available.
+                    if (!item.Available)
                     {
                         hiddenItems.Add(item);
                     }

@@ -54,8 +54,7 @@ namespace Fenvevo.Core.Workbench.Gui {
 					if (item is IStatusUpdate) {
 						((IStatusUpdate)item).UpdateStatus();
 					}
-					// Items their conditions exclude stay out: Mono paints a drop down empty when
-					// the workbench takes hidden items out of it while it opens.
+					// Items their conditions exclude stay out of the drop down.
 					if (((ToolStripItem)item).Available) {
 						DropDownItems.Add((ToolStripItem)item);
 					}
