@@ -258,7 +258,7 @@ namespace Fenvevo.Core.CmdConsole
 
                 if ((operationArray == null) || (operationArray.Length == 0))
                 {
-                    return String.Format(ResourceService.GetString("failed_start_operation_panel"));
+                    return String.Format(ResourceService.GetString("failed_start_operatioin_panel"));
                 }
                 else
                 {

@@ -23,14 +23,18 @@ namespace ICSharpCode.Core
 			set { language = value; }
 		}
 
-		/// <summary>Adds a manager to the search; a manager with the same base name is registered once.</summary>
+		/// <summary>
+		/// Adds a manager to the search; the same manager is registered once. (Base names do not
+		/// tell managers apart: every <c>new ResourceManager(typeof(StringResource))</c> has the base
+		/// name "StringResource".)
+		/// </summary>
 		public static void RegisterNeutralStrings(ResourceManager manager)
 		{
 			lock (managers)
 			{
 				foreach (ResourceManager known in managers)
 				{
-					if (known.BaseName == manager.BaseName)
+					if (ReferenceEquals(known, manager))
 					{
 						return;
 					}
