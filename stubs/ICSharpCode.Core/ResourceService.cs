@@ -24,8 +24,9 @@ namespace ICSharpCode.Core
 		}
 
 		/// <summary>
-		/// Adds a manager to the search; the same manager is registered once. (Managers made from a
-		/// type share its simple name as base name, e.g. every module's "StringResource".)
+		/// Adds a manager to the search; the same manager is registered once. (Base names do not
+		/// tell managers apart: every <c>new ResourceManager(typeof(StringResource))</c> has the base
+		/// name "StringResource".)
 		/// </summary>
 		public static void RegisterNeutralStrings(ResourceManager manager)
 		{
@@ -33,7 +34,7 @@ namespace ICSharpCode.Core
 			{
 				foreach (ResourceManager known in managers)
 				{
-					if (known == manager)
+					if (ReferenceEquals(known, manager))
 					{
 						return;
 					}
