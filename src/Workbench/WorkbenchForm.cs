@@ -245,9 +245,19 @@ namespace Fenvevo.Core.Workbench
                 }
                 catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
                 {
-                    // No user32 under Mono: follow the active controls down to the focused one.
-                    for (ftn = this; ftn is ContainerControl && (ftn as ContainerControl).ActiveControl != null; ftn = (ftn as ContainerControl).ActiveControl)
+                    // No user32 under Mono: follow the controls that hold the focus down to the
+                    // focused one (null when none has it).
+                    for (ftn = this; ftn != null && !ftn.Focused; )
                     {
+                        Control inner = null;
+                        foreach (Control ctl in ftn.Controls)
+                        {
+                            if (ctl.ContainsFocus)
+                            {
+                                inner = ctl;
+                            }
+                        }
+                        ftn = inner;
                     }
                     return ftn;
                 }
@@ -286,8 +296,8 @@ namespace Fenvevo.Core.Workbench
             sDefDuplicateName1 = ResourceService.GetString("copy_of_1");
 
 			object[] custAttrs =
-			  Assembly.GetEntryAssembly().GetCustomAttributes(
-				  typeof(AssemblyProductAttribute), false);
+			  Assembly.GetEntryAssembly()?.GetCustomAttributes(
+				  typeof(AssemblyProductAttribute), false) ?? new object[0];
 			if (custAttrs.Length == 0)
 			{
 				// no attributes
