@@ -1,6 +1,5 @@
 using ICSharpCode.Core;
 using Fenvevo.Core.Services.Scheduler;
-using Fenvevo.Services.LogService;
 using log4net;
 using System;
 using System.Collections;

@@ -8,7 +8,6 @@ using ICSharpCode.Core;
 using Fenvevo.Core.Common.Gui;
 using Fenvevo.Core.Services.Scheduler;
 using Fenvevo.Core.Workbench;
-using Fenvevo.Services.LogService;
 
 
 namespace Fenvevo.Core.LoggingManager

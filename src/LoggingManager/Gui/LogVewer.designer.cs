@@ -21,7 +21,7 @@ namespace Fenvevo.Core.LoggingManager.Gui
 		private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
 		private System.Windows.Forms.SaveFileDialog exportFileDialog;
 		private System.Windows.Forms.Panel panel2;
-		private Fenvevo.Core.Workbench.Controls.Progress progress;
+		private Fenvevo.Core.LoggingManager.Progress progress;
 
 		#region Windows Form Designer generated code
 
@@ -61,7 +61,7 @@ namespace Fenvevo.Core.LoggingManager.Gui
 			this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
 			this.panelControl = new System.Windows.Forms.Panel();
 			this.panel2 = new System.Windows.Forms.Panel();
-			this.progress = new Fenvevo.Core.Workbench.Controls.Progress();
+			this.progress = new Fenvevo.Core.LoggingManager.Progress();
 			this.labelSelectedCounter = new System.Windows.Forms.Label();
 			this.buttonCancel = new System.Windows.Forms.Button();
 			this.dataGridViewAuditLog = new System.Windows.Forms.DataGridView();

@@ -8,11 +8,9 @@ using System.Threading;
 using System.Reflection;
 
 using ICSharpCode.Core;
-using Fenvevo.Core.Logging.Log633;
 using Fenvevo.Core.Services.Configuration;
 using Fenvevo.Core.Main.Resources;
 using Fenvevo.Core.Workbench;
-using Fenvevo.Core.Workbench.Controls;
 using KConfig = Fenvevo.Core.Services.Configuration.Configuration;
 
 namespace Fenvevo.Core.LoggingManager.Gui
