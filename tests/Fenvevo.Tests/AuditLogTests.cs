@@ -38,6 +38,10 @@ namespace Fenvevo.Tests
             {
                 File.WriteAllBytes(StoreFile, _savedStore);
             }
+            else
+            {
+                File.Delete(StoreFile);
+            }
             Directory.Delete(_dir, true);
         }
 
