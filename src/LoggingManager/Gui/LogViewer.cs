@@ -214,6 +214,8 @@ namespace Fenvevo.Core.LoggingManager.Gui
 			//
 			toolStripButtonSearch.Text = ResourceService.GetString("res_search");
 			tsSearchText.ToolTipText = ResourceService.GetString("res_search_text");
+			// Mono sizes a tool strip text box to its text, so an empty box would have no width.
+			tsSearchText.TextBox.MinimumSize = new Size(150, 0);
 
 			tsSearchField.ComboBox.Items.Clear();
 			// "All" matches no case in ApplySearching, so it falls to the default branch and
