@@ -80,9 +80,12 @@ namespace Fenvevo.Core.Services.DbController
 			return new FbConnection(ConnectionString);
 		}
 
+		/// <summary>
+		/// Connections are not pooled (FbConnection.ClearAllPools hangs under Mono with the
+		/// embedded engine), so each one releases the file when it is closed; nothing stays open.
+		/// </summary>
 		public void Close()
 		{
-			FbConnection.ClearAllPools();
 		}
 
 		public void BackupDB()
@@ -140,7 +143,7 @@ namespace Fenvevo.Core.Services.DbController
 		{
 			get
 			{
-				return "ServerType=Embedded; ClientLibrary=libfbclient.so.2; UserID=SYSDBA; Database=" + DbSource;
+				return "ServerType=Embedded; ClientLibrary=libfbclient.so.2; UserID=SYSDBA; Pooling=false; Database=" + DbSource;
 			}
 		}
 

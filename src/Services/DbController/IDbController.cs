@@ -22,7 +22,7 @@ namespace Fenvevo.Core.Services.DbController
 		DbConnection CreateConnection();
 
 		/// <summary>
-		/// Closes every pooled connection, so that the database file is released.
+		/// Makes sure no connection keeps the database file open.
 		/// </summary>
 		void Close();
 
