@@ -75,6 +75,9 @@ namespace Fenvevo.Core.Workspace
                     }
                     else if (Directory.Exists(workspacePath))
                     {
+                        // As for the remembered workspace: the load checks read this folder's
+                        // knvws.xml (its version decides the outdated-database check).
+                        Configuration.WorkspaceDirectory = workspacePath;
                         WorkspaceManager.Instance.InitializeWorkspace(workspacePath, true);
                     }
                     else

@@ -176,6 +176,7 @@ namespace Fenvevo.Tests
 		{
 			WorkspaceManager.Instance.CloseWorkspace();
 			WorkspaceManager.WS_LOADED = false;
+			Configuration.WorkspaceDirectory = null;
 			Configuration.WorkspaceProperty = null;
 			WorkspaceManager.Instance.CmdLineError = null;
 		}
@@ -237,6 +238,33 @@ namespace Fenvevo.Tests
 		#endregion
 
 		#region Jobs
+
+		[Fact]
+		public void ChooseWorkspace_CreatesNewWorkspaceInTheChosenFolder()
+		{
+			Configuration.CommandLine = false;
+			string folder = Path.Combine(root, "chosen");
+			Directory.CreateDirectory(folder);
+			answerDialog = form =>
+			{
+				Assert.IsType<SelWorkspaceForm>(form);
+				form.Controls["tbxWorkspace"].Text = folder;
+				((Button)form.Controls["btnOK"]).PerformClick();
+			};
+
+			RunAnswering(() => WorkspaceManager.Instance.InitializeWorkspace(true));
+
+			Assert.Empty(messages);
+			Assert.True(WorkspaceManager.WS_LOADED);
+			Assert.True(File.Exists(Path.Combine(folder, "garvezo.gdb")));
+			PropertyXml knvws = Knvws(folder);
+			Assert.Equal(Environment.UserName, knvws.Get("LoginUser"));
+			Assert.Equal("3.3", knvws.Get("WBVersion"));
+			Assert.True(knvws.Get<bool>("NewWorkspace"));
+			Assert.NotNull(knvws.Get("FeaturesInstalled"));
+			Assert.Equal(folder, PropertyService.Get<Properties>(WorkspaceManager.WS_HISTORY_PROP, new Properties())["Workspace0"]);
+			Assert.True(File.Exists(Path.Combine(folder, "fenvevo.lock")));
+		}
 
 		[Fact]
 		public void OpenRecentWorkspace_LoadsItAndPutsItFirstInTheHistory()
