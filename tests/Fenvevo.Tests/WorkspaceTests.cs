@@ -424,9 +424,9 @@ namespace Fenvevo.Tests
 		}
 
 		[Theory]
-		[InlineData("../escaped.txt", "1.0", "Invalid entry in the import file: ../escaped.txt")]
-		[InlineData(null, "1.1", "The imported workspace data version is not compatible...")]
-		public void Import_RefusesKvx(string extraEntry, string dataVersion, string message)
+		[InlineData("../escaped.txt", "1.0", "Invalid entry in the import file: ../escaped.txt", "msg_import_ws_fail")]
+		[InlineData(null, "1.1", "The imported workspace data version is not compatible...", "msg_import_ws_invalid_dataversion")]
+		public void Import_RefusesKvx(string extraEntry, string dataVersion, string message, string messageKey)
 		{
 			string kvx = Path.Combine(root, "import.kvx");
 			WriteKvx(kvx, extraEntry, dataVersion);
@@ -439,6 +439,8 @@ namespace Fenvevo.Tests
 
 			Assert.Equal(message, refused.Message);
 			Assert.Equal(extraEntry == null, ImportWorkspace.Instance.IsImportWorkspaceFileValid(kvx));
+			RunAnswering(() => WorkspaceManager.Instance.NewWorkspace(target, kvx));
+			Assert.Equal(new[] { ResourceService.GetString(messageKey) }, messages);
 			Assert.False(File.Exists(Path.Combine(target, "escaped.txt")));
 		}
 

@@ -41,6 +41,15 @@ namespace Fenvevo.Core.Workspace.Gui
 
 		protected override void Dispose(bool disposing)
 		{
+			// A worker's completion handler disposes the dialog inside its own ShowDialog; under
+			// Mono that ShowDialog then never returns and the next message box is not shown.
+			// Until ShowDialog has returned the call only closes it; the caller's using block
+			// disposes it afterwards.
+			if (disposing && Modal)
+			{
+				Close();
+				return;
+			}
 			if (disposing && (components != null))
 			{
 				components.Dispose();
