@@ -8,11 +8,9 @@ using System.Threading;
 using System.Reflection;
 
 using ICSharpCode.Core;
-using Fenvevo.Core.Logging.Log633;
 using Fenvevo.Core.Services.Configuration;
 using Fenvevo.Core.Main.Resources;
 using Fenvevo.Core.Workbench;
-using Fenvevo.Core.Workbench.Controls;
 using KConfig = Fenvevo.Core.Services.Configuration.Configuration;
 
 namespace Fenvevo.Core.LoggingManager.Gui
@@ -216,6 +214,8 @@ namespace Fenvevo.Core.LoggingManager.Gui
 			//
 			toolStripButtonSearch.Text = ResourceService.GetString("res_search");
 			tsSearchText.ToolTipText = ResourceService.GetString("res_search_text");
+			// Mono sizes a tool strip text box to its text, so an empty box would have no width.
+			tsSearchText.TextBox.MinimumSize = new Size(150, 0);
 
 			tsSearchField.ComboBox.Items.Clear();
 			// "All" matches no case in ApplySearching, so it falls to the default branch and
