@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using Fenvevo.Core.Workbench;
 using System.Windows.Forms;
 
 
