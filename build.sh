@@ -22,12 +22,17 @@ isql-fb -q -i dist/template/garvezo.tmp.sql
 rm dist/template/garvezo.tmp.sql
 
 if [ "$1" = "test" ]; then
+    # Each test class runs in a process of its own: the add-in tree and the program's services
+    # are process-wide, and a class that loads the whole program must not meet another's tree.
     RUNNER=$(ls -d ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48)/xunit.console.exe
-    set +e
-    MONO_IOMAP=all xvfb-run -a mono "$RUNNER" tests/Fenvevo.Tests/bin/Release/net48/Fenvevo.Tests.dll -noshadow 2>&1 | tee /tmp/fenvevo-tests.log
-    status=${PIPESTATUS[0]}
-    set -e
-    awk '/Total: [0-9]+/ { gsub(",", ""); for (i = 1; i <= NF; i++) { if ($i == "Total:") t = $(i+1); if ($i == "Failed:") f = $(i+1); if ($i == "Errors:") e = $(i+1); if ($i == "Skipped:") s = $(i+1) } }
+    : > /tmp/fenvevo-tests.log
+    status=0
+    for file in tests/Fenvevo.Tests/*Tests.cs; do
+        class=Fenvevo.Tests.$(basename "$file" .cs)
+        MONO_IOMAP=all timeout 600 xvfb-run -a mono "$RUNNER" tests/Fenvevo.Tests/bin/Release/net48/Fenvevo.Tests.dll \
+            -noshadow -class "$class" 2>&1 | tee -a /tmp/fenvevo-tests.log || status=1
+    done
+    awk '/Total: [0-9]+/ { gsub(",", ""); for (i = 1; i <= NF; i++) { if ($i == "Total:") t += $(i+1); if ($i == "Failed:") f += $(i+1); if ($i == "Errors:") e += $(i+1); if ($i == "Skipped:") s += $(i+1) } }
          END { printf "%d passed, %d failed\n", t - f - s, f + e }' /tmp/fenvevo-tests.log
     exit $status
 fi
