@@ -206,6 +206,18 @@ namespace ICSharpCode.Core
 						nodes.Add(path.Key, node);
 					}
 					node.Codons.AddRange(path.Value);
+					foreach (Codon codon in path.Value)
+					{
+						// A codon naming insertbefore or insertafter stands beside that codon of the path.
+						string before = codon.Properties["insertbefore"];
+						string after = codon.Properties["insertafter"];
+						if ((before != null || after != null) && node.Codons.Exists(c => c.Id == (before ?? after)))
+						{
+							node.Codons.Remove(codon);
+							int target = node.Codons.FindIndex(c => c.Id == (before ?? after));
+							node.Codons.Insert(before != null ? target : target + 1, codon);
+						}
+					}
 				}
 			}
 		}
