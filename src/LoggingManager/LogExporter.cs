@@ -1,13 +1,11 @@
 using ICSharpCode.Core;
 using Fenvevo.Core.Services.Scheduler;
-using Fenvevo.Services.LogService;
 using log4net;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using Fenvevo.Core.Workbench;
 using System.Windows.Forms;
 
 
