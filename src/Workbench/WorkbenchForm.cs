@@ -238,7 +238,29 @@ namespace Fenvevo.Core.Workbench
             get
             {
                 Control ftn = null;
-                IntPtr ptrF = GetFocus();
+                IntPtr ptrF;
+                try
+                {
+                    ptrF = GetFocus();
+                }
+                catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
+                {
+                    // No user32 under Mono: follow the controls that hold the focus down to the
+                    // focused one (null when none has it).
+                    for (ftn = this; ftn != null && !ftn.Focused; )
+                    {
+                        Control inner = null;
+                        foreach (Control ctl in ftn.Controls)
+                        {
+                            if (ctl.ContainsFocus)
+                            {
+                                inner = ctl;
+                            }
+                        }
+                        ftn = inner;
+                    }
+                    return ftn;
+                }
                 if (ptrF != IntPtr.Zero)
                 {
                     ftn = Control.FromHandle(ptrF);
@@ -274,8 +296,8 @@ namespace Fenvevo.Core.Workbench
             sDefDuplicateName1 = ResourceService.GetString("copy_of_1");
 
 			object[] custAttrs =
-			  Assembly.GetEntryAssembly().GetCustomAttributes(
-				  typeof(AssemblyProductAttribute), false);
+			  Assembly.GetEntryAssembly()?.GetCustomAttributes(
+				  typeof(AssemblyProductAttribute), false) ?? new object[0];
 			if (custAttrs.Length == 0)
 			{
 				// no attributes
@@ -3359,6 +3381,11 @@ namespace Fenvevo.Core.Workbench
 			{
 				workbenchShown = true;
 				WorkspaceManager.Instance.InitializeWorkspace(true);
+				// A workspace chosen in the selection dialog fills the trees now.
+				if (WorkspaceManager.WS_LOADED)
+				{
+					UpdateUIOnLoadedWS();
+				}
 			}
 
             spcMain.PerformLayout();
@@ -3545,7 +3572,8 @@ namespace Fenvevo.Core.Workbench
                         ToolStripItem oldItem = GetByAccessibilityName(collection, accessibilityObjectName);
                         int index = collection.IndexOf(oldItem);
                         collection.Remove(oldItem);
-                        (builtItem as ToolStripMenuItem).DropDown = this;
+                        // The rebuilt item keeps its own drop down: Mono shows a drop down handed
+                        // over to another item empty.
                         collection.Insert(index, builtItem as ToolStripItem);
                         return;
                     }
@@ -3560,7 +3588,9 @@ namespace Fenvevo.Core.Workbench
                 ToolStripItemCollection hiddenItems = new ToolStripItemCollection(this, new ToolStripItem[0]);
                 foreach (ToolStripItem item in this.Items)
                 {
-                    if (!this.DisplayedItems.Contains(item))
+                    // Mono fills DisplayedItems only at layout, after Opening; hidden items are
+                    // the ones not Available.
+                    if (!item.Available)
                     {
                         hiddenItems.Add(item);
                     }
@@ -3577,7 +3607,8 @@ namespace Fenvevo.Core.Workbench
             protected override void OnClosed(ToolStripDropDownClosedEventArgs e)
             {
                 base.OnClosed(e);
-                UpdateToolStrip();
+                // Mono still walks the menu's items while it closes, so the swap waits until then.
+                BeginInvoke(new MethodInvoker(UpdateToolStrip));
             }
         }
     }
