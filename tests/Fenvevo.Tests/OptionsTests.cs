@@ -302,14 +302,14 @@ namespace Fenvevo.Tests
 		public void OkSavesThePagesInOrderAndStopsAtTheFirstThatRefuses()
 		{
 			// The pages come from the laid-out add-ins, as at a real start.
-			if (AddInTree.AddIns.Count == 0)
+			string root = AppDomain.CurrentDomain.BaseDirectory;
+			while (!File.Exists(Path.Combine(root, "build.sh")))
 			{
-				string root = AppDomain.CurrentDomain.BaseDirectory;
-				while (!File.Exists(Path.Combine(root, "build.sh")))
-				{
-					root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-				}
-				new CoreStartup("Fenvevo").AddAddInsFromDirectory(Path.Combine(root, "dist", "addins"));
+				root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+			}
+			foreach (string module in new[] { "Workbench", "Manager" }.Where(name => AddInTree.AddIns.All(addIn => addIn.Name != name)))
+			{
+				new CoreStartup("Fenvevo").AddAddInsFromDirectory(Path.Combine(root, "dist", "addins", module));
 			}
 			PropertyService.Set(ProxySettingsOptionNode.PROPERTY_NAME, new Properties());
 			PropertyService.Set(UpdateSettingsOptionNode.PROPERTY_NAME, new Properties());
