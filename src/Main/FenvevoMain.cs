@@ -764,7 +764,9 @@ namespace Fenvevo.Core.Main
 
                         foreach (string currentArg in args)
                         {
-                            if (currentArg.StartsWith(SWITCH_CH))
+                            // Where absolute paths begin with the switch character (Mono on Linux), an
+                            // argument holding a further one, such as "/tmp/ws", is a value.
+                            if (currentArg.StartsWith(SWITCH_CH) && currentArg.IndexOf(SWITCH_CH, SWITCH_CH.Length) < 0)
                             {
                                 if (!string.IsNullOrEmpty(name))
                                 {
