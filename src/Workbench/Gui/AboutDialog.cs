@@ -1,9 +1,9 @@
 using System;
 using System.ComponentModel;
-using System.Reflection;
 using System.Windows.Forms;
 using ICSharpCode.Core;
 using Fenvevo.Core.Services.Configuration;
+using Fenvevo.Versioning;
 
 namespace Fenvevo.Core.Workbench.Gui
 {
@@ -29,7 +29,7 @@ namespace Fenvevo.Core.Workbench.Gui
             this.Text = this.Text + " " + Configuration.ProductLabel;
             this.lblProduct.Text = Configuration.ProductLabel;
             this.lblVersion.Text = String.Format(ResourceService.GetString("about_version"),
-                Assembly.GetEntryAssembly().GetName().Version);
+                VersionProvider.AssemblyInformationalVersion);
             this.lblCopyright.Text = ResourceService.GetString("copyright") + " " + ResourceService.GetString("all_rights_reserved");
             if (Configuration.Oem)
             {
