@@ -10,6 +10,8 @@ dotnet build Fenvevo.slnx -c Release -nologo -v q -clp:ErrorsOnly
 rm -rf dist
 mkdir -p dist/bin dist/conf dist/addins dist/template
 cp -r src/Main/bin/Release/net48/. dist/bin/
+# The stand-in updater, started by Help > update check from the program's folder.
+cp stubs/UpdateGarvezo/bin/Release/net48/UpdateGarvezo.exe dist/bin/
 cp conf/log4net.config dist/conf/
 for addin in src/*/*.addin; do
     module=$(basename "$addin" .addin)

@@ -45,7 +45,7 @@ namespace Fenvevo.Tests
 		/// Runs the action while a timer closes (Cancel) every message box it opens; returns
 		/// the messages shown.
 		/// </summary>
-		static List<string> Answering(Action action)
+		internal static List<string> Answering(Action action)
 		{
 			List<string> shown = new List<string>();
 			using (Timer timer = new Timer() { Interval = 50 })
