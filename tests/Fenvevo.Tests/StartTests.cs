@@ -267,6 +267,25 @@ namespace Fenvevo.Tests
 			Assert.Equal(1, Configuration.FeaturesInstalled.Cast<string>().Count(f => f == "StartTestFeature"));
 		}
 
+		[Fact]
+		public void UiCultureSwitch_SetsTheCultureTheProgramFormatsWith()
+		{
+			Type main = typeof(Fenvevo.Core.Main.FenvevoMain);
+			System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+			object args = main.GetMethod("processArgs", flags).Invoke(null, new object[] { new[] { "/uiculture", " de-DE ", "/w", "/tmp/ws" } });
+			System.Globalization.CultureInfo kept = System.Windows.Forms.Application.CurrentCulture;
+			try
+			{
+				main.GetMethod("ChangeUICulture", flags).Invoke(null, new[] { args });
+				Assert.Equal("de-DE", System.Windows.Forms.Application.CurrentCulture.Name);
+				Assert.Equal(new[] { "/tmp/ws" }, ((Dictionary<string, string[]>)args)["w"]);
+			}
+			finally
+			{
+				System.Windows.Forms.Application.CurrentCulture = kept;
+			}
+		}
+
 		#endregion
 	}
 

@@ -329,5 +329,113 @@ namespace Fenvevo.Tests
 		}
 
 		#endregion
+
+		#region The Help menu
+
+		/// <summary>Runs the command while a timer hands each window it opens to <paramref name="answer"/>.</summary>
+		private static void Answering(ICommand command, Action<Form> answer)
+		{
+			using (Timer timer = new Timer() { Interval = 100 })
+			{
+				timer.Tick += delegate
+				{
+					foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+					{
+						answer(open);
+					}
+				};
+				timer.Start();
+				command.Run();
+			}
+		}
+
+		private static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+		}
+
+		[Fact]
+		public void AboutShowsTheProductVersion()
+		{
+			List<IActivator> unused = activators.Value;
+			string version = null;
+			Answering(new AboutCommand(), about =>
+			{
+				version = Field<Label>(about, "lblVersion").Text;
+				about.Close();
+			});
+
+			Assert.Equal(String.Format(ResourceService.GetString("about_version"), Fenvevo.Versioning.VersionProvider.AssemblyInformationalVersion), version);
+		}
+
+		[Fact]
+		public void DataCollectionChoiceIsKeptAcrossStartsAndTheEntryFollowsTheSwitch()
+		{
+			List<IActivator> unused = activators.Value;
+			Answering(new DataCollectionCommand(), dialog =>
+			{
+				Field<RadioButton>(dialog, "radioYes").PerformClick();
+				Field<Button>(dialog, "btnOk").PerformClick();
+			});
+			PropertyService.Load();
+
+			Assert.True(Fenvevo.Core.Services.DataCollection.DataCollectionCtrl.Instance.DataCollectionFlag);
+			// Under Mono root counts as an administrator, who may change the choice.
+			Assert.Equal("Nothing", Evaluate("DataCollectionState", null));
+			PropertyService.Set("DataCollectionInActive", true);
+			Assert.Equal("Exclude", Evaluate("DataCollectionState", null));
+			PropertyService.Set("DataCollectionInActive", false);
+		}
+
+		[Fact]
+		public void OmniBoxWarnsOutsideTheDeviceViews()
+		{
+			WorkbenchForm form = ShowWorkbench(NewFolder());
+
+			Assert.Equal(1, ClosingMessageBoxes(() => new OmniBoxCommand().Run()));
+			form.Close();
+		}
+
+		[Fact]
+		public void HelpOpensTheProgramsHelpFileAtTheWorkbenchTopic()
+		{
+			WorkbenchForm form = ShowWorkbench(NewFolder());
+
+			Assert.Equal(Application.StartupPath + @"\help\fenvevo.chm", form.HelpFilePath);
+			Assert.True(form.IsHelpFileENorJA);
+			Assert.Equal(HelpTopicTitles.NewTopicTitles.MenuCommands_Workbench, HelpTopicTitles.GetNewTopicTitle("MenuCommands_Workbench"));
+			Assert.Equal(HelpTopicTitles.NewTopicTitles.MenuCommands_Workbench, HelpTopicTitles.GetNewTopicTitle("NoSuchScreen"));
+			new HelpCommand().Run();
+			form.Close();
+		}
+
+		[Fact]
+		public void NotificationLinkOpensTheOnlinePageForOemBuildsOnly()
+		{
+			List<IActivator> unused = activators.Value;
+			string bin = NewFolder();
+			string called = Path.Combine(bin, "called");
+			File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$@\" > " + called + "\n");
+			System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+			string path = Environment.GetEnvironmentVariable("PATH");
+			Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+			try
+			{
+				new OnlineCommand().Run();
+				for (int i = 0; i < 50 && !File.Exists(called); i++)
+				{
+					System.Threading.Thread.Sleep(100);
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("PATH", path);
+			}
+
+			Assert.Equal("http://" + ResourceService.GetString("online"), File.ReadAllText(called).Trim());
+			Assert.Equal("Exclude", Evaluate("Oem", null));
+		}
+
+		#endregion
 	}
 }
