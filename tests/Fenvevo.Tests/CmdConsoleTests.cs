@@ -215,6 +215,18 @@ namespace Fenvevo.Tests
 		}
 
 		[Fact]
+		public void AWorkspaceFailureComesBackAsTheWorkspacesMessage()
+		{
+			List<string> shown = new List<string>();
+			int launches = Quiet.Launches.Count;
+
+			Assert.Equal(ResourceService.GetString("msg_invalid_folder_cmd"), Run(new[] { "/o", "quiet", "/w", "relative-folder" }, shown));
+
+			Assert.Equal(new[] { ResourceService.GetString("msg_invalid_folder_cmd") }, shown);
+			Assert.Equal(launches, Quiet.Launches.Count);
+		}
+
+		[Fact]
 		public void WithoutAWorkspaceSwitchATemporaryWorkspaceServesTheRunAndIsRemoved()
 		{
 			List<string> shown = new List<string>();
