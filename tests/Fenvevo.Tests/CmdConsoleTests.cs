@@ -118,35 +118,9 @@ namespace Fenvevo.Tests
 		{
 			Dictionary<string, string[]> args = (Dictionary<string, string[]>)typeof(FenvevoMain)
 				.GetMethod("processArgs", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { commandLine });
-			HashSet<Form> seen = new HashSet<Form>();
 			string result = null;
-			using (Timer timer = new Timer() { Interval = 100 })
-			{
-				timer.Tick += (s, e) =>
-				{
-					foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && !seen.Contains(f)).ToList())
-					{
-						seen.Add(form);
-						if (form.GetType().Name == "MessageBoxForm")
-						{
-							shown.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
-							form.Close();
-						}
-						else
-						{
-							answer(form);
-						}
-					}
-				};
-				timer.Start();
-				result = LaunchPad.Instance.Launchers["cmdconsole"].Launch(args, null);
-			}
+			shown.AddRange(OptionsTests.Answering(() => result = LaunchPad.Instance.Launchers["cmdconsole"].Launch(args, null), answer));
 			return result;
-		}
-
-		private static T Field<T>(object owner, string name)
-		{
-			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}
 
 		#endregion
@@ -199,8 +173,8 @@ namespace Fenvevo.Tests
 			Assert.Null(Run(new[] { "/w", workspace }, shown, form =>
 			{
 				Assert.IsType<OperationPanelDlg>(form);
-				listed = Field<ListBox>(form, "listBoxOperations").Items.Cast<object>().ToList();
-				Field<Button>(form, "buttonRun").PerformClick();
+				listed = OptionsTests.Get<ListBox>(form, "listBoxOperations").Items.Cast<object>().ToList();
+				OptionsTests.Get<Button>(form, "buttonRun").PerformClick();
 				shownAgain = form.Visible;
 				form.Close();
 			}));

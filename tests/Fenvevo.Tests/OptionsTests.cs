@@ -31,7 +31,7 @@ namespace Fenvevo.Tests
 
 		#region Helpers
 
-		static T Get<T>(object page, string field)
+		internal static T Get<T>(object page, string field)
 		{
 			return (T)page.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
 		}
@@ -42,20 +42,28 @@ namespace Fenvevo.Tests
 		}
 
 		/// <summary>
-		/// Runs the action while a timer closes (Cancel) every message box it opens; returns
-		/// the messages shown.
+		/// Runs the action while a timer closes (Cancel) every message box it opens and hands any
+		/// other window that shows to <paramref name="answer"/> once; returns the messages shown.
 		/// </summary>
-		internal static List<string> Answering(Action action)
+		internal static List<string> Answering(Action action, Action<Form> answer = null)
 		{
 			List<string> shown = new List<string>();
+			HashSet<Form> answered = new HashSet<Form>();
 			using (Timer timer = new Timer() { Interval = 50 })
 			{
 				timer.Tick += (s, e) =>
 				{
-					foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+					foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && answered.Add(f)).ToList())
 					{
-						shown.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-						box.Close();
+						if (form.GetType().Name == "MessageBoxForm")
+						{
+							shown.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
+							form.Close();
+						}
+						else if (answer != null)
+						{
+							answer(form);
+						}
 					}
 				};
 				timer.Start();

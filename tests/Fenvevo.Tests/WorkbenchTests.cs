@@ -332,36 +332,14 @@ namespace Fenvevo.Tests
 
 		#region The Help menu
 
-		/// <summary>Runs the command while a timer hands each window it opens to <paramref name="answer"/>.</summary>
-		private static void Answering(ICommand command, Action<Form> answer)
-		{
-			using (Timer timer = new Timer() { Interval = 100 })
-			{
-				timer.Tick += delegate
-				{
-					foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-					{
-						answer(open);
-					}
-				};
-				timer.Start();
-				command.Run();
-			}
-		}
-
-		private static T Field<T>(object owner, string name)
-		{
-			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-		}
-
 		[Fact]
 		public void AboutShowsTheProductVersion()
 		{
 			List<IActivator> unused = activators.Value;
 			string version = null;
-			Answering(new AboutCommand(), about =>
+			OptionsTests.Answering(new AboutCommand().Run, about =>
 			{
-				version = Field<Label>(about, "lblVersion").Text;
+				version = OptionsTests.Get<Label>(about, "lblVersion").Text;
 				about.Close();
 			});
 
@@ -372,10 +350,10 @@ namespace Fenvevo.Tests
 		public void DataCollectionChoiceIsKeptAcrossStartsAndTheEntryFollowsTheSwitch()
 		{
 			List<IActivator> unused = activators.Value;
-			Answering(new DataCollectionCommand(), dialog =>
+			OptionsTests.Answering(new DataCollectionCommand().Run, dialog =>
 			{
-				Field<RadioButton>(dialog, "radioYes").PerformClick();
-				Field<Button>(dialog, "btnOk").PerformClick();
+				OptionsTests.Get<RadioButton>(dialog, "radioYes").PerformClick();
+				OptionsTests.Get<Button>(dialog, "btnOk").PerformClick();
 			});
 			PropertyService.Load();
 
