@@ -532,14 +532,15 @@ namespace Fenvevo.Core.Workbench
 			{
 				// Any failure to start the browser is swallowed and only logged when debug logging
 				// is on.
+				string url = "http://" + ResourceService.GetString ("online");
 				// Mono hands a bare URL to no browser; there the desktop's opener is asked to.
 				if (Environment.OSVersion.Platform == PlatformID.Unix)
 				{
-					Process.Start ("xdg-open", "http://" + ResourceService.GetString ("online"));
+					Process.Start ("xdg-open", url);
 				}
 				else
 				{
-					Process.Start ("http://" + ResourceService.GetString ("online"));
+					Process.Start (url);
 				}
 			}
 			catch (Exception e)

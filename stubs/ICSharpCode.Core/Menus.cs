@@ -132,6 +132,12 @@ namespace ICSharpCode.Core
 			{
 				item.Text = StringParser.Parse(codon.Properties["label"]);
 			}
+			UpdateToolTip(item, codon);
+		}
+
+		/// <summary>Sets the item's tool tip from the codon's <c>tooltip</c>.</summary>
+		internal static void UpdateToolTip(ToolStripItem item, Codon codon)
+		{
 			if (codon.Properties.Contains("tooltip"))
 			{
 				item.ToolTipText = StringParser.Parse(codon.Properties["tooltip"]);

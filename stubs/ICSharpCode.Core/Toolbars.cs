@@ -162,10 +162,7 @@ namespace ICSharpCode.Core
 		/// <summary>Tool tip from the codon.</summary>
 		public virtual void UpdateText()
 		{
-			if (codon.Properties.Contains("tooltip"))
-			{
-				ToolTipText = StringParser.Parse(codon.Properties["tooltip"]);
-			}
+			CodonItem.UpdateToolTip(this, codon);
 		}
 	}
 
@@ -193,10 +190,7 @@ namespace ICSharpCode.Core
 		/// <summary>Tool tip from the codon.</summary>
 		public virtual void UpdateText()
 		{
-			if (codon.Properties.Contains("tooltip"))
-			{
-				ToolTipText = StringParser.Parse(codon.Properties["tooltip"]);
-			}
+			CodonItem.UpdateToolTip(this, codon);
 		}
 	}
 
