@@ -183,6 +183,9 @@ namespace Fenvevo.Core.Main
             CheckDotNet();
 
             Application.EnableVisualStyles();
+            // Mono sends every BackgroundWorker's events to the thread of the first WinForms
+            // context: this one, not the splash thread, which ends when the splash fades.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
 
             // The neutral strings must be registered before ResourceService.GetString is called
             // for the splash text and status lines.
@@ -375,6 +378,11 @@ namespace Fenvevo.Core.Main
                 }
 
                 return string.Empty;
+            }
+            catch (DllNotFoundException) when (hProcess == Process.GetCurrentProcess().Handle)
+            {
+                // No advapi32 (Mono on Linux): this process runs under the current account.
+                return WindowsIdentity.GetCurrent().Name;
             }
             catch (Exception ex)
             {

@@ -763,9 +763,10 @@ namespace Fenvevo.Core.Workbench
             // Save workspace after change it
             if (logger.IsDebugEnabled)
 				logger.Debug("start WorkbenchForm.Application_ApplicationExit()...");
-            // The workspace is saved before it is closed, then global properties are written.
+            // The workspace is saved before it is closed, then global properties are written. A
+            // command-line run never shows this window, so it leaves the workspace's views alone.
             CloseContent();
-            if (SaveWorkspace())
+            if (!Configuration.CommandLine && SaveWorkspace())
             {
 				if (logger.IsDebugEnabled)
 					logger.Debug("Configuration.SaveWorkspace()...");
@@ -2815,7 +2816,8 @@ namespace Fenvevo.Core.Workbench
 				QuickView qv = rootNode.Tag as QuickView;
 				if (qv.ViewType != QuickView.QV_TYPE_FOLDER)
 				{
-					tvQuickView.Nodes.Remove(sourceNode);
+					qv.FolderId = string.Empty;
+					sourceNode.Remove();
 					tvQuickView.Nodes.Insert(0, rootNode);
 				}
 			}

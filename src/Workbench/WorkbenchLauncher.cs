@@ -64,7 +64,19 @@ namespace Fenvevo.Core.Workbench
                     this.logger.Error("WorkbenchLauncher.Launch: the workbench was not built");
                     return null;
                 }
-                Application.Run(WorkbenchForm.Instance);
+                WorkbenchForm form = WorkbenchForm.Instance;
+                ApplicationContext context = new ApplicationContext(form);
+                // Mono raises Shown before the message loop starts; a window closed in it (Quit
+                // while the workspace refreshes) leaves the loop nothing to end on, so it ends here.
+                form.Shown += delegate
+                {
+                    if (form.IsDisposed)
+                    {
+                        context.MainForm = null;
+                        Application.Exit();
+                    }
+                };
+                Application.Run(context);
             }
             catch (Exception ex)
             {

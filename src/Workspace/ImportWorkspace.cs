@@ -66,9 +66,6 @@ namespace Fenvevo.Core.Workspace
                 logger.Debug("WorkspaceManager.ProcessImportWorkspace() sFileImport = " + sFileImport);
                 GlobalEventArgs bgwArgs = new GlobalEventArgs("ImportWorkspace");
                 bgwArgs["ImportFile"] = sFileImport;
-                // The worker starts before the dialog exists. ProgressChanged skips updates while
-                // frmImportProgress is null.
-                bgwImport.RunWorkerAsync(bgwArgs);
 
                 //show the updating progress dialog
                 if (frmImportProgress != null)
@@ -77,11 +74,12 @@ namespace Fenvevo.Core.Workspace
                     frmImportProgress.Dispose();
                     frmImportProgress = null;
                 }
-                // ShowDialog blocks until RunWorkerCompleted closes the dialog. That handler may
-                // already have disposed it and set the field to null before the using block ends.
+                // ShowDialog blocks until RunWorkerCompleted closes the dialog. The worker starts
+                // once the dialog is up, so that its events come back on this thread.
                 using (frmImportProgress = new ProgressDlg())
                 {
                     frmImportProgress.Text = ResourceService.GetString("import_ws_progress_title");
+                    frmImportProgress.Shown += delegate { bgwImport.RunWorkerAsync(bgwArgs); };
                     frmImportProgress.ShowDialog();
                 }
             	

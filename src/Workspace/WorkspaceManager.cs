@@ -1556,7 +1556,7 @@ namespace Fenvevo.Core.Workspace
 		internal string GetFeatureList(ArrayList features)
 		{
 			string sFeatures = "";
-			for (int i = 0; i < features.Count; i++)
+			for (int i = 0; features != null && i < features.Count; i++)
 			{
 				if (i == 0)
 				{

@@ -224,7 +224,43 @@ namespace Fenvevo.Tests
 			tree = Tree(form, "tvQuickView");
 			Assert.Equal(new[] { "New Folder", "New Folder/New View", "New View (2)" }, Names(tree.Nodes));
 			Assert.Equal("New View", form.SelectedQuickView.ViewName);
+
+			// Dropped on the "Quick Views" title, the folder's view goes to the root and stays there.
+			Call(form, "lblQuickView_DragDrop", new DragEventArgs(new DataObject(tree.Nodes[0].Nodes[0]), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
 			form.Close();
+			form = ShowWorkbench(workspace);
+			Assert.Equal(new[] { "New Folder", "New View (2)", "New View" }, Names(Tree(form, "tvQuickView").Nodes));
+			form.Close();
+		}
+
+		[Fact]
+		public void CommandLineRunLeavesTheWorkspacesQuickViewsAtExit()
+		{
+			string workspace = NewFolder();
+			WorkbenchForm form = ShowWorkbench(workspace);
+			ClosingMessageBoxes(() =>
+			{
+				form.AddQuickView(QuickView.QV_TYPE_DYNAMIC);
+				Application.DoEvents();
+			});
+			form.Close();
+			Configuration.CommandLine = true;
+			try
+			{
+				// The activator makes the window in command-line mode too; it is never shown.
+				UseWorkspace(workspace);
+				typeof(WorkbenchForm).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+				activators.Value.Single(a => a.GetType().Namespace == "Fenvevo.Core.Workbench").Start(noArgs);
+				made.Add(WorkbenchForm.Instance);
+				Call(WorkbenchForm.Instance, "Application_ApplicationExit", EventArgs.Empty);
+			}
+			finally
+			{
+				Configuration.CommandLine = false;
+			}
+
+			UseWorkspace(workspace);
+			Assert.Equal(1, Configuration.WorkspaceProperty.Get<int>("QVCount"));
 		}
 
 		#endregion

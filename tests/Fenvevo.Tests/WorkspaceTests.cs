@@ -38,7 +38,9 @@ namespace Fenvevo.Tests
 			Directory.CreateDirectory(root);
 			PropertyService.InitializeService(root, "FenvevoProperties");
 			PropertyService.Load();
-			PropertyService.Set("LoginUser", Environment.UserName);
+			// The login user as the start's verifyExecution reads it, so the owner checks meet it.
+			PropertyService.Set("LoginUser", typeof(Fenvevo.Core.Main.FenvevoMain).GetMethod("GetProcessUserName", BindingFlags.NonPublic | BindingFlags.Static)
+				.Invoke(null, new object[] { Process.GetCurrentProcess().Handle }));
 			new Fenvevo.Core.Workspace.Activator().Initialize(null);
 			WorkspaceManager.Instance.WorkspaceTemplatePath = TemplateFolder;
 			WorkspaceManager.Instance.CmdLineError = null;
@@ -338,6 +340,19 @@ namespace Fenvevo.Tests
 			Assert.True(File.Exists(Path.Combine(target, "garvezo.gdb")));
 			Assert.Equal("", Configuration.WorkspaceProperty.Get("ImportFile"));
 			Assert.Equal("", Knvws(target).Get("ImportFile"));
+			Assert.Equal("3.3", Knvws(target).Get("WBVersion"));
+			Assert.NotNull(Knvws(target).Get("FeaturesInstalled"));
+		}
+
+		[Fact]
+		public void Refresh_RunsBehindItsDialogAndSucceeds()
+		{
+			int result = 0;
+			// As the load calls it after a migration or import: features to refresh, none to clear out.
+			RunAnswering(() => result = Fenvevo.Core.Workspace.Migration.RefreshWorkspace.Instance.StartRefresh(new System.Collections.ArrayList { "Device" }));
+
+			Assert.Empty(messages);
+			Assert.Equal(Fenvevo.Core.Workspace.Migration.RefreshWorkspace.WS_REFRESH_SUCCESSFUL, result);
 		}
 
 		#endregion

@@ -153,9 +153,6 @@ namespace Fenvevo.Core.Workspace.Migration
                 GlobalEventArgs ge = new GlobalEventArgs("StartRefreshingWorkspace");
                 ge[FEATURE_LIST_TO_CLEAR_OUT] = featureListToClearOut;
                 ge[FEATURE_LIST_TO_REFRESH] = featureListToRefresh;
-                // The worker starts before the dialog is shown. Its completion handler closes the
-                // dialog, which is what ends ShowDialog below.
-                bgwRefresh.RunWorkerAsync(ge);
 
                 // Any dialog left from an earlier run is closed first so the field points only at
                 // the one for this run.
@@ -172,8 +169,18 @@ namespace Fenvevo.Core.Workspace.Migration
                 {
                     frmRefreshProgress.EnableCancelBtn(new RefreshProgressDlg.JobCancelledDelegate(this.CancelledRefresh));
                     frmRefreshProgress.Text = ResourceService.GetString("refresh_ws_progress_title");
-                    // Blocks the caller until the dialog closes. The worker's progress and
-                    // completion events run on this thread meanwhile.
+                    // The worker starts once the dialog is up; its completion handler closes the
+                    // dialog, which ends ShowDialog. Its progress and completion events run on
+                    // this thread meanwhile.
+                    frmRefreshProgress.Shown += delegate { bgwRefresh.RunWorkerAsync(ge); };
+                    // Quit in the cancel dialog exits the application. Mono cannot close this
+                    // dialog then, as the cancel dialog has disabled it; the result ends it once
+                    // the cancel dialog is gone.
+                    frmRefreshProgress.FormClosing += delegate(object sender, FormClosingEventArgs e)
+                    {
+                        if (e.CloseReason == CloseReason.ApplicationExitCall)
+                            frm.DialogResult = DialogResult.Cancel;
+                    };
                     frmRefreshProgress.ShowDialog();
                 }
                 // By now the completion handler has set refreshResult.
