@@ -30,7 +30,7 @@ namespace Fenvevo.Core.LoggingManager
 
             // Only the presence of the EnableExport key decides; a stored "False" still schedules
             // the job.
-            if (settings != null && settings["EnableExport"] != null)
+            if (settings != null && settings.Contains("EnableExport"))
             {
                 Hashtable parameters = new Hashtable();
                 CronSchedule schedule = new CronSchedule();

@@ -258,21 +258,21 @@ namespace Fenvevo.Core.Manager
                     this.txbPort.Text = prop["Port"];
                     this.txbUserId.Text = prop["UserId"];
 
-                    if (!string.IsNullOrEmpty(prop["Password"]))
+                    if (!prop["Password"].Equals(string.Empty))
                     {
                         byte[] data = Convert.FromBase64String(prop["Password"]);
                         this.txbPassword.Text = Encoding.Unicode.GetString(ProtectionService.Instance.DataProtector.Unprotect(data));
                     }
 
-                    if (prop["EnableSSL"] == "false")
+                    if (prop["EnableSSL"].ToString() == "false")
                     {
                         cmbSecurity.SelectedIndex = 0;
                     }
-                    else if (prop["EnableSSL"] == "true")
+                    else if (prop["EnableSSL"].ToString() == "true")
                     {
                         cmbSecurity.SelectedIndex = 1;
                     }
-                    else if (prop["EnableSSL"] == "starttls")
+                    else if (prop["EnableSSL"].ToString() == "starttls")
                     {
                         cmbSecurity.SelectedIndex = 2;
                     }

@@ -211,11 +211,12 @@ namespace ICSharpCode.Core
 						// A codon naming insertbefore or insertafter stands beside that codon of the path.
 						string before = codon.Properties["insertbefore"];
 						string after = codon.Properties["insertafter"];
-						if ((before != null || after != null) && node.Codons.Exists(c => c.Id == (before ?? after)))
+						string beside = before.Length > 0 ? before : after;
+						if (beside.Length > 0 && node.Codons.Exists(c => c.Id == beside))
 						{
 							node.Codons.Remove(codon);
-							int target = node.Codons.FindIndex(c => c.Id == (before ?? after));
-							node.Codons.Insert(before != null ? target : target + 1, codon);
+							int target = node.Codons.FindIndex(c => c.Id == beside);
+							node.Codons.Insert(before.Length > 0 ? target : target + 1, codon);
 						}
 					}
 				}

@@ -21,7 +21,7 @@ namespace ICSharpCode.Core
 			this.name = name;
 			this.properties = properties;
 			this.conditions = conditions;
-			id = properties["id"] ?? generatedId;
+			id = properties.Contains("id") ? properties["id"] : generatedId;
 		}
 
 		/// <summary>The add-in that declares the codon.</summary>

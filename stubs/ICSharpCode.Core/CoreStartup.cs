@@ -13,7 +13,6 @@ namespace ICSharpCode.Core
 	{
 		private readonly string applicationName;
 		private string configDirectory;
-		private string dataDirectory;
 		private string propertiesName;
 
 		/// <summary>Creates the start-up for <paramref name="applicationName"/>.</summary>
@@ -26,12 +25,6 @@ namespace ICSharpCode.Core
 			this.applicationName = applicationName;
 		}
 
-		/// <summary>The application name given to the constructor.</summary>
-		public string ApplicationName
-		{
-			get { return applicationName; }
-		}
-
 		/// <summary>Folder of the settings file; default <c>&lt;ApplicationData&gt;/&lt;ApplicationName&gt;</c>.</summary>
 		public string ConfigDirectory
 		{
@@ -40,13 +33,6 @@ namespace ICSharpCode.Core
 				return configDirectory ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), applicationName);
 			}
 			set { configDirectory = value; }
-		}
-
-		/// <summary>Folder of the application's data; default the application base directory.</summary>
-		public string DataDirectory
-		{
-			get { return dataDirectory ?? AppDomain.CurrentDomain.BaseDirectory; }
-			set { dataDirectory = value; }
 		}
 
 		/// <summary>Name of the settings file without <c>.xml</c>; default <c>&lt;ApplicationName&gt;Properties</c>.</summary>

@@ -196,18 +196,6 @@ namespace ICSharpCode.Core
 			UpdateText();
 		}
 
-		/// <summary>The codon the item was built from (null for plain items).</summary>
-		public Codon Codon
-		{
-			get { return codon; }
-		}
-
-		/// <summary>The caller the item was built for.</summary>
-		public object Caller
-		{
-			get { return caller; }
-		}
-
 		/// <summary>The codon's command, made on first use; null for plain items.</summary>
 		public ICommand Command
 		{

@@ -23,7 +23,7 @@ namespace ICSharpCode.Core
 		private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
 		/// <summary>
-		/// The string stored under <paramref name="key"/>; null when the key is missing or holds a
+		/// The string stored under <paramref name="key"/>; empty when the key is missing or holds a
 		/// nested bag. Setting null removes the key.
 		/// </summary>
 		public string this[string key]
@@ -34,7 +34,7 @@ namespace ICSharpCode.Core
 				{
 					object value;
 					values.TryGetValue(key, out value);
-					return value as string;
+					return value as string ?? string.Empty;
 				}
 			}
 			set

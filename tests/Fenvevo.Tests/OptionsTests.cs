@@ -215,6 +215,23 @@ namespace Fenvevo.Tests
 			Assert.Equal("http://update-server.example/", Get<TextBox>(new UpdateSettingsOptionNode(), "txbUpdateWebsite").Text);
 		}
 
+		[Fact]
+		public void ProxyAndMailPagesLoadSectionsThatLackKeys()
+		{
+			Properties proxy = new Properties();
+			proxy["UseProxyServer"] = "True";
+			proxy["RequiredAuthentication"] = "True";
+			proxy["BypassDomains"] = "intra.example";
+			PropertyService.Set(ProxySettingsOptionNode.PROPERTY_NAME, proxy);
+			Properties mail = new Properties();
+			mail["SenderAddress"] = "monitor@example.com";
+			PropertyService.Set(MailSettingsOptionNode.PROPERTY_NAME, mail);
+
+			// Each page reads on past the keys that are missing (no password, no security).
+			Assert.Equal("intra.example", Get<TextBox>(new ProxySettingsOptionNode(), "txtbxBypassDomains").Text);
+			Assert.Equal("monitor@example.com", Get<TextBox>(new MailSettingsOptionNode(), "txbSenderAddress").Text);
+		}
+
 		#endregion
 
 		#region Input checks
@@ -339,7 +356,7 @@ namespace Fenvevo.Tests
 				Assert.Equal(new[] { ResourceService.GetString("valid_port_msg") }, Answering(() => Get<Button>(dialog, "button1").PerformClick()));
 				Assert.True(dialog.Visible);
 				Assert.Equal("False", PropertyService.Get<Properties>(ProxySettingsOptionNode.PROPERTY_NAME, null)["UseProxyServer"]);
-				Assert.Null(PropertyService.Get<Properties>(UpdateSettingsOptionNode.PROPERTY_NAME, null)["UpdateSite"]);
+				Assert.Equal("", PropertyService.Get<Properties>(UpdateSettingsOptionNode.PROPERTY_NAME, null)["UpdateSite"]);
 
 				Set(mail, "txbPort", "25");
 				Assert.Empty(Answering(() => Get<Button>(dialog, "button1").PerformClick()));

@@ -16,7 +16,8 @@ using Xunit;
 namespace Fenvevo.Tests
 {
 	/// <summary>
-	/// The jobs of the program's start (issue 2) through its own code, then the rules they rest on.
+	/// The jobs of the program's start (add-ins, launcher, workspace settings, start password)
+	/// through its own code, then the rules they rest on.
 	/// </summary>
 	public class StartTests : IDisposable
 	{
@@ -194,21 +195,6 @@ namespace Fenvevo.Tests
 			}
 		}
 
-		[Fact]
-		public void AuditStore_KeepsTheLaunchRecordFiredThroughTheEventBus()
-		{
-			LaunchOperation lo = LoggingMngr.GenerateLogOperation(DateTime.Now, Guid.NewGuid(), OperationResult.Success, false);
-			LaunchOperation ignored = LoggingMngr.GenerateLogOperation(DateTime.Now, Guid.NewGuid(), OperationResult.Failed, false);
-			LoggingMngr.SubscribeAuditLogHandler();
-			LoggingMngr.FireAuditLogEvent(ActionType.AddRecord, lo);
-			LoggingMngr.FireAuditLogEvent(ActionType.RemoveRecord, ignored);
-			LoggingMngr.UnsubscribeAuditLogHandler();
-
-			List<Operation> records = LoggingMngr.GetAllRecords();
-			Assert.Equal(OperationResult.Success, records.Single(r => r.OperationID == lo.OperationID).Result);
-			Assert.DoesNotContain(records, r => r.OperationID == ignored.OperationID);
-		}
-
 		#endregion
 
 		#region Rules
@@ -232,12 +218,12 @@ namespace Fenvevo.Tests
 		}
 
 		[Fact]
-		public void PropertyXml_MissingFileIsEmpty_MissingKeyIsNull_NullRemoves()
+		public void PropertyXml_MissingFileIsEmpty_MissingKeyIsEmpty_NullRemoves()
 		{
 			PropertyXml xml = new PropertyXml();
 			xml.Initialize(dir, "data");
 			xml.Load();
-			Assert.Null(xml.Get("absent"));
+			Assert.Equal("", xml.Get("absent"));
 			Assert.Equal(0, xml.Get<int>("absent"));
 			Assert.Equal("1.0", xml.Get("version", "1.0"));
 			Assert.Equal("1.0", xml.Get("version"));

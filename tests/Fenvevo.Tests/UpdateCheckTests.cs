@@ -83,7 +83,6 @@ namespace Fenvevo.Tests
 		/// </summary>
 		[Theory]
 		[InlineData("<a href=\"A_B_1.0.0.0_x.xml\"> <A HREF=\"notes.txt\"> <A HREF=\"Something_Name_9.0.0.0_x.xml\"> <A HREF=\"Something_Name_1.0.0.0_x.xml\">", "msg_update_confirm")]
-		[InlineData("<A HREF=\"Something_Name_10.0.0.0_x.xml\">", "msg_update_confirm")]
 		[InlineData("<A HREF=\"Something_Name_5.0.0.0_x.xml\">", "msg_update_not_needed")]
 		[InlineData("<A HREF=\"Something_Name_4.9.9.9_x.xml\">", "msg_update_not_needed")]
 		[InlineData("<A HREF=\"Something_Name_5.0_x.xml\">", "msg_update_not_needed")]

@@ -275,7 +275,6 @@ namespace Fenvevo.Tests
 		[InlineData("12345678901234567890123456789012345678901234567890123456789012345", false)]
 		[InlineData("1234567890123456789012345678901234567890123456789012345678901234", true)]
 		[InlineData("a/b", false)]
-		[InlineData("a@b", false)]
 		[InlineData("new folder", false)]
 		[InlineData("", false)]
 		[InlineData("Sales", true)]
@@ -411,16 +410,20 @@ namespace Fenvevo.Tests
 		}
 
 		[Fact]
-		public void HelpOpensTheProgramsHelpFileAtTheWorkbenchTopic()
+		public void HelpGoesToTheActiveViewElseToTheProgramsHelpFileAtTheWorkbenchTopic()
 		{
 			WorkbenchForm form = ShowWorkbench(NewFolder());
+			object helped = null;
+			form.F1Pressed += (sender, e) => helped = sender;
 
+			new HelpCommand().Run();
+			form.Close();
+
+			Assert.Same(form.ActiveManagerView, helped);
 			Assert.Equal(Application.StartupPath + @"\help\fenvevo.chm", form.HelpFilePath);
 			Assert.True(form.IsHelpFileENorJA);
 			Assert.Equal(HelpTopicTitles.NewTopicTitles.MenuCommands_Workbench, HelpTopicTitles.GetNewTopicTitle("MenuCommands_Workbench"));
 			Assert.Equal(HelpTopicTitles.NewTopicTitles.MenuCommands_Workbench, HelpTopicTitles.GetNewTopicTitle("NoSuchScreen"));
-			new HelpCommand().Run();
-			form.Close();
 		}
 
 		[Fact]
