@@ -85,7 +85,7 @@ namespace ICSharpCode.Core
 			}
 		}
 
-		/// <summary>The string under <paramref name="key"/>, or null.</summary>
+		/// <summary>The string under <paramref name="key"/>, empty when it is missing.</summary>
 		public static string Get(string key)
 		{
 			return Current[key];

@@ -85,17 +85,23 @@ namespace Fenvevo.Tests
 		}
 
 		/// <summary>
-		/// A new main window on this thread (the activator's single instance is made again), shown
-		/// on a workspace.
+		/// A new main window on this thread (the activator's single instance is made again) on a
+		/// workspace, not shown yet.
 		/// </summary>
-		private static WorkbenchForm ShowWorkbench(string workspace)
+		private static WorkbenchForm NewWorkbench(string workspace)
 		{
 			List<IActivator> unused = activators.Value;
 			UseWorkspace(workspace);
 			typeof(WorkbenchForm).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			WorkbenchForm.InitializeWorkbench();
-			WorkbenchForm form = WorkbenchForm.Instance;
-			made.Add(form);
+			made.Add(WorkbenchForm.Instance);
+			return WorkbenchForm.Instance;
+		}
+
+		/// <summary>A new main window, shown on a workspace.</summary>
+		private static WorkbenchForm ShowWorkbench(string workspace)
+		{
+			WorkbenchForm form = NewWorkbench(workspace);
 			form.Show();
 			Application.DoEvents();
 			return form;
@@ -248,11 +254,7 @@ namespace Fenvevo.Tests
 			try
 			{
 				// The activator makes the window in command-line mode too; it is never shown.
-				UseWorkspace(workspace);
-				typeof(WorkbenchForm).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-				activators.Value.Single(a => a.GetType().Namespace == "Fenvevo.Core.Workbench").Start(noArgs);
-				made.Add(WorkbenchForm.Instance);
-				Call(WorkbenchForm.Instance, "Application_ApplicationExit", EventArgs.Empty);
+				Call(NewWorkbench(workspace), "Application_ApplicationExit", EventArgs.Empty);
 			}
 			finally
 			{

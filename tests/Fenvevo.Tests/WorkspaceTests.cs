@@ -16,6 +16,7 @@ using Fenvevo.Core.Launcher;
 using Fenvevo.Core.Services.Configuration;
 using Fenvevo.Core.Workspace;
 using Fenvevo.Core.Workspace.Gui;
+using Fenvevo.Core.Workspace.Migration;
 using Xunit;
 
 namespace Fenvevo.Tests
@@ -349,10 +350,10 @@ namespace Fenvevo.Tests
 		{
 			int result = 0;
 			// As the load calls it after a migration or import: features to refresh, none to clear out.
-			RunAnswering(() => result = Fenvevo.Core.Workspace.Migration.RefreshWorkspace.Instance.StartRefresh(new System.Collections.ArrayList { "Device" }));
+			RunAnswering(() => result = RefreshWorkspace.Instance.StartRefresh(new System.Collections.ArrayList { "Device" }));
 
 			Assert.Empty(messages);
-			Assert.Equal(Fenvevo.Core.Workspace.Migration.RefreshWorkspace.WS_REFRESH_SUCCESSFUL, result);
+			Assert.Equal(RefreshWorkspace.WS_REFRESH_SUCCESSFUL, result);
 		}
 
 		#endregion

@@ -66,7 +66,7 @@ namespace Fenvevo.Core.Services.Configuration
 		}
 
 		/// <summary>
-		/// Returns the string under key, or null.
+		/// Returns the string under key, empty when it is missing.
 		/// </summary>
 		public string Get(string key)
 		{
