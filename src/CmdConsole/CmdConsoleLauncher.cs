@@ -252,9 +252,10 @@ namespace Fenvevo.Core.CmdConsole
             catch (Exception e)
             {
                 // Exceptions become a localized message naming the operation, or naming the panel
-                // when no -o was given.
+                // when no -o was given; the workspace is closed as on the other failures.
                 logger.DebugFormat("Failed to start the operation:" + e.Message);
                 logger.DebugFormat(e.StackTrace);
+                WorkspaceManager.Instance.CloseWorkspace();
 
                 if ((operationArray == null) || (operationArray.Length == 0))
                 {
@@ -275,12 +276,12 @@ namespace Fenvevo.Core.CmdConsole
             // out correctly.
             if (System.Globalization.CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft)
             {
-                MessageBox.Show(null, String.Format(errorMsg),
+                MessageBox.Show(null, errorMsg,
                         Configuration.ProductLabel, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading);
             }
             else
             {
-                MessageBox.Show(null, String.Format(errorMsg),
+                MessageBox.Show(null, errorMsg,
                         Configuration.ProductLabel, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }

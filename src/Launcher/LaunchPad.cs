@@ -79,7 +79,7 @@ namespace Fenvevo.Core.Launcher
 						{
 							logger.DebugFormat("Launcher {0} has been built \n", (codon as ILauncher).Name);
 
-							if (!launchers.ContainsKey((codon as ILauncher).Name))
+							if (!launchers.ContainsKey((codon as ILauncher).Name.ToLowerInvariant()))
 							{
 								launchers.Add((codon as ILauncher).Name.ToLowerInvariant(), (codon as ILauncher));
 							}

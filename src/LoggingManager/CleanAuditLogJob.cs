@@ -10,7 +10,7 @@ using System.IO;
 namespace Fenvevo.Core.LoggingManager
 {
     /// <summary>
-    /// Scheduled job that may export all audit records to CSV and then always trims the store.
+    /// Scheduled job that may export all audit records to CSV and then trims the store.
     /// </summary>
     internal class CleanAuditLogJob : IJob
     {
@@ -40,7 +40,8 @@ namespace Fenvevo.Core.LoggingManager
                 exporter.ExportRecords();
             }
 
-            // Runs whether or not the export is enabled. ExpiredPeriod must be an integer string.
+            // Runs whether or not the export is enabled, but not after a failed export, which
+            // throws above. ExpiredPeriod must be an integer string.
             LoggingMngr.CleanStoreFile(Int32.Parse(property["ExpiredPeriod"]));
         }
 

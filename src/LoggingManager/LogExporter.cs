@@ -153,15 +153,17 @@ namespace Fenvevo.Core.LoggingManager
                         int j = 0;
                         foreach (string cell in item)
                         {
+                            // A double quote inside a cell is doubled, as CSV readers expect.
+                            string value = (cell ?? string.Empty).Replace(Quat, Quat + Quat);
                             if (j != item.Count - 1)
                             {
                                 // Each cell is wrapped in double quotes, with a comma between
                                 // cells and none after the last.
-                                record.Append(Quat + cell + Quat + separator);
+                                record.Append(Quat + value + Quat + separator);
                             }
                             else
                             {
-                                record.Append(Quat + cell + Quat);
+                                record.Append(Quat + value + Quat);
                             }
                             j++;
                         }
@@ -182,13 +184,14 @@ namespace Fenvevo.Core.LoggingManager
             }
             catch (Exception ex)
             {
-                // The control is hidden on failure too; the error is only logged and the caller is
-                // not told.
+                // The control is hidden on failure too; the error is logged and passed on to the
+                // caller.
                 if (progress != null)
                 {
                     progress.SetLoadingStyle(ProgressLoadingStyle.NoProgress);
                 }
                 logger.Error("LogExporter.ExportRecords() exception is caught:", ex);
+                throw;
             }
         }
 

@@ -243,11 +243,12 @@ namespace Fenvevo.Core.LoggingManager
 					if (value >= ele.Minimum && value <= ele.Maximum)
 					{
 						flagIsCorrect = true;
+						ele.Value = value;
 					}
 				} catch { }
 
-				// The typed text is reset to the committed Value, so rejected input does not stay
-				// visible.
+				// Valid text is committed above; the text is then reset to the Value, so rejected
+				// input does not stay visible.
 				ele.Text = ele.Value.ToString();
 			}
 			else flagIsCorrect = true;

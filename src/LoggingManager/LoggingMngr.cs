@@ -136,7 +136,7 @@ namespace Fenvevo.Core.LoggingManager
         {
             try
             {
-                _loggingRecords = _loggingRecords.Where(rec =>
+                _loggingRecords = GetAllRecords().Where(rec =>
                        rec.DateAndTime >= DateTime.Now.AddDays(-storedPeriod)).ToList();
 
                 CreateAuditLogFile();
@@ -271,8 +271,8 @@ namespace Fenvevo.Core.LoggingManager
                         FileSecurity fileSecurity = File.GetAccessControl(_targetFile);
 
                         fileSecurity.AddAccessRule(new FileSystemAccessRule(
-                            new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-                                                        FileSystemRights.FullControl,
+                            new SecurityIdentifier(WellKnownSidType.AuthenticatedUserSid, null),
+                                                        FileSystemRights.Modify,
                                                         AccessControlType.Allow));
 
                         File.SetAccessControl(_targetFile, fileSecurity);

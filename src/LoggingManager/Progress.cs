@@ -57,7 +57,7 @@ namespace Fenvevo.Core.LoggingManager
                     // NoProgress hides the whole control and its cancel button; ProgressDefined
                     // shows the bar, ProgressUndefined the label.
                     this.Visible = this.progressStyle != ProgressLoadingStyle.NoProgress;
-                    this.buttonCancel.Visible = this.Visible;
+                    this.buttonCancel.Visible = this.progressStyle != ProgressLoadingStyle.NoProgress;
 
                     this.progressBarLoading.Visible = (this.progressStyle == ProgressLoadingStyle.ProgressDefined);
                     this.labelLoading.Visible = (this.progressStyle == ProgressLoadingStyle.ProgressUndefined);

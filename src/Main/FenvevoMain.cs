@@ -15,6 +15,7 @@ using System.Runtime.InteropServices;
 
 using System.Security.Principal;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -120,10 +121,11 @@ namespace Fenvevo.Core.Main
             //log4net 초기값을 설정하기 위해 먼저 적용해야만 한다.
             InitLog();
 
+            // Subscribed first, so the Failed record of a short-path relaunch is kept.
+            LoggingMngr.SubscribeAuditLogHandler();
+
             //바로가기 링크가 아닌 실제 경로명으로 변경
             verifyShortName();
-
-            LoggingMngr.SubscribeAuditLogHandler();
 
             logger.Debug("##### FenvevoMain.Main() start #####");
 
@@ -141,16 +143,9 @@ namespace Fenvevo.Core.Main
 
             Dictionary<string, string[]> argDict = processArgs(argstr);
 
-            // Runs before the logging and culture setup below, which reads CurrentCulture into the
-            // UI culture and ResourceService.Language.
+            // Runs before the culture setup below, which reads CurrentCulture into the UI culture
+            // and ResourceService.Language.
             ChangeUICulture(argDict);
-
-            InitLog();
-            verifyShortName();
-
-            LoggingMngr.SubscribeAuditLogHandler();
-
-            logger.Debug("##### FenvevoMain.Main() start #####");
 
             // The core startup returned here is handed to ExtensionHandler.Initialize later, so
             // this call must come before add-ins load.
@@ -226,6 +221,7 @@ namespace Fenvevo.Core.Main
                 return;
             }
 
+            int exitCode = 0;
             try
             {
                 // Must run before the add-ins start, so that native libraries under lib\firebird
@@ -241,7 +237,8 @@ namespace Fenvevo.Core.Main
                 ExtensionHandler.StartAddins(argDict, new SplashUpdator());
 
                 // The Success record is written only after every add-in has started. A throw
-                // before this point skips it, and the failure is not logged.
+                // before this point skips it; the failure is logged below and ends the process
+                // with exit code 1.
                 LaunchOperation lo = LoggingMngr.GenerateLogOperation(
                         DateTime.Now, Guid.NewGuid(), OperationResult.Success,
                         ApplicationAuth.Instance.IsLocalPasswordUsed());
@@ -255,6 +252,8 @@ namespace Fenvevo.Core.Main
             }
             catch (Exception ex)
             {
+                logger.Error("FenvevoMain.Main()", ex);
+                exitCode = 1;
             }
 
             try
@@ -288,10 +287,10 @@ namespace Fenvevo.Core.Main
 
                 LoggingMngr.UnsubscribeAuditLogHandler();
 
-                logger.Debug("FenvevoMain.Main() System.Environment.Exit(0)...");
+                logger.Debug("FenvevoMain.Main() System.Environment.Exit(" + exitCode + ")...");
 
                 // Forces an exit even if foreground threads started by add-ins are still running.
-                System.Environment.Exit(0);
+                System.Environment.Exit(exitCode);
             }
             catch (Exception ex)
             {
@@ -374,7 +373,10 @@ namespace Fenvevo.Core.Main
                 // WindowsIdentity needs an unmanaged token, so get one
                 if (OpenProcessToken(hProcess, TOKEN_ACCESS.TOKEN_QUERY, ref tokenHandle))
                 {
-                    return new WindowsIdentity(tokenHandle).Name;
+                    using (WindowsIdentity identity = new WindowsIdentity(tokenHandle))
+                    {
+                        return identity.Name;
+                    }
                 }
 
                 return string.Empty;
@@ -382,7 +384,10 @@ namespace Fenvevo.Core.Main
             catch (DllNotFoundException) when (hProcess == Process.GetCurrentProcess().Handle)
             {
                 // No advapi32 (Mono on Linux): this process runs under the current account.
-                return WindowsIdentity.GetCurrent().Name;
+                using (WindowsIdentity identity = WindowsIdentity.GetCurrent())
+                {
+                    return identity.Name;
+                }
             }
             catch (Exception ex)
             {
@@ -479,7 +484,10 @@ namespace Fenvevo.Core.Main
                 {
                     //바로가기 링크 인경우
                     logger.Debug(String.Format("FenvevoMain.Main() ShortPath convertion: {0} to {1}", Application.ExecutablePath, pathName));
-                    Process.Start(pathName.ToString());
+                    // The switches go along, each quoted as the command line is read back.
+                    string[] args = Array.ConvertAll(Environment.GetCommandLineArgs(), arg =>
+                        "\"" + Regex.Replace(Regex.Replace(arg, "(\\\\*)\"", "$1$1\\\""), "(\\\\+)$", "$1$1") + "\"");
+                    Process.Start(pathName.ToString(), String.Join(" ", args, 1, args.Length - 1));
 
                     LaunchOperation lo = LoggingMngr.GenerateLogOperation(
                             DateTime.Now, Guid.NewGuid(), OperationResult.Failed,

@@ -255,7 +255,6 @@ namespace Fenvevo.Core.Manager
                 if (prop != null)
                 {
                     this.txbHost.Text = prop["Server"];
-                    this.txbPort.Text = prop["Port"];
                     this.txbUserId.Text = prop["UserId"];
 
                     if (!prop["Password"].Equals(string.Empty))
@@ -282,6 +281,8 @@ namespace Fenvevo.Core.Manager
                         // "false".
                         cmbSecurity.SelectedIndex = 0;
                     }
+                    // After the security mode, whose change to STARTTLS sets the port to 587.
+                    this.txbPort.Text = prop["Port"];
 
                     // This must run after user id and password are loaded. The checkbox is derived
                     // from them, and turning it off clears both fields.

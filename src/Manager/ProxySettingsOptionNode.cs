@@ -144,6 +144,10 @@ namespace Fenvevo.Core.Manager
 		/// </summary>
 		private void InitData()
 		{
+            // The order of each list is the order in which fields are checked, and the first
+            // failing one is flagged. They are built before the load, which can fail.
+            proxySettingsToCheck = new List<TextBox>() { txtbxHttpAddress, txtbxHttpsAddress, txtbxSocksAddress, txtbxBypassDomains };
+            authSettingsToCheck = new List<TextBox>() { txtbxUserName, txtbxPassword };
 			try
 			{
                 // The default makes a missing key yield an empty settings set rather than null.
@@ -215,10 +219,6 @@ namespace Fenvevo.Core.Manager
                     }
                 }
 
-                // The order of each list is the order in which fields are checked, and the first
-                // failing one is flagged.
-                proxySettingsToCheck = new List<TextBox>() { txtbxHttpAddress, txtbxHttpsAddress, txtbxSocksAddress, txtbxBypassDomains };
-                authSettingsToCheck = new List<TextBox>() { txtbxUserName, txtbxPassword };
 			}
 			catch(Exception ex)
 			{

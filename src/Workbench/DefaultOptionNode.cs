@@ -56,6 +56,7 @@ namespace Fenvevo.Core.Workbench
 		/// <param name="subItems">Child option nodes</param>
 		public DefaultOptionNode(string label, ArrayList subItems)
 		{
+			this.label = label;
 			// With a null list, no tree node or child list is made, so GetTreeNode returns null
 			// and Save reports failure.
 			if (subItems != null)

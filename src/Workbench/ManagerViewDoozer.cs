@@ -37,8 +37,8 @@ namespace Fenvevo.Core.Workbench
 			this.codon = codon;
 			if (codon.Properties.Contains("class"))
 			{
-				// A class that does not implement IManagerView gives null, yet subitems are still
-				// handed to AddChildNodes with that null parent.
+				// A class that does not implement IManagerView gives null, and its subitems are then
+				// left out.
 				IManagerView item = codon.AddIn.CreateObject (codon.Properties["class"]) as IManagerView;	
 				if (item != null)
 				{
@@ -65,7 +65,7 @@ namespace Fenvevo.Core.Workbench
 					item.TreeNodeData.Tag = item;
 				}
 
-				if (subItems != null && subItems.Count > 0)
+				if (item != null && subItems != null && subItems.Count > 0)
 				{
 					AddChildNodes (item, subItems);
 				}

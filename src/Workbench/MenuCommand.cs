@@ -132,9 +132,10 @@ namespace Fenvevo.Core.Workbench
 	{
 		public override void Run()
 		{
-			// No null check on the active view, unlike the other edit commands, so this requires
-			// an active manager view.
-			WorkbenchForm.Instance.ActiveManagerView.FocusQuickSearch();
+			if (WorkbenchForm.Instance.ActiveManagerView != null)
+			{
+				WorkbenchForm.Instance.ActiveManagerView.FocusQuickSearch();
+			}
 		}
 	}
 
@@ -179,8 +180,10 @@ namespace Fenvevo.Core.Workbench
     {
         public override void Run()
         {
-            OptionsDialog optDlg = new OptionsDialog();
-            optDlg.ShowDialog();
+            using (OptionsDialog optDlg = new OptionsDialog())
+            {
+                optDlg.ShowDialog();
+            }
         }
     }
 
@@ -348,8 +351,8 @@ namespace Fenvevo.Core.Workbench
             GlobalOmni.GlobalVar = "";
             omniTBox.Text = string.Empty;
             // The active view is matched by its ToString value, so only the device list and device
-            // map views are accepted.
-            if (WorkbenchForm.Instance.ActiveManagerView.ToString() != "Fenvevo.Device.Applications.DeviceInfo.DevicesManagerView" && WorkbenchForm.Instance.ActiveManagerView.ToString() != "Fenvevo.Device.Applications.DeviceMap.MapViewManagerView")
+            // map views are accepted; with no active view the same warning shows.
+            if (WorkbenchForm.Instance.ActiveManagerView == null || WorkbenchForm.Instance.ActiveManagerView.ToString() != "Fenvevo.Device.Applications.DeviceInfo.DevicesManagerView" && WorkbenchForm.Instance.ActiveManagerView.ToString() != "Fenvevo.Device.Applications.DeviceMap.MapViewManagerView")
             {
                 MessageBox.Show(WorkbenchForm.Instance, "The Omnibox feature can be accessed only in the Device view.", WorkbenchForm.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
@@ -516,6 +519,8 @@ namespace Fenvevo.Core.Workbench
             MethodInfo info = classTypes.GetMethod("Run");
             Object obj = System.Activator.CreateInstance(classTypes, null);
             info.Invoke(obj, null);
+            // Navigated: the search box closes.
+            Omnidlg.DialogResult = DialogResult.OK;
         }
 
         

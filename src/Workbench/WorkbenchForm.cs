@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 
@@ -1249,7 +1250,8 @@ namespace Fenvevo.Core.Workbench
             Dictionary<string, QuickView> tempQVFolders = new Dictionary<string, QuickView>();
 
             // Folders whose parent is not in the tree yet are set aside and retried in a recursive
-            // pass. A parent id that never shows up makes this recurse until the stack overflows.
+            // pass. When a pass places none of them, one whose parent is gone goes to the root, as
+            // views with an unknown folder do, and the rest are tried again.
             foreach (QuickView qv in lstQuickViewFolderTemp.Values)
             {
                 if (qv.FolderId != null && qv.FolderId.Length > 0)
@@ -1270,6 +1272,12 @@ namespace Fenvevo.Core.Workbench
                 }
             }
 
+            if (tempQVFolders.Count > 0 && tempQVFolders.Count == lstQuickViewFolderTemp.Count)
+            {
+                QuickView orphan = tempQVFolders.Values.FirstOrDefault(qv => !tempQVFolders.ContainsKey(qv.FolderId)) ?? tempQVFolders.Values.First();
+                AddTreeNodeToQVTree(null, orphan);
+                tempQVFolders.Remove(orphan.ViewID);
+            }
             if (tempQVFolders.Count > 0)
             {
                 AddQVFsToQVTree(tempQVFolders);
@@ -3454,9 +3462,9 @@ namespace Fenvevo.Core.Workbench
                     if (val < 0)
                     {
                         val = spcLeft.Panel1MinSize + 100;
-                        if (val >= spcMain.Width - spcMain.Panel2MinSize)
+                        if (val >= spcLeft.Height - spcLeft.Panel2MinSize)
                         {
-                            val = spcMain.Width - spcMain.Panel2MinSize - 1;
+                            val = spcLeft.Height - spcLeft.Panel2MinSize - 1;
                         }
                     }
 

@@ -636,6 +636,7 @@ namespace Fenvevo.Core.Workspace
 						return false;
 					}
 				}
+				return false;
 			}
 			/* if current worksoace is locked and it is not read only, there is another process currently using it. popup error message*/
 			int iLocked = CheckWorkspaceLocked(sWorkspace);
@@ -763,9 +764,17 @@ namespace Fenvevo.Core.Workspace
 				}
 				else
 				{
-					// CreateTempDB returns null if the copy fails, and that null is then stored as
-					// DBFullPath.
+					// CreateTempDB returns null if the copy fails; the workspace is then not loaded.
 					sDBFullPath = CreateTempDB(sDBFullPath);
+					if (sDBFullPath == null)
+					{
+						if (showError)
+						{
+							ShowErrorMessage(WORKSPACE_NOT_ENOUGHT_SPACE);
+						}
+						UnlockWorkspace();
+						return false;
+					}
 				}
 
 				if (sWBVersion != null && sWBVersion.Equals("3.3"))
@@ -1013,6 +1022,13 @@ namespace Fenvevo.Core.Workspace
 				UnlockWorkspace();
 				string sBackupPath = this.BackupWorkspace(Configuration.WorkspaceDirectory);
 				LockWorkspace();
+				if (sBackupPath == null)
+				{
+					// Without a whole backup a failed migration could not be undone, so none starts.
+					ShowErrorMessage(WORKSPACE_NOT_ENOUGHT_SPACE);
+					CloseWorkspace();
+					return MIGRATION_FAILED;
+				}
 				Migration.MigrateWorkspace workspaceMigrator = new Migration.MigrateWorkspace();
 				if (workspaceMigrator.StartMigration(sWBVersion))
 				{
@@ -1366,14 +1382,14 @@ namespace Fenvevo.Core.Workspace
 						System.IO.File.Delete(sTempDB);
 					}
 				}
+				// Cleared only here: after a failed copy the record of the temp copy stays, and
+				// LoadWorkspace's recovery branch copies it back next time.
+				Configuration.WorkspaceProperty.Set<string>("DBFullPath", String.Empty);
 			}
 			catch (Exception e)
 			{
 				logger.Debug("WorkspaceManager.CleanTempDB()", e);
 			}
-			// Runs even when the copy above failed, so the record of a still-existing temp copy is
-			// lost. LoadWorkspace's recovery branch then cannot find it.
-			Configuration.WorkspaceProperty.Set<string>("DBFullPath", String.Empty);
 			Configuration.SaveWorkspace();
 		}
 
@@ -1661,12 +1677,11 @@ namespace Fenvevo.Core.Workspace
 			{
 				String sDirName = Path.GetFileName(sSubDirFullPath);
 				String sDesSubDirFullPath = Path.Combine(sDesDirFullPath, sDirName);
-				CopyWholeDirectry(sSubDirFullPath, sDesSubDirFullPath, bOverwrite);
 				if (!Directory.Exists(sDesSubDirFullPath))
 				{
 					Directory.CreateDirectory(sDesSubDirFullPath);
 				}
-				bResult = CopyWholeDirectry(sSubDirFullPath, sDesSubDirFullPath, bOverwrite);
+				bResult = CopyWholeDirectry(sSubDirFullPath, sDesSubDirFullPath, bOverwrite) && bResult;
 			}
 			//Finally Copy all files of current directory
 			foreach (String sFullPath in Directory.GetFiles(sSrcDirFullPath))
@@ -1741,6 +1756,12 @@ namespace Fenvevo.Core.Workspace
 
 			logger.DebugFormat("WorkspaceManager.BackupWorkspace(): BackupFolder: {0}", sBackupPath);
 			logger.DebugFormat("WorkspaceManager.BackupWorkspace(): ended: Backup state: {0}", bResult);
+			if (!bResult)
+			{
+				// An incomplete backup could not restore the workspace: none is given.
+				DeleteWholeDirectry(sBackupPath, true);
+				return null;
+			}
 			return sBackupPath;
 		}
 		private bool RestoreWorkspace(string currentWSPath, string backupWSPath)
@@ -1843,10 +1864,10 @@ namespace Fenvevo.Core.Workspace
 					{
 						connection.Open();
 
-						// Restricting the schema to tableName returns the rows for that table's
+						// The restrictions are catalog, schema, table: the rows for that table's
 						// columns only. A schema error is logged and leaves result true, so the
 						// table then counts as valid.
-						DataTable columnSchema = connection.GetSchema("Columns", new string[] { tableName });
+						DataTable columnSchema = connection.GetSchema("Columns", new string[] { null, null, tableName });
 
 						foreach (object field in mandatoryFields)
 						{

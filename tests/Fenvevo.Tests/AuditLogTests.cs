@@ -139,6 +139,10 @@ namespace Fenvevo.Tests
             LoggingMngr.SubscribeAuditLogHandler();
             LoggingMngr.FireAuditLogEvent(ActionType.AddRecord, Launch(ageDays));
             LoggingMngr.UnsubscribeAuditLogHandler();
+            // As after a restart: the record is in the store, none in memory.
+            byte[] stored = File.ReadAllBytes(StoreFile);
+            LoggingMngr.CleanStoreFile(-1);
+            File.WriteAllBytes(StoreFile, stored);
 
             Assert.True(LoggingMngr.CleanStoreFile(periodDays));
 
@@ -146,10 +150,11 @@ namespace Fenvevo.Tests
         }
 
         [Theory]
-        [InlineData("False", "1", false, false, true)]
-        [InlineData(null, "1", true, false, false)]
-        [InlineData("True", "one", true, true, false)]
-        public void JobReadsItsSettings(string enableExport, string expiredPeriod, bool throws, bool exported, bool trimmed)
+        [InlineData("False", "1", false, false, false, true)]
+        [InlineData(null, "1", false, true, false, false)]
+        [InlineData("True", "one", false, true, true, false)]
+        [InlineData("True", "1", true, true, false, false)]
+        public void JobReadsItsSettings(string enableExport, string expiredPeriod, bool fileLocked, bool throws, bool exported, bool trimmed)
         {
             LoggingMngr.SubscribeAuditLogHandler();
             LoggingMngr.FireAuditLogEvent(ActionType.AddRecord, Launch(3));
@@ -157,11 +162,30 @@ namespace Fenvevo.Tests
             string file = Path.Combine(_dir, "AuditLog.csv");
             JobExecutionContext context = new JobExecutionContext(new JobDataMap(JobData(Settings(enableExport, file, expiredPeriod))));
 
-            Exception error = Record.Exception(() => new CleanAuditLogJob().Execute(context));
+            Exception error;
+            // A file another program holds cannot be written: nothing is exported, so nothing is removed.
+            using (fileLocked ? new FileStream(file, FileMode.Create, FileAccess.ReadWrite, FileShare.None) : null)
+            {
+                error = Record.Exception(() => new CleanAuditLogJob().Execute(context));
+            }
 
             Assert.Equal(throws, error != null);
-            Assert.Equal(exported, File.Exists(file));
+            Assert.Equal(exported, File.Exists(file) && new FileInfo(file).Length > 0);
             Assert.Equal(trimmed, LoggingMngr.GetAllRecords().Count == 0);
+        }
+
+        [Fact]
+        public void ProgressShownAfterItsStyleWasSetOffersCancel()
+        {
+            using (System.Windows.Forms.Form form = new System.Windows.Forms.Form())
+            {
+                Progress progress = new Progress();
+                form.Controls.Add(progress);
+                progress.SetLoadingStyle(ProgressLoadingStyle.ProgressDefined);
+                form.Show();
+
+                Assert.True(progress.Controls["buttonCancel"].Visible);
+            }
         }
     }
 }

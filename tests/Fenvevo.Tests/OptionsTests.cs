@@ -152,6 +152,8 @@ namespace Fenvevo.Tests
 			MailSettingsOptionNode page = new MailSettingsOptionNode();
 			Set(page, "txbHost", "smtp.example");
 			Get<ComboBox>(page, "cmbSecurity").SelectedIndex = 2;
+			Assert.Equal("587", Get<TextBox>(page, "txbPort").Text);
+			Set(page, "txbPort", "2525");
 			Get<CheckBox>(page, "cbRequireAuthentication").Checked = true;
 			Set(page, "txbUserId", "mailer");
 			Set(page, "txbPassword", "m41l");
@@ -161,7 +163,7 @@ namespace Fenvevo.Tests
 			Assert.NotEqual("m41l", PropertyService.Get<Properties>(MailSettingsOptionNode.PROPERTY_NAME, null)["Password"]);
 
 			MailSettingsOptionNode again = new MailSettingsOptionNode();
-			Assert.Equal("587", Get<TextBox>(again, "txbPort").Text);
+			Assert.Equal("2525", Get<TextBox>(again, "txbPort").Text);
 			Assert.Equal(2, Get<ComboBox>(again, "cmbSecurity").SelectedIndex);
 			Assert.True(Get<CheckBox>(again, "cbRequireAuthentication").Checked);
 			Assert.Equal("m41l", Get<TextBox>(again, "txbPassword").Text);
@@ -230,6 +232,16 @@ namespace Fenvevo.Tests
 			// Each page reads on past the keys that are missing (no password, no security).
 			Assert.Equal("intra.example", Get<TextBox>(new ProxySettingsOptionNode(), "txtbxBypassDomains").Text);
 			Assert.Equal("monitor@example.com", Get<TextBox>(new MailSettingsOptionNode(), "txbSenderAddress").Text);
+
+			// A stored password that cannot be read back (another profile's) stops the load, and the
+			// page still saves what the user enters.
+			proxy["Password"] = "AAAA";
+			PropertyService.Set(ProxySettingsOptionNode.PROPERTY_NAME, proxy);
+			ProxySettingsOptionNode page = new ProxySettingsOptionNode();
+			Set(page, "txtbxHttpAddress", "proxy.example");
+			Set(page, "txtbxUserName", "joe");
+			Set(page, "txtbxPassword", "Pr0xy secret");
+			Assert.True(page.Save());
 		}
 
 		#endregion

@@ -235,7 +235,23 @@ namespace Fenvevo.Tests
 			Call(form, "lblQuickView_DragDrop", new DragEventArgs(new DataObject(tree.Nodes[0].Nodes[0]), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
 			form.Close();
 			form = ShowWorkbench(workspace);
-			Assert.Equal(new[] { "New Folder", "New View (2)", "New View" }, Names(Tree(form, "tvQuickView").Nodes));
+			tree = Tree(form, "tvQuickView");
+			Assert.Equal(new[] { "New Folder", "New View (2)", "New View" }, Names(tree.Nodes));
+
+			// A folder whose parent folder is gone comes back at the root.
+			tree.SelectedNode = tree.Nodes[0];
+			ClosingMessageBoxes(() =>
+			{
+				Job(form, "AddQuickViewFolder");
+				Application.DoEvents();
+			});
+			string orphan = ((QuickView)tree.Nodes[0].Nodes[0].Tag).ViewID;
+			form.Close();
+			UseWorkspace(workspace);
+			Configuration.WorkspaceProperty.Get<Properties>(orphan, null)["ParentFolder"] = "QVF99";
+			Configuration.SaveWorkspace();
+			form = ShowWorkbench(workspace);
+			Assert.Equal(new[] { "New Folder", "New Folder (2)", "New View (2)", "New View" }, Names(Tree(form, "tvQuickView").Nodes));
 			form.Close();
 		}
 
@@ -408,6 +424,10 @@ namespace Fenvevo.Tests
 			WorkbenchForm form = ShowWorkbench(NewFolder());
 
 			Assert.Equal(1, ClosingMessageBoxes(() => new OmniBoxCommand().Run()));
+			// With no active view it warns the same, and Search does nothing.
+			form.ActiveManagerView = null;
+			Assert.Equal(1, ClosingMessageBoxes(() => new OmniBoxCommand().Run()));
+			new FindCommand().Run();
 			form.Close();
 		}
 

@@ -345,6 +345,32 @@ namespace Fenvevo.Tests
 			Assert.NotNull(Knvws(target).Get("FeaturesInstalled"));
 		}
 
+		/// <summary>
+		/// A workspace on a path with non-ASCII characters runs from a copy of its database in the
+		/// temp folder, copied back on close; when another program stops that copy, the record of
+		/// the temp copy stays for the next load.
+		/// </summary>
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void NonAsciiWorkspace_RunsFromATempCopyOfItsDatabase(bool heldAtClose)
+		{
+			string folder = NewWorkspaceFolder("wsé");
+			Close();
+			string db = Path.Combine(folder, "garvezo.gdb");
+			Assert.Null(Launch(folder));
+			string temp = Configuration.WorkspaceProperty.Get("DBFullPath");
+			Assert.StartsWith(Path.GetTempPath(), temp);
+
+			using (heldAtClose ? new FileStream(db, FileMode.Open, FileAccess.Read, FileShare.None) : null)
+			{
+				Close();
+			}
+
+			Assert.Equal(heldAtClose ? temp : "", Knvws(folder).Get("DBFullPath"));
+			Assert.Equal(heldAtClose, File.Exists(temp));
+		}
+
 		[Fact]
 		public void Refresh_RunsBehindItsDialogAndSucceeds()
 		{
@@ -401,6 +427,28 @@ namespace Fenvevo.Tests
 			Assert.False(WorkspaceManager.WS_LOADED);
 		}
 
+		[Fact]
+		public void Load_DoesNotMigrateWithoutAWholeBackup()
+		{
+			string folder = NewWorkspaceFolder("ws");
+			Close();
+			PropertyXml knvws = Knvws(folder);
+			knvws.Set("WBVersion", "3.2");
+			knvws.Save();
+			string notes = Path.Combine(folder, "notes.txt");
+			File.WriteAllText(notes, "kept");
+
+			// Another program holds a file of the workspace, so the backup cannot copy it.
+			using (new FileStream(notes, FileMode.Open, FileAccess.Read, FileShare.None))
+			{
+				Assert.Equal(ResourceService.GetString("ms_ws_out_of_memory"), Launch(folder));
+			}
+
+			Assert.False(WorkspaceManager.WS_LOADED);
+			Assert.Equal("3.2", Knvws(folder).Get("WBVersion"));
+			Assert.Equal("kept", File.ReadAllText(notes));
+		}
+
 		[Theory]
 		[InlineData("template", "msg_invalid_folder")]
 		[InlineData("long", "msg_ws_length_limit")]
@@ -420,15 +468,20 @@ namespace Fenvevo.Tests
 			Assert.False(WorkspaceManager.WS_LOADED);
 		}
 
-		[Fact]
-		public void Load_AddsManagementTypeToAnOutdatedDatabase()
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void Load_AddsManagementTypeToAnOutdatedDatabase(bool anotherTableHasIt)
 		{
 			string folder = NewWorkspaceFolder("ws");
 			Close();
 			using (FbConnection connection = Open(folder))
-			using (FbCommand command = new FbCommand("ALTER TABLE ACC_DEVICE DROP MANAGEMENT_TYPE", connection))
 			{
-				command.ExecuteNonQuery();
+				new FbCommand("ALTER TABLE ACC_DEVICE DROP MANAGEMENT_TYPE", connection).ExecuteNonQuery();
+				if (anotherTableHasIt)
+				{
+					new FbCommand("CREATE TABLE ACC_OTHER (MANAGEMENT_TYPE VARCHAR(64))", connection).ExecuteNonQuery();
+				}
 			}
 			Assert.False(HasManagementType(folder));
 

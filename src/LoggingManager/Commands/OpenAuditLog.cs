@@ -10,8 +10,10 @@ namespace Fenvevo.Core.LoggingManager.Commands
 		public override void Run()
 		{
 			// The dialog is modal, so Run returns only after the viewer closes.
-			LogVewer logVewer = new LogVewer();
-			logVewer.ShowDialog();
+			using (LogVewer logVewer = new LogVewer())
+			{
+				logVewer.ShowDialog();
+			}
 		}
 
 		#endregion

@@ -81,7 +81,23 @@ namespace Fenvevo.Core.LoggingManager.Gui
 				if (this.exportFileDialog.ShowDialog().Equals(DialogResult.OK))
 				{
 					LogExporter exporter = new LogExporter(this.exportFileDialog.FileName, _logRecords, this.progress);
-					exporter.ExportRecords();
+					try
+					{
+						exporter.ExportRecords();
+					}
+					catch (Exception exception)
+					{
+						// Nothing was exported: the reason is shown.
+						if (System.Globalization.CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft)
+						{
+							MessageBox.Show(this, exception.Message, ResourceService.GetString("res_export"), MessageBoxButtons.OK,
+											MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign | MessageBoxOptions.RtlReading);
+						}
+						else
+						{
+							MessageBox.Show(this, exception.Message, ResourceService.GetString("res_export"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+						}
+					}
 				}
 			}), this, null);
 		}
@@ -529,6 +545,7 @@ namespace Fenvevo.Core.LoggingManager.Gui
 
 		protected override void RemoveSortCore()
 		{
+			_isSorted = false;
 			_sortDirection = ListSortDirection.Ascending;
 			_sortProperty = null;
 		}

@@ -183,7 +183,6 @@ namespace Fenvevo.Core.Workbench.Gui {
 			this.Controls.Add(this.flowLayoutPanel);
 			this.MaximizeBox = false;
 			this.Name = "OptionsDialog";
-			this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.OptionsDialog_HelpRequested);
 			this.ResumeLayout(false);
 
 		}

@@ -202,8 +202,10 @@ namespace Fenvevo.Core.Workspace.Migration
             // calls Resume.
             bgwRefresh.Suspend();
             int nCancelResult = 0;
-            CancelRefreshDlg cancelRefreshDlg = new CancelRefreshDlg(bgwRefresh);
-            cancelRefreshDlg.ShowDialog();
+            using (CancelRefreshDlg cancelRefreshDlg = new CancelRefreshDlg(bgwRefresh))
+            {
+                cancelRefreshDlg.ShowDialog();
+            }
             
             if (nCancelResult != 0)
             {
