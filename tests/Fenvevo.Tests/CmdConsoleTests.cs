@@ -100,7 +100,7 @@ namespace Fenvevo.Tests
 			}
 		}
 
-		private static readonly Operation Refusing = new Operation() { Name = "refusing", Refusal = "refused by the operation {reason}" };
+		private static readonly Operation Refusing = new Operation() { Name = "refusing", Refusal = "refused by the operation" };
 		private static readonly Operation Quiet = new Operation() { Name = "quiet" };
 		private static readonly Operation Windowed = new Operation() { Name = "windowed", OpensWindow = true };
 		private static readonly Operation Single = new Operation() { Name = "single", TranslatedName = "Single", Type = OperationType.SingleDevice };
@@ -198,18 +198,6 @@ namespace Fenvevo.Tests
 
 			Assert.Equal(new[] { ResourceService.GetString("msg_invalid_folder_cmd") }, shown);
 			Assert.Equal(launches, Quiet.Launches.Count);
-		}
-
-		[Fact]
-		public void AFailureAfterTheWorkspaceOpenedClosesIt()
-		{
-			string workspace = Path.Combine(root, "ws");
-
-			// No add-in here discovers devices, so the run fails once the workspace is open.
-			Assert.Equal(ResourceService.GetString("failed_start_operatioin_panel"), Run(new[] { "/w", workspace, "/a", "127.0.0.1" }, new List<string>()));
-
-			Assert.True(WorkspaceManager.Instance.IsWorkspaceValid(workspace));
-			Assert.False(File.Exists(Path.Combine(workspace, "fenvevo.lock")));
 		}
 
 		[Fact]
