@@ -187,13 +187,5 @@ namespace Fenvevo.Core.Workbench.Gui {
 
 		}
 		#endregion
-
-		private void OptionsDialog_HelpRequested(object sender, HelpEventArgs hlpevent) {
-			if (WorkbenchForm.Instance.IsHelpFileENorJA) {
-				Help.ShowHelp(new Form(), WorkbenchForm.Instance.HelpFilePath, HelpNavigator.Topic, HelpTopicTitles.GetNewTopicTitle(this.GetType().Name));
-			} else {
-				Help.ShowHelp(new Form(), WorkbenchForm.Instance.HelpFilePath, HelpNavigator.Topic, HelpTopicTitles.GetOldTopicTitle(this.GetType().Name));
-			}
-		}
 	}
 }
