@@ -236,7 +236,7 @@ namespace Fenvevo.Core.Workbench
                 return false;
             }
 
-            if (WorkbenchForm.Instance.SelectedQuickView.ViewType == 0)
+            if (WorkbenchForm.Instance.SelectedQuickView.ViewType == QuickView.QV_TYPE_FOLDER)
             {
                 condition.Action = ICSharpCode.Core.ConditionFailedAction.Exclude;
                 return false;
@@ -270,7 +270,7 @@ namespace Fenvevo.Core.Workbench
                 return false;
             }
 
-            if (WorkbenchForm.Instance.SelectedQuickView.ViewType != 0)
+            if (WorkbenchForm.Instance.SelectedQuickView.ViewType != QuickView.QV_TYPE_FOLDER)
             {
                 condition.Action = ICSharpCode.Core.ConditionFailedAction.Exclude;
                 return false;
@@ -333,7 +333,7 @@ namespace Fenvevo.Core.Workbench
 
             QuickView qv = WorkbenchForm.Instance.SelectedQuickView;
 
-            if (qv != null && qv.ViewType == 2)
+            if (qv != null && qv.ViewType == QuickView.QV_TYPE_MANUAL)
             {
                 condition.Action = ICSharpCode.Core.ConditionFailedAction.Nothing;
                 return true;
@@ -362,7 +362,7 @@ namespace Fenvevo.Core.Workbench
 
             QuickView qv = WorkbenchForm.Instance.SelectedQuickView;
 
-            if (qv != null && qv.ViewType == 1)
+            if (qv != null && qv.ViewType == QuickView.QV_TYPE_DYNAMIC)
             {
                 condition.Action = ICSharpCode.Core.ConditionFailedAction.Nothing;
                 return true;
@@ -392,7 +392,7 @@ namespace Fenvevo.Core.Workbench
 
             QuickView qv = WorkbenchForm.Instance.SelectedQuickView;
 
-            if (qv != null && qv.ViewType == 2)
+            if (qv != null && qv.ViewType == QuickView.QV_TYPE_MANUAL)
             {
                 condition.Action = ICSharpCode.Core.ConditionFailedAction.Disable;
                 return false;
@@ -567,7 +567,7 @@ namespace Fenvevo.Core.Workbench
             {
                 if (WorkbenchForm.Instance.SelectedQuickView != null)
                 {
-                    if (WorkbenchForm.Instance.SelectedQuickView.ViewType == 0)
+                    if (WorkbenchForm.Instance.SelectedQuickView.ViewType == QuickView.QV_TYPE_FOLDER)
                     {
                         condition.Action = ICSharpCode.Core.ConditionFailedAction.Nothing;
                         return true;
@@ -613,7 +613,7 @@ namespace Fenvevo.Core.Workbench
             {
                 if (WorkbenchForm.Instance.SelectedQuickView != null)
                 {
-                    if (WorkbenchForm.Instance.SelectedQuickView.ViewType != 0)
+                    if (WorkbenchForm.Instance.SelectedQuickView.ViewType != QuickView.QV_TYPE_FOLDER)
                     {
                         condition.Action = ICSharpCode.Core.ConditionFailedAction.Nothing;
                         return true;

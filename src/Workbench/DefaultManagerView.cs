@@ -21,7 +21,7 @@ namespace Fenvevo.Core.Workbench
 		private TreeNode treeNode;
 		private string sData;
 		public DataRow dr;
-		private int nType = 1;
+		private int nType = MV_TYPE_VIEW;
 
 		/// <summary>
 		/// The tree images of a view without art of its own: a blank 16 x 16 image, the size of

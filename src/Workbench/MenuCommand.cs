@@ -196,7 +196,7 @@ namespace Fenvevo.Core.Workbench
 		{
 			// The argument selects the quick view type: 1 here for a dynamic view, 2 for a manual
 			// view below.
-			WorkbenchForm.Instance.AddQuickView(1);            
+			WorkbenchForm.Instance.AddQuickView(QuickView.QV_TYPE_DYNAMIC);
 		}
 	}
 
@@ -207,7 +207,7 @@ namespace Fenvevo.Core.Workbench
 	{
 		public override void Run()
 		{
-			WorkbenchForm.Instance.AddQuickView(2);
+			WorkbenchForm.Instance.AddQuickView(QuickView.QV_TYPE_MANUAL);
 		}
 	}
 	

@@ -1098,7 +1098,7 @@ namespace Fenvevo.Core.Workbench
             string sDefName;
             string sDefName1;
 
-            if (nType == 0)
+            if (nType == QuickView.QV_TYPE_FOLDER)
             {
                 sID = GenerateQuickViewID("QVF");
                 if (sSrcName != null)
@@ -1139,7 +1139,7 @@ namespace Fenvevo.Core.Workbench
             {
                 QuickView selqv = tvQuickView.SelectedNode.Tag as QuickView;
                 // A selected node with no QuickView tag throws here.
-                if (selqv.ViewType == 0)
+                if (selqv.ViewType == QuickView.QV_TYPE_FOLDER)
                 {
                     qv = new QuickView(sID, sName, selqv.ViewID, nType, mv);
                 }
@@ -1398,7 +1398,7 @@ namespace Fenvevo.Core.Workbench
                     // manual, Account dynamic, Host manual, Host dynamic.
                     InsertFirstQuickViewNode(nodes, tn, new String[] { FEATURE_DEVICE, "Account", "Account", "Host", "Host" }, new int[] { 1, 2, 1, 2, 1 });
                 }
-                else if (viewName == FEATURE_DEVICE && qvToInsert.ViewType == 1)
+                else if (viewName == FEATURE_DEVICE && qvToInsert.ViewType == QuickView.QV_TYPE_DYNAMIC)
                 {
                     InsertFirstQuickViewNode(nodes, tn, new String[] { "Account", "Account", "Host", "Host" }, new int[] { 2, 1, 2, 1 });
                 }
@@ -1406,7 +1406,7 @@ namespace Fenvevo.Core.Workbench
                 {
                     InsertFirstQuickViewNode(nodes, tn, new String[] { "Account", "Host", "Host" }, new int[] { 1, 2, 1 });
                 }
-                else if (viewName == "Account" && qvToInsert.ViewType == 1)
+                else if (viewName == "Account" && qvToInsert.ViewType == QuickView.QV_TYPE_DYNAMIC)
                 {
                     InsertFirstQuickViewNode(nodes, tn, new String[] { "Host", "Host" }, new int[] { 2, 1 });
                 }

@@ -97,7 +97,7 @@ namespace Fenvevo.Core.Workbench.Gui {
 		/// <param name="sender">イベントの送信元</param>
 		/// <param name="e">プレビューキーイベントのデータ</param>
 		private void TextBox_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e) {
-			if (e.KeyValue == 46) {	//Del
+			if (e.KeyValue == (int)Keys.Delete) {
 				// Marks Delete as input for the text box, so it is not handled as a command key
 				// first.
 				e.IsInputKey = true;
