@@ -2789,21 +2789,20 @@ namespace Fenvevo.Core.Workbench
                 this.StartPosition = FormStartPosition.Manual;
                 // Applied before the trees load, so the splitter distances are in place before
                 // content appears.
-                this.WindowState = (FormWindowState)propWorkbench.Get("WBWndState", FormWindowState.Normal);
+                this.WindowState = propWorkbench.Get("WBWndState", FormWindowState.Normal);
             }
             if (propWorkbench.Contains("WBWndBounds"))
             {
                 this.StartPosition = FormStartPosition.Manual;
-                Rectangle rec = (Rectangle)propWorkbench.Get("WBWndBounds", new Rectangle(100, 150, 890, 434));
-                this.Bounds = rec;
+                this.Bounds = propWorkbench.Get("WBWndBounds", new Rectangle(100, 150, 890, 434));
             }
             if (propWorkbench.Contains("WBWndSplitterDist"))
             {
-                spcMain.SplitterDistance = (int)propWorkbench.Get("WBWndSplitterDist", 189);
+                spcMain.SplitterDistance = propWorkbench.Get("WBWndSplitterDist", 189);
             }
             if (propWorkbench.Contains("WBWndLPnlSplitterDist"))
             {
-                spcLeft.SplitterDistance = (int)propWorkbench.Get("WBWndLPnlSplitterDist", 130);
+                spcLeft.SplitterDistance = propWorkbench.Get("WBWndLPnlSplitterDist", 130);
             }
         }
 

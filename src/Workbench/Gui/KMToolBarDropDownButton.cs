@@ -3,7 +3,6 @@
 namespace Fenvevo.Core.Workbench.Gui {
 	using System;
 	using System.Collections;
-	using System.Drawing;
 	using System.Windows.Forms;
 	using ICSharpCode.Core;
 
@@ -27,7 +26,7 @@ namespace Fenvevo.Core.Workbench.Gui {
 			this.subItems = subItems;
 
 			if (codon.Properties.Contains("icon")) {
-				Image = (Image)ResourceService.GetBitmap(codon.Properties["icon"]);
+				Image = ResourceService.GetBitmap(codon.Properties["icon"]);
 			}
 			if (subItems != null) {
 				foreach (object item in subItems) {

@@ -4,7 +4,6 @@ namespace Fenvevo.Core.Workbench.Gui {
 	using System;
 	using System.Windows.Forms;
 	using ICSharpCode.Core;
-	using System.Drawing;
 
 	/// <summary>
 	/// Represents a <see cref="ToolStripMenuItem" /> which fires <see cref="ICommand" />s.
@@ -217,7 +216,7 @@ namespace Fenvevo.Core.Workbench.Gui {
 				// The icon is loaded only once; while Image is set, later icon changes are not
 				// picked up.
 				if (Image == null && codon.Properties.Contains("icon")) {
-					Image = (Image)ResourceService.GetBitmap(codon.Properties["icon"]);
+					Image = ResourceService.GetBitmap(codon.Properties["icon"]);
 				}
 
 				Visible = GetVisible();

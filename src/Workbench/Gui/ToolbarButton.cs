@@ -56,7 +56,7 @@ namespace Fenvevo.Core.Workbench.Gui {
 			}
 
             if (Image == null && codon.Properties.Contains("icon")) {
-                Image = (Image)ResourceService.GetBitmap(codon.Properties["icon"]);
+                Image = ResourceService.GetBitmap(codon.Properties["icon"]);
 			}
 			
             // Runs after the command is attached, so its IsEnabled takes part in the first status.

@@ -59,7 +59,7 @@ namespace Fenvevo.Core.Workbench.Gui {
 			}
 
             if (Image == null && codon.Properties.Contains("icon")) {
-                Image = (Image)ResourceService.GetBitmap(codon.Properties["icon"]);
+                Image = ResourceService.GetBitmap(codon.Properties["icon"]);
 			}
 			
             // A new_control_caption tooltip set by UpdateStatus here is overwritten by UpdateText
