@@ -23,7 +23,6 @@ using log4net;
 using System.Net;
 using System.Text.RegularExpressions;
 using Fenvevo.Core.LoggingManager;
-using System.Data;
 using System.Runtime.InteropServices;
 
 using Fenvevo.Core.Proxy;
@@ -319,7 +318,6 @@ namespace Fenvevo.Core.Workbench
             if (Configuration.Oem)  // OEM
             {
                 //resource loading may cause some issue, so we invoke it inside try() to make sure it can always go through
-                ComponentResourceManager resources = new ComponentResourceManager(typeof(WorkbenchForm));
                 try
                 {
                     this.Icon = Core.Workbench.Resources.StringResource.oem;
@@ -1598,13 +1596,12 @@ namespace Fenvevo.Core.Workbench
                 if (char.IsDigit(space1[0]) && char.IsDigit(space2[0]))
                 {
                     long thisNumericChunk;
+                    long thatNumericChunk;
                     // A digit run too long for a long fails TryParse and is compared as text
                     // instead, so it never throws.
-                    if(long.TryParse(str1, out thisNumericChunk) && long.TryParse(str2, out thisNumericChunk))
+                    if(long.TryParse(str1, out thisNumericChunk) && long.TryParse(str2, out thatNumericChunk))
                     {
-                    long thisNumericChunk2 = long.Parse(str1);
-                    long thatNumericChunk = long.Parse(str2);
-                        result = thisNumericChunk2.CompareTo(thatNumericChunk);
+                        result = thisNumericChunk.CompareTo(thatNumericChunk);
                     }
                     else
                     {
@@ -2225,7 +2222,6 @@ namespace Fenvevo.Core.Workbench
         {
             // Get remote version
             string latestVersion = string.Empty;
-            DataSet dsUserConfig = new DataSet();
 
             // AllFiles is never cleared, so each update check adds to the list again.
             oldViewerPath = Directory.GetCurrentDirectory() + "\\..";
@@ -2336,7 +2332,6 @@ namespace Fenvevo.Core.Workbench
         /// <returns></returns>
         private string GetRemoteXMLVersion()
         {
-            WebClient client = new WebClient();
             string retVersion = string.Empty;
             string updateUrlVal = string.Empty;
             try
@@ -2346,8 +2341,6 @@ namespace Fenvevo.Core.Workbench
                 try
                 {
                     updateSettingsProp = PropertyService.Get(PROPERTY_NAME, new Properties());
-                    string rueConfigDir = PropertyService.ConfigDirectory;
-                    
                 }
                 catch { }
 
@@ -2392,7 +2385,6 @@ namespace Fenvevo.Core.Workbench
             {
                 logger.Error(ex.Message, ex);
             }
-            client.Dispose();
             return retVersion;
         }
 
@@ -2747,11 +2739,9 @@ namespace Fenvevo.Core.Workbench
             // Save Quick View Folder List to Workspace Properties
             GenerateQuickViewFolderList(tvQuickView.Nodes, lstQuickViewFolders);
             Configuration.WorkspaceProperty.Set("QVFCount", lstQuickViewFolders.Count);
-            int idx = 0;
             foreach (QuickView qv in lstQuickViewFolders.Values)
             {
                 Configuration.WorkspaceProperty.Set(qv.ViewID, qv.Properties);
-                idx++;
             }
         }
 
@@ -2770,11 +2760,9 @@ namespace Fenvevo.Core.Workbench
             // Save Quick View List to Workspace Properties
             GenerateQuickViewList(tvQuickView.Nodes, lstQuickViews);
             Configuration.WorkspaceProperty.Set<int>("QVCount", lstQuickViews.Count);
-            int idx = 0;
             foreach (QuickView qv in lstQuickViews.Values)
             {
                 Configuration.WorkspaceProperty.Set(qv.ViewID, qv.Properties);
-                idx++;
             }
         }
 
@@ -2819,13 +2807,12 @@ namespace Fenvevo.Core.Workbench
 			if (e.Data.GetDataPresent(typeof(TreeNode)))
 			{
 				TreeNode sourceNode = (TreeNode)e.Data.GetData(typeof(TreeNode));
-				TreeNode rootNode = sourceNode;
-				QuickView qv = rootNode.Tag as QuickView;
+				QuickView qv = sourceNode.Tag as QuickView;
 				if (qv.ViewType != QuickView.QV_TYPE_FOLDER)
 				{
 					qv.FolderId = string.Empty;
 					sourceNode.Remove();
-					tvQuickView.Nodes.Insert(0, rootNode);
+					tvQuickView.Nodes.Insert(0, sourceNode);
 				}
 			}
 		}
