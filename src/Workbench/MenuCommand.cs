@@ -300,7 +300,7 @@ namespace Fenvevo.Core.Workbench
 	/// </summary>
     public sealed class OmniBoxCommand : AbstractKMMenuCommand
     {
-        string[] arr;
+        string[] featureNames;
 
         private List<string> deviceList;
         private string deviceId;
@@ -358,11 +358,11 @@ namespace Fenvevo.Core.Workbench
                 return;
             }
             Uri uri = new Uri(Assembly.GetExecutingAssembly().CodeBase);
-            string Addpath = Path.GetDirectoryName(uri.LocalPath);
-            Addpath += "\\GARVEZOFeatures.xml";
+            string featuresPath = Path.GetDirectoryName(uri.LocalPath);
+            featuresPath += "\\GARVEZOFeatures.xml";
             // ReadXml adds into the same data set on every run, so the feature list is loaded
             // again each time the command runs.
-            ds.ReadXml(Addpath); 
+            ds.ReadXml(featuresPath);
             deviceList = WorkbenchForm.Instance.ActiveManagerView.SelectedItemIds;
             // The first selected id is kept; having more than one device selected is rejected
             // later, in the click handler.
@@ -375,17 +375,17 @@ namespace Fenvevo.Core.Workbench
                 MessageBox.Show(WorkbenchForm.Instance, "Please select a device before accessing Omnibox search feature.", WorkbenchForm.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
-            arr = new string[ds.Tables[0].Rows.Count];
+            featureNames = new string[ds.Tables[0].Rows.Count];
             for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
             {
                 // Column 1 of each feature row is the name offered for autocomplete and matched
                 // against the typed text.
-                arr[i] = ds.Tables[0].Rows[i][1].ToString();
+                featureNames[i] = ds.Tables[0].Rows[i][1].ToString();
             }
                  
            
             // AddRange appends, so suggestions accumulate across repeated runs of this command.
-            omniTBox.AutoCompleteCustomSource.AddRange(arr);
+            omniTBox.AutoCompleteCustomSource.AddRange(featureNames);
             omniTBox.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
             omniTBox.AutoCompleteSource = AutoCompleteSource.CustomSource;
 
@@ -407,7 +407,7 @@ namespace Fenvevo.Core.Workbench
 
             // The typed text must equal a known feature name, ignoring case, before any lookup is
             // attempted.
-            bool exist = Array.Exists(arr, delegate(string element) { return element.ToLower() == searchElement.ToLower(); });
+            bool exist = Array.Exists(featureNames, delegate(string element) { return element.ToLower() == searchElement.ToLower(); });
             if (!exist)
             {
                 MessageBox.Show(WorkbenchForm.Instance, "The section entered for navigation search does not exist. Please change the navigation criteria.", WorkbenchForm.Instance.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -64,8 +64,8 @@ namespace Fenvevo.Core.Workbench
 
         private Point pntQVMouseDown = new Point(-1, -1);
 
-        private bool bQVDraging = false;
-        private bool bLVDraging = false;
+        private bool bQVDragging = false;
+        private bool bLVDragging = false;
         private TreeNode tvNodeDragOverHighlight;
 
         private ContextMenuStrip cmenuQuickView;
@@ -369,9 +369,9 @@ namespace Fenvevo.Core.Workbench
             {
                 return;
             }
-            logger.Debug("WorkbenForm: Start InitializeWorkbench()");
+            logger.Debug("WorkbenchForm: Start InitializeWorkbench()");
             instance = new WorkbenchForm();
-            logger.Debug("WorkbenForm: End InitializeWorkbench()");
+            logger.Debug("WorkbenchForm: End InitializeWorkbench()");
         }
 
         #endregion
@@ -2840,7 +2840,7 @@ namespace Fenvevo.Core.Workbench
         /// </summary>
         private void tvQuickView_BeforeSelect(object sender, TreeViewCancelEventArgs e)
         {
-            if (bLVDraging)
+            if (bLVDragging)
             {
                 return;
             }
@@ -2859,7 +2859,7 @@ namespace Fenvevo.Core.Workbench
 
         private void tvQuickView_AfterSelect(object sender, TreeViewEventArgs e)
         {
-            if (bLVDraging)
+            if (bLVDragging)
             {
                 return;
             }
@@ -3011,7 +3011,7 @@ namespace Fenvevo.Core.Workbench
 
         private void tvQuickView_MouseMove(object sender, MouseEventArgs e)
         {
-            if (bQVDraging || bLVDraging)
+            if (bQVDragging || bLVDragging)
             {
                 return;
             }
@@ -3033,7 +3033,7 @@ namespace Fenvevo.Core.Workbench
             if (tn != null)
             {
                 // drag this quick view node
-                bQVDraging = true;
+                bQVDragging = true;
                 tvQuickView.DoDragDrop(tn, DragDropEffects.Copy | DragDropEffects.Move);
             }
         }
@@ -3044,13 +3044,13 @@ namespace Fenvevo.Core.Workbench
             pntQVMouseDown.X = -1;
             pntQVMouseDown.Y = -1;
 
-            bQVDraging = false;
-            bLVDraging = false;
+            bQVDragging = false;
+            bLVDragging = false;
         }
 
         private void tvQuickView_DragOver(object sender, DragEventArgs e)
         {
-            bLVDraging = false;
+            bLVDragging = false;
             e.Effect = DragDropEffects.None;
             Point targetPoint = new Point(e.X, e.Y);
             targetPoint = tvQuickView.PointToClient(targetPoint);
@@ -3125,7 +3125,7 @@ namespace Fenvevo.Core.Workbench
                     tvNodeDragOverHighlight.BackColor = Color.LightSteelBlue;
                 }
             }
-            else if (e.Data.GetData(typeof(List<string>)) is List<string> lstPrintPrivateKeys)
+            else if (e.Data.GetData(typeof(List<string>)) is List<string>)
             {
                 // dragging from ag manager view
                 QuickView qvTarget = tnTarget.Tag as QuickView;
@@ -3139,7 +3139,7 @@ namespace Fenvevo.Core.Workbench
                     e.Effect = DragDropEffects.None;
                     return;
                 }
-                bLVDraging = true;
+                bLVDragging = true;
                 e.Effect = DragDropEffects.Copy;
                 if (tvNodeDragOverHighlight != null && tvNodeDragOverHighlight != tnTarget && tvNodeDragOverHighlight.BackColor != tvMgnView.BackColor)
                 {
@@ -3155,8 +3155,8 @@ namespace Fenvevo.Core.Workbench
 
         private void tvQuickView_DragDrop(object sender, DragEventArgs e)
         {
-            bQVDraging = false;
-            bLVDraging = false;
+            bQVDragging = false;
+            bLVDragging = false;
             // find target quick view
             Point targetPoint = new Point(e.X, e.Y);
             targetPoint = tvQuickView.PointToClient(targetPoint);
@@ -3246,13 +3246,13 @@ namespace Fenvevo.Core.Workbench
 
         private void tvQuickView_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
-            Point ptCrrsor = new Point(Cursor.Position.X + 1, Cursor.Position.Y);
+            Point ptCursor = new Point(Cursor.Position.X + 1, Cursor.Position.Y);
 
             tvQuickView.SelectedNode = e.Node;
 
             if (e.Button == MouseButtons.Right)
             {
-                cmenuQuickView.Show(ptCrrsor);
+                cmenuQuickView.Show(ptCursor);
             }
         }
 
@@ -3261,8 +3261,8 @@ namespace Fenvevo.Core.Workbench
             pntQVMouseDown.X = e.X;
             pntQVMouseDown.Y = e.Y;
 
-            bQVDraging = false;
-            bLVDraging = false;
+            bQVDragging = false;
+            bLVDragging = false;
         }
 
         #endregion

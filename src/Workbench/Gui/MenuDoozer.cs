@@ -25,9 +25,9 @@ namespace Fenvevo.Core.Workbench.Gui
 		public object BuildItem(object caller, Codon codon, ArrayList subItems)
 		{
 			string type     = codon.Properties.Contains("type")          ? codon.Properties["type"]     : "Item";
-			// The item is lazy only when loadclasslazy is exactly "false"; a missing attribute or
-			// any other value gives false.
-			bool   loadLazy = codon.Properties ["loadclasslazy"] == "false" ? true : false;
+			// The command is made at once only when loadclasslazy is exactly "false"; a missing
+			// attribute or any other value leaves it to the first use.
+			bool   createCommand = codon.Properties ["loadclasslazy"] == "false";
 			switch (type) {
 				case "Separator" :
 					return new MenuSeparator(codon, caller);
@@ -39,13 +39,13 @@ namespace Fenvevo.Core.Workbench.Gui
 					return new MenuItemCheckGroup (codon, caller, subItems);
 
 				case "Item" :
-					return new MenuItem(codon, caller, loadLazy);
+					return new MenuItem(codon, caller, createCommand);
 				
 				case "Command" :
-					return new MenuCommand(codon, caller, loadLazy);
+					return new MenuCommand(codon, caller, createCommand);
 
 				case "CommandCheck" :
-					return new MenuCommandCheck(codon, caller, loadLazy);
+					return new MenuCommandCheck(codon, caller, createCommand);
 
 				case "Menu":
 					Gui.Menu menu = new Gui.Menu (codon, caller);

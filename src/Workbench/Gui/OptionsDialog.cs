@@ -111,20 +111,20 @@ namespace Fenvevo.Core.Workbench.Gui {
 
 		void optionsDialogHelpEventHandler(object sender, System.Windows.Forms.HelpEventArgs e) {
 			IOptionNode node = getOptionNode("");
-			string tpcs = null;
+			string helpTopic = null;
 			if (node != null) {
-				tpcs = node.HelpTopic;
+				helpTopic = node.HelpTopic;
 			}
 			// When there is no node topic, the topic title is built from the dialog's type name,
 			// in the format chosen by the help file kind.
-			if (tpcs == null) {
+			if (helpTopic == null) {
 				if (WorkbenchForm.Instance.IsHelpFileENorJA) {
-					tpcs = HelpTopicTitles.GetNewTopicTitle(this.GetType().Name);
+					helpTopic = HelpTopicTitles.GetNewTopicTitle(this.GetType().Name);
 				} else {
-					tpcs = HelpTopicTitles.GetOldTopicTitle(this.GetType().Name);
+					helpTopic = HelpTopicTitles.GetOldTopicTitle(this.GetType().Name);
 				}
 			}
-			System.Windows.Forms.Help.ShowHelp(new Form(), WorkbenchForm.Instance.HelpFilePath, HelpNavigator.Topic, tpcs);
+			System.Windows.Forms.Help.ShowHelp(new Form(), WorkbenchForm.Instance.HelpFilePath, HelpNavigator.Topic, helpTopic);
 		}
 
 		/// <summary>

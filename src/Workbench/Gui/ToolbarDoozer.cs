@@ -21,7 +21,7 @@ namespace Fenvevo.Core.Workbench.Gui
 		{
 			// Toolbar items default to Button, whereas menu items default to Item.
 			string type     = codon.Properties.Contains("type")            ? codon.Properties["type"]     : "Button";		
-			bool   loadLazy = codon.Properties ["loadclasslazy"] == "false" ? true : false;
+			bool   createCommand = codon.Properties ["loadclasslazy"] == "false";
 
 			switch (type) {
 				case "Separator" :
@@ -37,7 +37,7 @@ namespace Fenvevo.Core.Workbench.Gui
 					return new ToolbarStripButton(codon, caller);
 
 				case "Item" :
-					return new ToolBarCommand(codon, caller, loadLazy);
+					return new ToolBarCommand(codon, caller, createCommand);
 
 				case "ComboBox" :
 					return new ToolBarComboBox(codon, caller);
