@@ -1394,23 +1394,23 @@ namespace Fenvevo.Core.Workbench
                     // The pairs are tried in order and the first one found sets the insert point.
                     // For a manual Device view the candidates are Device dynamic, then Account
                     // manual, Account dynamic, Host manual, Host dynamic.
-                    InsertFirstQuickViewNode(nodes, tn, new String[] { FEATURE_DEVICE, "Account", "Account", "Host", "Host" }, new int[] { 1, 2, 1, 2, 1 });
+                    InsertFirstQuickViewNode(nodes, tn, new String[] { FEATURE_DEVICE, "Account", "Account", "Host", "Host" }, new int[] { QuickView.QV_TYPE_DYNAMIC, QuickView.QV_TYPE_MANUAL, QuickView.QV_TYPE_DYNAMIC, QuickView.QV_TYPE_MANUAL, QuickView.QV_TYPE_DYNAMIC });
                 }
                 else if (viewName == FEATURE_DEVICE && qvToInsert.ViewType == QuickView.QV_TYPE_DYNAMIC)
                 {
-                    InsertFirstQuickViewNode(nodes, tn, new String[] { "Account", "Account", "Host", "Host" }, new int[] { 2, 1, 2, 1 });
+                    InsertFirstQuickViewNode(nodes, tn, new String[] { "Account", "Account", "Host", "Host" }, new int[] { QuickView.QV_TYPE_MANUAL, QuickView.QV_TYPE_DYNAMIC, QuickView.QV_TYPE_MANUAL, QuickView.QV_TYPE_DYNAMIC });
                 }
                 else if (viewName == "Account" && qvToInsert.ViewType == QuickView.QV_TYPE_MANUAL)
                 {
-                    InsertFirstQuickViewNode(nodes, tn, new String[] { "Account", "Host", "Host" }, new int[] { 1, 2, 1 });
+                    InsertFirstQuickViewNode(nodes, tn, new String[] { "Account", "Host", "Host" }, new int[] { QuickView.QV_TYPE_DYNAMIC, QuickView.QV_TYPE_MANUAL, QuickView.QV_TYPE_DYNAMIC });
                 }
                 else if (viewName == "Account" && qvToInsert.ViewType == QuickView.QV_TYPE_DYNAMIC)
                 {
-                    InsertFirstQuickViewNode(nodes, tn, new String[] { "Host", "Host" }, new int[] { 2, 1 });
+                    InsertFirstQuickViewNode(nodes, tn, new String[] { "Host", "Host" }, new int[] { QuickView.QV_TYPE_MANUAL, QuickView.QV_TYPE_DYNAMIC });
                 }
                 else if (viewName == "Host" && qvToInsert.ViewType == QuickView.QV_TYPE_MANUAL)
                 {
-                    InsertFirstQuickViewNode(nodes, tn, new String[] { "Host" }, new int[] { 1 });
+                    InsertFirstQuickViewNode(nodes, tn, new String[] { "Host" }, new int[] { QuickView.QV_TYPE_DYNAMIC });
                 }
                 else
                 {
