@@ -237,35 +237,35 @@ namespace Fenvevo.Core.Workbench
         {
             get
             {
-                Control ftn = null;
-                IntPtr ptrF;
+                Control ctlFocus = null;
+                IntPtr ptrFocus;
                 try
                 {
-                    ptrF = GetFocus();
+                    ptrFocus = GetFocus();
                 }
                 catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
                 {
                     // No user32 under Mono: follow the controls that hold the focus down to the
                     // focused one (null when none has it).
-                    for (ftn = this; ftn != null && !ftn.Focused; )
+                    for (ctlFocus = this; ctlFocus != null && !ctlFocus.Focused; )
                     {
                         Control inner = null;
-                        foreach (Control ctl in ftn.Controls)
+                        foreach (Control ctl in ctlFocus.Controls)
                         {
                             if (ctl.ContainsFocus)
                             {
                                 inner = ctl;
                             }
                         }
-                        ftn = inner;
+                        ctlFocus = inner;
                     }
-                    return ftn;
+                    return ctlFocus;
                 }
-                if (ptrF != IntPtr.Zero)
+                if (ptrFocus != IntPtr.Zero)
                 {
-                    ftn = Control.FromHandle(ptrF);
+                    ctlFocus = Control.FromHandle(ptrFocus);
                 }
-                return ftn;
+                return ctlFocus;
             }
         }
 
