@@ -317,7 +317,7 @@ namespace Fenvevo.Core.Workspace
 
 			// The template is copied without overwrite, so files already in the folder are kept.
 			// Overwrite failures also end up here and are reported as lack of space.
-			if (CopyWholeDirectry(WorkspaceTemplatePath, sNewWorkspacePath, false) == false)
+			if (CopyWholeDirectory(WorkspaceTemplatePath, sNewWorkspacePath, false) == false)
 			{
 				ShowErrorMessage(WORKSPACE_NOT_ENOUGHT_SPACE);
 				return;
@@ -1033,7 +1033,7 @@ namespace Fenvevo.Core.Workspace
 				if (workspaceMigrator.StartMigration(sWBVersion))
 				{
 					// Passing true here deletes the backup folder itself as well as its contents.
-					DeleteWholeDirectry(sBackupPath, true);
+					DeleteWholeDirectory(sBackupPath, true);
 				}
 				else
 				{
@@ -1041,9 +1041,9 @@ namespace Fenvevo.Core.Workspace
 					CloseWorkspace();
 					// False empties the workspace folder but keeps it, so the backup can be copied
 					// back into the same path.
-					DeleteWholeDirectry(Configuration.WorkspaceDirectory, false);
+					DeleteWholeDirectory(Configuration.WorkspaceDirectory, false);
 					RestoreWorkspace(Configuration.WorkspaceDirectory, sBackupPath);
-					DeleteWholeDirectry(sBackupPath, true);
+					DeleteWholeDirectory(sBackupPath, true);
 					return MIGRATION_FAILED;
 				}
 
@@ -1634,7 +1634,7 @@ namespace Fenvevo.Core.Workspace
 			return false;
 		}
 
-		private bool DeleteWholeDirectry(String sDirFullPath, Boolean bDeleteContentOnly)
+		private bool DeleteWholeDirectory(String sDirFullPath, Boolean bDeleteContentOnly)
 		{
 			if (!Directory.Exists(sDirFullPath))
 			{
@@ -1646,7 +1646,7 @@ namespace Fenvevo.Core.Workspace
 				//First Deleting all sub folders & their sub-folders/files recursively
 				foreach (String sSubDirFullPath in Directory.GetDirectories(sDirFullPath))
 				{
-					DeleteWholeDirectry(sSubDirFullPath, true);
+					DeleteWholeDirectory(sSubDirFullPath, true);
 				}
 				//Finally Deleting all files of current folder
 				foreach (String sFullPath in Directory.GetFiles(sDirFullPath))
@@ -1660,12 +1660,12 @@ namespace Fenvevo.Core.Workspace
 			}
 			catch (Exception e)
 			{
-				logger.Debug("WorkspaceManager.DeleteWholeDirectry()", e);
+				logger.Debug("WorkspaceManager.DeleteWholeDirectory()", e);
 				bResult = false;
 			}
 			return bResult;
 		}
-		private bool CopyWholeDirectry(String sSrcDirFullPath, String sDesDirFullPath, bool bOverwrite)
+		private bool CopyWholeDirectory(String sSrcDirFullPath, String sDesDirFullPath, bool bOverwrite)
 		{
 			if (!Directory.Exists(sSrcDirFullPath))
 			{
@@ -1681,7 +1681,7 @@ namespace Fenvevo.Core.Workspace
 				{
 					Directory.CreateDirectory(sDesSubDirFullPath);
 				}
-				bResult = CopyWholeDirectry(sSubDirFullPath, sDesSubDirFullPath, bOverwrite) && bResult;
+				bResult = CopyWholeDirectory(sSubDirFullPath, sDesSubDirFullPath, bOverwrite) && bResult;
 			}
 			//Finally Copy all files of current directory
 			foreach (String sFullPath in Directory.GetFiles(sSrcDirFullPath))
@@ -1702,7 +1702,7 @@ namespace Fenvevo.Core.Workspace
 				}
 				catch (Exception e)
 				{
-					logger.Debug("WorkspaceManager.CopyWholeDirectry()", e);
+					logger.Debug("WorkspaceManager.CopyWholeDirectory()", e);
 					bResult = false;
 				}
 			}
@@ -1752,14 +1752,14 @@ namespace Fenvevo.Core.Workspace
 				sBackupPath = System.IO.Path.Combine(sTempPath, sTempWSPath + i.ToString("0000"));
 			}
 			Directory.CreateDirectory(sBackupPath);
-			bool bResult = CopyWholeDirectry(sourceWSPath, sBackupPath, true);
+			bool bResult = CopyWholeDirectory(sourceWSPath, sBackupPath, true);
 
 			logger.DebugFormat("WorkspaceManager.BackupWorkspace(): BackupFolder: {0}", sBackupPath);
 			logger.DebugFormat("WorkspaceManager.BackupWorkspace(): ended: Backup state: {0}", bResult);
 			if (!bResult)
 			{
 				// An incomplete backup could not restore the workspace: none is given.
-				DeleteWholeDirectry(sBackupPath, true);
+				DeleteWholeDirectory(sBackupPath, true);
 				return null;
 			}
 			return sBackupPath;
@@ -1767,7 +1767,7 @@ namespace Fenvevo.Core.Workspace
 		private bool RestoreWorkspace(string currentWSPath, string backupWSPath)
 		{
 			logger.Debug("WorkspaceManager.RestoreWorkspace(): started");
-			Boolean bResult = CopyWholeDirectry(backupWSPath, currentWSPath, true);
+			Boolean bResult = CopyWholeDirectory(backupWSPath, currentWSPath, true);
 			logger.DebugFormat("WorkspaceManager.RestoreWorkspace(): ended: Restore state: {0}", bResult);
 			return true;
 		}
