@@ -1634,7 +1634,7 @@ namespace Fenvevo.Core.Workspace
 			return false;
 		}
 
-		private bool DeleteWholeDirectory(String sDirFullPath, Boolean bDeleteContentOnly)
+		private bool DeleteWholeDirectory(String sDirFullPath, Boolean bDeleteDirItself)
 		{
 			if (!Directory.Exists(sDirFullPath))
 			{
@@ -1653,7 +1653,7 @@ namespace Fenvevo.Core.Workspace
 				{
 					File.Delete(sFullPath);
 				}
-				if (bDeleteContentOnly)
+				if (bDeleteDirItself)
 				{
 					Directory.Delete(sDirFullPath);
 				}
