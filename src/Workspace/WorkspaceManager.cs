@@ -55,7 +55,7 @@ namespace Fenvevo.Core.Workspace
 		internal const int WORKSPACE_NEWER_WORKSPACE = 13;
 		internal const int WORKSPACE_INVALID_FOLDER_CMD = 14;
 		internal const int WORKSPACE_CONTAINS_OUTDATED_DB = 15;
-		internal const int WORKSPACE_NOT_ENOUGHT_SPACE = 16;
+		internal const int WORKSPACE_NOT_ENOUGH_SPACE = 16;
 
 		public const string WS_HISTORY_PROP = "WORKSPACE_HISTORY";
 		public const string FEATURE_DEVICE = "Device";
@@ -319,7 +319,7 @@ namespace Fenvevo.Core.Workspace
 			// Overwrite failures also end up here and are reported as lack of space.
 			if (CopyWholeDirectory(WorkspaceTemplatePath, sNewWorkspacePath, false) == false)
 			{
-				ShowErrorMessage(WORKSPACE_NOT_ENOUGHT_SPACE);
+				ShowErrorMessage(WORKSPACE_NOT_ENOUGH_SPACE);
 				return;
 			}
 
@@ -564,7 +564,7 @@ namespace Fenvevo.Core.Workspace
 			messageTable.Add(WORKSPACE_LIMITATION, "msg_ws_limitation");
 			messageTable.Add(WORKSPACE_SPECIAL_CHAR, "msg_ws_special_char");
 			messageTable.Add(WORKSPACE_NEWER_WORKSPACE, "msg_ws_newer_ws");
-			messageTable.Add(WORKSPACE_NOT_ENOUGHT_SPACE, "ms_ws_out_of_memory");
+			messageTable.Add(WORKSPACE_NOT_ENOUGH_SPACE, "ms_ws_out_of_memory");
 			// In command-line mode the message is stored for the caller instead of shown.
 			if (Configuration.CommandLine == true)
 			{
@@ -770,7 +770,7 @@ namespace Fenvevo.Core.Workspace
 					{
 						if (showError)
 						{
-							ShowErrorMessage(WORKSPACE_NOT_ENOUGHT_SPACE);
+							ShowErrorMessage(WORKSPACE_NOT_ENOUGH_SPACE);
 						}
 						UnlockWorkspace();
 						return false;
@@ -1025,7 +1025,7 @@ namespace Fenvevo.Core.Workspace
 				if (sBackupPath == null)
 				{
 					// Without a whole backup a failed migration could not be undone, so none starts.
-					ShowErrorMessage(WORKSPACE_NOT_ENOUGHT_SPACE);
+					ShowErrorMessage(WORKSPACE_NOT_ENOUGH_SPACE);
 					CloseWorkspace();
 					return MIGRATION_FAILED;
 				}
