@@ -334,7 +334,7 @@ namespace Fenvevo.Core.Workspace
 			pProperty.Initialize(sNewWorkspacePath, "knvws");
 			pProperty.Load();
 			pProperty.Set<bool>("NewWorkspace", bNewWorkspace);
-			pProperty.Set<string>("WBVersion", "3.3");
+			pProperty.Set<string>("WBVersion", WorkspaceConst.WS_VERSION_CURRENT);
 			pProperty.Set<string>("FeaturesInstalled", GetFeatureList(Configuration.FeaturesInstalled));
 			if (sImportFullName != null && sImportFullName.Length > 0)
 			{
@@ -679,7 +679,7 @@ namespace Fenvevo.Core.Workspace
 
 			// Versions are compared as strings with culture rules, e.g. "3.4" > "3.3", and a null
 			// version counts as older and needs migration.
-			if (sWBVersion != null && String.Compare(sWBVersion, "3.3") > 0)
+			if (sWBVersion != null && String.Compare(sWBVersion, WorkspaceConst.WS_VERSION_CURRENT) > 0)
 			{
 				PropertyService.Set("workspace.dir", string.Empty);
 				if (showError)
@@ -692,7 +692,7 @@ namespace Fenvevo.Core.Workspace
 			// When showError is false the caller is a quick or background load that must not
 			// prompt. A workspace needing migration, a pending import or a feature change is
 			// therefore refused and unlocked instead.
-			if (sWBVersion == null || String.Compare(sWBVersion, "3.3") < 0)
+			if (sWBVersion == null || String.Compare(sWBVersion, WorkspaceConst.WS_VERSION_CURRENT) < 0)
 			{
 				//Migration is needed. Only when shutting down, a workspace must be opened without migration.
 				if (showError == false)
@@ -777,7 +777,7 @@ namespace Fenvevo.Core.Workspace
 					}
 				}
 
-				if (sWBVersion != null && sWBVersion.Equals("3.3"))
+				if (sWBVersion != null && sWBVersion.Equals(WorkspaceConst.WS_VERSION_CURRENT))
 				{// since the work space is valid, iterate the tables and ensure all the required fields are there. else update the db
 					if (!IsValidTable(sDBFullPath, "ACC_DEVICE", new ArrayList { "MANAGEMENT_TYPE" }))
 					{
@@ -962,13 +962,13 @@ namespace Fenvevo.Core.Workspace
 				Configuration.SaveWorkspace();
 				int iRet = Migration.RefreshWorkspace.Instance.StartRefresh(featuresToAddByRefresh);
 
-				if (iRet == 1)
+				if (iRet == Migration.RefreshWorkspace.WS_REFRESH_SUCCESSFUL)
 				{
 					Configuration.WorkspaceProperty.Set<string>("FeaturesInstalled", WorkspaceManager.Instance.GetFeatureList(Configuration.FeaturesInstalled));
 					Configuration.WorkspaceProperty.Set<bool>("RefreshCancelled", false);
 					Configuration.SaveWorkspace();
 				}
-				else if (iRet == -2)
+				else if (iRet == Migration.RefreshWorkspace.WS_REFRESH_CANCELLED)
 				{
 					Application.Exit();
 				}
@@ -990,7 +990,7 @@ namespace Fenvevo.Core.Workspace
 		private int MigrateWorkspace()
 		{
 			string sWBVersion = Configuration.WorkspaceProperty.Get("WBVersion");
-			if (sWBVersion == null || String.Compare(sWBVersion, "3.3") < 0)
+			if (sWBVersion == null || String.Compare(sWBVersion, WorkspaceConst.WS_VERSION_CURRENT) < 0)
 			{
 				//Migration is needed
 				if (!Configuration.CommandLine)
@@ -1047,7 +1047,7 @@ namespace Fenvevo.Core.Workspace
 					return MIGRATION_FAILED;
 				}
 
-				Configuration.WorkspaceProperty.Set<string>("WBVersion", "3.3");
+				Configuration.WorkspaceProperty.Set<string>("WBVersion", WorkspaceConst.WS_VERSION_CURRENT);
 				Configuration.SaveWorkspace();
 				return MIGRATION_SUCCESSFUL;
 			}
@@ -1622,7 +1622,7 @@ namespace Fenvevo.Core.Workspace
 			// Only a workspace already at version "3.3" is checked for the missing column. Older
 			// ones are handled by migration, and a failed property load leaves the version empty
 			// and skips the check.
-			if (version.Equals("3.3"))
+			if (version.Equals(WorkspaceConst.WS_VERSION_CURRENT))
 			{
 				if (!IsValidTable(sourceWsPath, "ACC_DEVICE", new ArrayList { "MANAGEMENT_TYPE" }))
 				{
