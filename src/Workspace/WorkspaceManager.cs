@@ -1145,7 +1145,7 @@ namespace Fenvevo.Core.Workspace
 						MessageBox.Show(ResourceService.GetString("msg_db_not_found"), sApplicationName,
 										MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					}
-					return bResult = false;
+					return false;
 				}
 				else
 				{

@@ -27,9 +27,8 @@ namespace Fenvevo.Core.Workspace.Gui
             bgwRefresh = workerRefresh;
             // The "label_refresh_ws_cancelled" resource takes the product label as its {0}
             // argument.
-            string sLable = string.Format(ResourceService.GetString("label_refresh_ws_cancelled"),
+            this.labelCancelRefresh.Text = string.Format(ResourceService.GetString("label_refresh_ws_cancelled"),
                                     Configuration.ProductLabel);
-            this.labelCancelRefresh.Text = sLable;
             // we are not using new/open workspace buttons in command line mode
             if (Configuration.CommandLine)
             {

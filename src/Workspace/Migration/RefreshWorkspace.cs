@@ -201,15 +201,9 @@ namespace Fenvevo.Core.Workspace.Migration
             // The worker stays paused while the modal cancel dialog is open. Its Continue button
             // calls Resume.
             bgwRefresh.Suspend();
-            int nCancelResult = 0;
             using (CancelRefreshDlg cancelRefreshDlg = new CancelRefreshDlg(bgwRefresh))
             {
                 cancelRefreshDlg.ShowDialog();
-            }
-            
-            if (nCancelResult != 0)
-            {
-                return true;
             }
             return false;
         }
