@@ -186,8 +186,8 @@ namespace Fenvevo.Core.Workspace
 		{
 			// first we try to get the last workspace directory.
 			string sPrevwsDir = PropertyService.Get("workspace.dir");
-			Properties ws_proper = PropertyService.Get<Properties>(WS_HISTORY_PROP, new Properties());
-			String ws0 = ws_proper["Workspace0"];
+			Properties wsHistory = PropertyService.Get<Properties>(WS_HISTORY_PROP, new Properties());
+			String ws0 = wsHistory["Workspace0"];
 			if (!String.IsNullOrEmpty(ws0))
 			{
 				sPrevwsDir = ws0;
@@ -1285,29 +1285,29 @@ namespace Fenvevo.Core.Workspace
 			// Command-line runs and temporary workspaces never enter the recent list.
 			if (Configuration.CommandLine == false && WS_TEMPORARY == false)
 			{
-				Properties ws_proper = PropertyService.Get<Properties>(WS_HISTORY_PROP, new Properties());
-				ArrayList arryClone = new ArrayList();
+				Properties wsHistory = PropertyService.Get<Properties>(WS_HISTORY_PROP, new Properties());
+				ArrayList otherWorkspaces = new ArrayList();
 				// Keys are read as Workspace0..Count-1, which assumes the history holds only
 				// consecutive WorkspaceN entries. The current path is removed from wherever it
 				// was, so it is never listed twice.
-				for (int i = 0; i < ws_proper.Count; i++)
+				for (int i = 0; i < wsHistory.Count; i++)
 				{
 					String key = "Workspace" + i;
-					String ws = ws_proper[key];
+					String ws = wsHistory[key];
 					if (ws != sWorkspace)
 					{
-						arryClone.Add(ws_proper[key]);
+						otherWorkspaces.Add(wsHistory[key]);
 					}
 				}
 				// (1) add the load last ws directory to the list
-				ws_proper["Workspace0"] = sWorkspace;
+				wsHistory["Workspace0"] = sWorkspace;
 
 				// (2) save the rearranged directory path list
-				for (int i = 0; i < arryClone.Count; i++)
+				for (int i = 0; i < otherWorkspaces.Count; i++)
 				{
 					String key = "Workspace" + (i + 1);
 					// keep Workspace0 to be the latest
-					ws_proper[key] = (String)(arryClone[i]);
+					wsHistory[key] = (String)(otherWorkspaces[i]);
 					// Together with Workspace0 this keeps at most six entries, Workspace0 to
 					// Workspace5. Older entries at higher keys are not removed.
 					if (i == 4) // only store the first 5 elements
@@ -1778,20 +1778,20 @@ namespace Fenvevo.Core.Workspace
 
 			string sTempDBFullPath = null;
 			string sTempPath = Path.GetTempPath();
-			string filenameWithoutEx = Path.GetFileNameWithoutExtension("garvezo.gdb");
-			string ex = Path.GetExtension("garvezo.gdb");
+			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension("garvezo.gdb");
+			string extension = Path.GetExtension("garvezo.gdb");
 			int i = 1;
-			string temName = new StringBuilder().Append(filenameWithoutEx).Append(i).Append(ex).ToString();
+			string tempName = new StringBuilder().Append(fileNameWithoutExtension).Append(i).Append(extension).ToString();
 			//get a none exist dbName temp;
-			sTempDBFullPath = System.IO.Path.Combine(sTempPath, temName);
+			sTempDBFullPath = System.IO.Path.Combine(sTempPath, tempName);
 			// Picks the first free name of the form garvezo1.gdb, garvezo2.gdb and so on in the temp
 			// folder. The copy uses overwrite false, so a file that appears meanwhile makes it
 			// fail and return null.
 			while (File.Exists(sTempDBFullPath))
 			{
 				i++;
-				temName = new StringBuilder().Append(filenameWithoutEx).Append(i).Append(ex).ToString();
-				sTempDBFullPath = System.IO.Path.Combine(sTempPath, temName);
+				tempName = new StringBuilder().Append(fileNameWithoutExtension).Append(i).Append(extension).ToString();
+				sTempDBFullPath = System.IO.Path.Combine(sTempPath, tempName);
 			}
 
 			// copy db to temp directory
