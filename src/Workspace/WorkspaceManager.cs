@@ -898,9 +898,9 @@ namespace Fenvevo.Core.Workspace
 			ArrayList featuresToClearOut = new ArrayList();
 			for (int i = 0; i < featuresToRefresh.Count; i++)
 			{
-				if (!featuresOfPlugins.Contains((string)featuresToRefresh[i]))
+				if (!featuresOfPlugins.Contains(featuresToRefresh[i]))
 				{
-					featuresToClearOut.Add((string)featuresToRefresh[i]);
+					featuresToClearOut.Add(featuresToRefresh[i]);
 				}
 			}
 			if (featuresToClearOut.Count > 0)
@@ -939,16 +939,16 @@ namespace Fenvevo.Core.Workspace
 			}
 			for (int i = 0; i < featuresToRefresh.Count; i++)
 			{
-				if (!featuresOfPlugins.Contains((string)featuresToRefresh[i]))
+				if (!featuresOfPlugins.Contains(featuresToRefresh[i]))
 				{
-					featuresToClearOut.Add((string)featuresToRefresh[i]);
+					featuresToClearOut.Add(featuresToRefresh[i]);
 				}
 			}
 			for (int i = 0; i < featuresOfPlugins.Count; i++)
 			{
-				if (!featuresToRefresh.Contains((string)featuresOfPlugins[i]) && !featuresToAddByRefresh.Contains((string)featuresOfPlugins[i]))
+				if (!featuresToRefresh.Contains(featuresOfPlugins[i]) && !featuresToAddByRefresh.Contains(featuresOfPlugins[i]))
 				{
-					featuresToAddByRefresh.Add((string)featuresOfPlugins[i]);
+					featuresToAddByRefresh.Add(featuresOfPlugins[i]);
 				}
 			}
 			if (featuresToAddByRefresh.Count > 0)
@@ -1550,16 +1550,16 @@ namespace Fenvevo.Core.Workspace
 				// Features stored in the workspace but not installed are collected in
 				// featuresAdded, and installed ones missing from the workspace in featuresRemoved.
 				// Either kind makes the result true.
-				if (!featuresOfPlugins.Contains((string)featuresToRefresh[i]))
+				if (!featuresOfPlugins.Contains(featuresToRefresh[i]))
 				{
-					featuresAdded.Add((string)featuresToRefresh[i]);
+					featuresAdded.Add(featuresToRefresh[i]);
 				}
 			}
 			for (int i = 0; i < featuresOfPlugins.Count; i++)
 			{
-				if (!featuresToRefresh.Contains((string)featuresOfPlugins[i]))
+				if (!featuresToRefresh.Contains(featuresOfPlugins[i]))
 				{
-					featuresRemoved.Add((string)featuresOfPlugins[i]);
+					featuresRemoved.Add(featuresOfPlugins[i]);
 				}
 			}
 			if (featuresAdded.Count > 0 || featuresRemoved.Count > 0)
