@@ -40,8 +40,8 @@ namespace Fenvevo.Core.Workspace
         internal const string DEF_WS_FILE_NAME_NEW = "knvws.xml";
 
         /// <summary>
-        /// Workspace version strings. Only WS_VERSION_CURRENT is written by the code shown, stored
-        /// as WBVersion after an import.
+        /// Workspace version strings. Only WS_VERSION_CURRENT is written, stored as WBVersion for a
+        /// new workspace and after an import or a migration.
         /// </summary>
         public const string WS_VERSION_FENVEVO5_0 = "1.0";
         public const string WS_VERSION_FENVEVO5_1 = "1.1";
