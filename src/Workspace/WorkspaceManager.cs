@@ -1543,23 +1543,23 @@ namespace Fenvevo.Core.Workspace
 				featuresToRefresh = new ArrayList(wsFeatures.Split(','));
 			}
 			ArrayList featuresOfPlugins = Configuration.FeaturesInstalled;
-			ArrayList featuresAdded = new ArrayList();
 			ArrayList featuresRemoved = new ArrayList();
+			ArrayList featuresAdded = new ArrayList();
 			for (int i = 0; i < featuresToRefresh.Count; i++)
 			{
 				// Features stored in the workspace but not installed are collected in
-				// featuresAdded, and installed ones missing from the workspace in featuresRemoved.
+				// featuresRemoved, and installed ones missing from the workspace in featuresAdded.
 				// Either kind makes the result true.
 				if (!featuresOfPlugins.Contains(featuresToRefresh[i]))
 				{
-					featuresAdded.Add(featuresToRefresh[i]);
+					featuresRemoved.Add(featuresToRefresh[i]);
 				}
 			}
 			for (int i = 0; i < featuresOfPlugins.Count; i++)
 			{
 				if (!featuresToRefresh.Contains(featuresOfPlugins[i]))
 				{
-					featuresRemoved.Add(featuresOfPlugins[i]);
+					featuresAdded.Add(featuresOfPlugins[i]);
 				}
 			}
 			if (featuresAdded.Count > 0 || featuresRemoved.Count > 0)
