@@ -883,24 +883,24 @@ namespace Fenvevo.Core.Workspace
 
 		private int ClearOutWorkspace()
 		{
-			ArrayList featuresToRefresh = new ArrayList();
+			ArrayList featuresOfWorkspace = new ArrayList();
 			string sFeaturesInstalled = Configuration.WorkspaceProperty.Get("FeaturesInstalled");
 			if (string.IsNullOrEmpty(sFeaturesInstalled))
 			{
-				featuresToRefresh.Add(FEATURE_DEVICE);
+				featuresOfWorkspace.Add(FEATURE_DEVICE);
 			}
 			else
 			{
-				featuresToRefresh = new ArrayList(sFeaturesInstalled.Split(','));
+				featuresOfWorkspace = new ArrayList(sFeaturesInstalled.Split(','));
 			}
 
 			ArrayList featuresOfPlugins = Configuration.FeaturesInstalled;
 			ArrayList featuresToClearOut = new ArrayList();
-			for (int i = 0; i < featuresToRefresh.Count; i++)
+			for (int i = 0; i < featuresOfWorkspace.Count; i++)
 			{
-				if (!featuresOfPlugins.Contains(featuresToRefresh[i]))
+				if (!featuresOfPlugins.Contains(featuresOfWorkspace[i]))
 				{
-					featuresToClearOut.Add(featuresToRefresh[i]);
+					featuresToClearOut.Add(featuresOfWorkspace[i]);
 				}
 			}
 			if (featuresToClearOut.Count > 0)
@@ -915,15 +915,15 @@ namespace Fenvevo.Core.Workspace
 		}
 		private int RefreshWorkspace(ArrayList featuresToRefreshByMigrationImport)
 		{
-			ArrayList featuresToRefresh = new ArrayList();
+			ArrayList featuresOfWorkspace = new ArrayList();
 			string sFeaturesInstalled = Configuration.WorkspaceProperty.Get("FeaturesInstalled");
 			if (string.IsNullOrEmpty(sFeaturesInstalled))
 			{
-				featuresToRefresh.Add(FEATURE_DEVICE);
+				featuresOfWorkspace.Add(FEATURE_DEVICE);
 			}
 			else
 			{
-				featuresToRefresh = new ArrayList(sFeaturesInstalled.Split(','));
+				featuresOfWorkspace = new ArrayList(sFeaturesInstalled.Split(','));
 			}
 
 			ArrayList featuresOfPlugins = Configuration.FeaturesInstalled;
@@ -937,16 +937,16 @@ namespace Fenvevo.Core.Workspace
 			{
 				featuresToAddByRefresh = new ArrayList(featuresToRefreshByMigrationImport);
 			}
-			for (int i = 0; i < featuresToRefresh.Count; i++)
+			for (int i = 0; i < featuresOfWorkspace.Count; i++)
 			{
-				if (!featuresOfPlugins.Contains(featuresToRefresh[i]))
+				if (!featuresOfPlugins.Contains(featuresOfWorkspace[i]))
 				{
-					featuresToClearOut.Add(featuresToRefresh[i]);
+					featuresToClearOut.Add(featuresOfWorkspace[i]);
 				}
 			}
 			for (int i = 0; i < featuresOfPlugins.Count; i++)
 			{
-				if (!featuresToRefresh.Contains(featuresOfPlugins[i]) && !featuresToAddByRefresh.Contains(featuresOfPlugins[i]))
+				if (!featuresOfWorkspace.Contains(featuresOfPlugins[i]) && !featuresToAddByRefresh.Contains(featuresOfPlugins[i]))
 				{
 					featuresToAddByRefresh.Add(featuresOfPlugins[i]);
 				}
@@ -1533,31 +1533,31 @@ namespace Fenvevo.Core.Workspace
 		private bool IsFeatureRemovedOrAdded(string wsFeatures)
 		{
 			// 1. check removed features
-			ArrayList featuresToRefresh = new ArrayList();
+			ArrayList featuresOfWorkspace = new ArrayList();
 			if (string.IsNullOrEmpty(wsFeatures))
 			{
-				featuresToRefresh.Add(FEATURE_DEVICE);
+				featuresOfWorkspace.Add(FEATURE_DEVICE);
 			}
 			else
 			{
-				featuresToRefresh = new ArrayList(wsFeatures.Split(','));
+				featuresOfWorkspace = new ArrayList(wsFeatures.Split(','));
 			}
 			ArrayList featuresOfPlugins = Configuration.FeaturesInstalled;
 			ArrayList featuresRemoved = new ArrayList();
 			ArrayList featuresAdded = new ArrayList();
-			for (int i = 0; i < featuresToRefresh.Count; i++)
+			for (int i = 0; i < featuresOfWorkspace.Count; i++)
 			{
 				// Features stored in the workspace but not installed are collected in
 				// featuresRemoved, and installed ones missing from the workspace in featuresAdded.
 				// Either kind makes the result true.
-				if (!featuresOfPlugins.Contains(featuresToRefresh[i]))
+				if (!featuresOfPlugins.Contains(featuresOfWorkspace[i]))
 				{
-					featuresRemoved.Add(featuresToRefresh[i]);
+					featuresRemoved.Add(featuresOfWorkspace[i]);
 				}
 			}
 			for (int i = 0; i < featuresOfPlugins.Count; i++)
 			{
-				if (!featuresToRefresh.Contains(featuresOfPlugins[i]))
+				if (!featuresOfWorkspace.Contains(featuresOfPlugins[i]))
 				{
 					featuresAdded.Add(featuresOfPlugins[i]);
 				}
