@@ -1096,8 +1096,8 @@ namespace Fenvevo.Core.Workspace
 			{
 				// A workspace that needs a temp database is refused when the temp folder itself is
 				// neither local nor ASCII-only, since the copy would face the same problem.
-				string sDBFullPath = System.IO.Path.GetTempPath();//GetLocalTmpPath
-				if (IsLocalDrive(sDBFullPath) == false || IsWideCharPath(sDBFullPath) == true)
+				string sTempPath = System.IO.Path.GetTempPath();//GetLocalTmpPath
+				if (IsLocalDrive(sTempPath) == false || IsWideCharPath(sTempPath) == true)
 				{
 					//FENVEVO, neigher litate to on-local drive or widechar path, could no longer support it.
 					return WORKSPACE_LIMITATION;
@@ -1740,16 +1740,16 @@ namespace Fenvevo.Core.Workspace
 		{
 			String sBackupPath = null;
 			String sTempPath = Path.GetTempPath();
-			String sTempWSPath = "BackupWS";
+			String sBackupWSName = "BackupWS";
 			int i = 1;
 			logger.Debug("WorkspaceManager.BackupWorkspace(): started");
-			sBackupPath = System.IO.Path.Combine(sTempPath, sTempWSPath + i.ToString("0000"));
+			sBackupPath = System.IO.Path.Combine(sTempPath, sBackupWSName + i.ToString("0000"));
 			// Unlike the temp workspace search, existing backups are kept and the first free
 			// BackupWSnnnn name is taken.
 			while (Directory.Exists(sBackupPath))
 			{
 				i++;
-				sBackupPath = System.IO.Path.Combine(sTempPath, sTempWSPath + i.ToString("0000"));
+				sBackupPath = System.IO.Path.Combine(sTempPath, sBackupWSName + i.ToString("0000"));
 			}
 			Directory.CreateDirectory(sBackupPath);
 			bool bResult = CopyWholeDirectory(sourceWSPath, sBackupPath, true);
