@@ -164,8 +164,8 @@ namespace Fenvevo.Core.Workspace
                 if (listAddIn != null && listAddIn.Count > 0)
                 {
                     // split the progress to all import addins
-                    int unitTime = (nEndProgress - nStartProgress) / listAddIn.Count;
-                    int nProcessTime = nStartProgress;
+                    int unitProgress = (nEndProgress - nStartProgress) / listAddIn.Count;
+                    int nProgress = nStartProgress;
 
                     //process every import addin
                     foreach (IWSImportExport addIn in listAddIn)
@@ -195,9 +195,9 @@ namespace Fenvevo.Core.Workspace
                         addIn.ProcessImportData(exportProp, destAddinDir);
 
                         //update the progress
-                        nProcessTime += unitTime;
+                        nProgress += unitProgress;
                         // Clamped so that the reported value never exceeds 100.
-                        bgwImport.ReportProgress(nProcessTime > 100 ? 100 : nProcessTime);
+                        bgwImport.ReportProgress(nProgress > 100 ? 100 : nProgress);
                     }
                 }
             }
