@@ -55,7 +55,7 @@ namespace Fenvevo.Core.Workspace
 		internal const int WORKSPACE_NEWER_WORKSPACE = 13;
 		internal const int WORKSPACE_INVALID_FOLDER_CMD = 14;
 		internal const int WORKSPACE_CONTAINS_OUTDATED_DB = 15;
-		internal const int WORKSPACE_NOT_ENOUGHT_SPACE = 16;
+		internal const int WORKSPACE_NOT_ENOUGH_SPACE = 16;
 
 		public const string WS_HISTORY_PROP = "WORKSPACE_HISTORY";
 		public const string FEATURE_DEVICE = "Device";
@@ -186,8 +186,8 @@ namespace Fenvevo.Core.Workspace
 		{
 			// first we try to get the last workspace directory.
 			string sPrevwsDir = PropertyService.Get("workspace.dir");
-			Properties ws_proper = PropertyService.Get<Properties>(WS_HISTORY_PROP, new Properties());
-			String ws0 = ws_proper["Workspace0"];
+			Properties wsHistory = PropertyService.Get<Properties>(WS_HISTORY_PROP, new Properties());
+			String ws0 = wsHistory["Workspace0"];
 			if (!String.IsNullOrEmpty(ws0))
 			{
 				sPrevwsDir = ws0;
@@ -317,9 +317,9 @@ namespace Fenvevo.Core.Workspace
 
 			// The template is copied without overwrite, so files already in the folder are kept.
 			// Overwrite failures also end up here and are reported as lack of space.
-			if (CopyWholeDirectry(WorkspaceTemplatePath, sNewWorkspacePath, false) == false)
+			if (CopyWholeDirectory(WorkspaceTemplatePath, sNewWorkspacePath, false) == false)
 			{
-				ShowErrorMessage(WORKSPACE_NOT_ENOUGHT_SPACE);
+				ShowErrorMessage(WORKSPACE_NOT_ENOUGH_SPACE);
 				return;
 			}
 
@@ -334,7 +334,7 @@ namespace Fenvevo.Core.Workspace
 			pProperty.Initialize(sNewWorkspacePath, "knvws");
 			pProperty.Load();
 			pProperty.Set<bool>("NewWorkspace", bNewWorkspace);
-			pProperty.Set<string>("WBVersion", "3.3");
+			pProperty.Set<string>("WBVersion", WorkspaceConst.WS_VERSION_CURRENT);
 			pProperty.Set<string>("FeaturesInstalled", GetFeatureList(Configuration.FeaturesInstalled));
 			if (sImportFullName != null && sImportFullName.Length > 0)
 			{
@@ -564,7 +564,7 @@ namespace Fenvevo.Core.Workspace
 			messageTable.Add(WORKSPACE_LIMITATION, "msg_ws_limitation");
 			messageTable.Add(WORKSPACE_SPECIAL_CHAR, "msg_ws_special_char");
 			messageTable.Add(WORKSPACE_NEWER_WORKSPACE, "msg_ws_newer_ws");
-			messageTable.Add(WORKSPACE_NOT_ENOUGHT_SPACE, "ms_ws_out_of_memory");
+			messageTable.Add(WORKSPACE_NOT_ENOUGH_SPACE, "ms_ws_out_of_memory");
 			// In command-line mode the message is stored for the caller instead of shown.
 			if (Configuration.CommandLine == true)
 			{
@@ -679,7 +679,7 @@ namespace Fenvevo.Core.Workspace
 
 			// Versions are compared as strings with culture rules, e.g. "3.4" > "3.3", and a null
 			// version counts as older and needs migration.
-			if (sWBVersion != null && String.Compare(sWBVersion, "3.3") > 0)
+			if (sWBVersion != null && String.Compare(sWBVersion, WorkspaceConst.WS_VERSION_CURRENT) > 0)
 			{
 				PropertyService.Set("workspace.dir", string.Empty);
 				if (showError)
@@ -692,7 +692,7 @@ namespace Fenvevo.Core.Workspace
 			// When showError is false the caller is a quick or background load that must not
 			// prompt. A workspace needing migration, a pending import or a feature change is
 			// therefore refused and unlocked instead.
-			if (sWBVersion == null || String.Compare(sWBVersion, "3.3") < 0)
+			if (sWBVersion == null || String.Compare(sWBVersion, WorkspaceConst.WS_VERSION_CURRENT) < 0)
 			{
 				//Migration is needed. Only when shutting down, a workspace must be opened without migration.
 				if (showError == false)
@@ -770,14 +770,14 @@ namespace Fenvevo.Core.Workspace
 					{
 						if (showError)
 						{
-							ShowErrorMessage(WORKSPACE_NOT_ENOUGHT_SPACE);
+							ShowErrorMessage(WORKSPACE_NOT_ENOUGH_SPACE);
 						}
 						UnlockWorkspace();
 						return false;
 					}
 				}
 
-				if (sWBVersion != null && sWBVersion.Equals("3.3"))
+				if (sWBVersion != null && sWBVersion.Equals(WorkspaceConst.WS_VERSION_CURRENT))
 				{// since the work space is valid, iterate the tables and ensure all the required fields are there. else update the db
 					if (!IsValidTable(sDBFullPath, "ACC_DEVICE", new ArrayList { "MANAGEMENT_TYPE" }))
 					{
@@ -883,24 +883,24 @@ namespace Fenvevo.Core.Workspace
 
 		private int ClearOutWorkspace()
 		{
-			ArrayList featuresToRefresh = new ArrayList();
+			ArrayList featuresOfWorkspace = new ArrayList();
 			string sFeaturesInstalled = Configuration.WorkspaceProperty.Get("FeaturesInstalled");
 			if (string.IsNullOrEmpty(sFeaturesInstalled))
 			{
-				featuresToRefresh.Add(FEATURE_DEVICE);
+				featuresOfWorkspace.Add(FEATURE_DEVICE);
 			}
 			else
 			{
-				featuresToRefresh = new ArrayList(sFeaturesInstalled.Split(','));
+				featuresOfWorkspace = new ArrayList(sFeaturesInstalled.Split(','));
 			}
 
 			ArrayList featuresOfPlugins = Configuration.FeaturesInstalled;
 			ArrayList featuresToClearOut = new ArrayList();
-			for (int i = 0; i < featuresToRefresh.Count; i++)
+			for (int i = 0; i < featuresOfWorkspace.Count; i++)
 			{
-				if (!featuresOfPlugins.Contains((string)featuresToRefresh[i]))
+				if (!featuresOfPlugins.Contains(featuresOfWorkspace[i]))
 				{
-					featuresToClearOut.Add((string)featuresToRefresh[i]);
+					featuresToClearOut.Add(featuresOfWorkspace[i]);
 				}
 			}
 			if (featuresToClearOut.Count > 0)
@@ -915,15 +915,15 @@ namespace Fenvevo.Core.Workspace
 		}
 		private int RefreshWorkspace(ArrayList featuresToRefreshByMigrationImport)
 		{
-			ArrayList featuresToRefresh = new ArrayList();
+			ArrayList featuresOfWorkspace = new ArrayList();
 			string sFeaturesInstalled = Configuration.WorkspaceProperty.Get("FeaturesInstalled");
 			if (string.IsNullOrEmpty(sFeaturesInstalled))
 			{
-				featuresToRefresh.Add(FEATURE_DEVICE);
+				featuresOfWorkspace.Add(FEATURE_DEVICE);
 			}
 			else
 			{
-				featuresToRefresh = new ArrayList(sFeaturesInstalled.Split(','));
+				featuresOfWorkspace = new ArrayList(sFeaturesInstalled.Split(','));
 			}
 
 			ArrayList featuresOfPlugins = Configuration.FeaturesInstalled;
@@ -937,18 +937,18 @@ namespace Fenvevo.Core.Workspace
 			{
 				featuresToAddByRefresh = new ArrayList(featuresToRefreshByMigrationImport);
 			}
-			for (int i = 0; i < featuresToRefresh.Count; i++)
+			for (int i = 0; i < featuresOfWorkspace.Count; i++)
 			{
-				if (!featuresOfPlugins.Contains((string)featuresToRefresh[i]))
+				if (!featuresOfPlugins.Contains(featuresOfWorkspace[i]))
 				{
-					featuresToClearOut.Add((string)featuresToRefresh[i]);
+					featuresToClearOut.Add(featuresOfWorkspace[i]);
 				}
 			}
 			for (int i = 0; i < featuresOfPlugins.Count; i++)
 			{
-				if (!featuresToRefresh.Contains((string)featuresOfPlugins[i]) && !featuresToAddByRefresh.Contains((string)featuresOfPlugins[i]))
+				if (!featuresOfWorkspace.Contains(featuresOfPlugins[i]) && !featuresToAddByRefresh.Contains(featuresOfPlugins[i]))
 				{
-					featuresToAddByRefresh.Add((string)featuresOfPlugins[i]);
+					featuresToAddByRefresh.Add(featuresOfPlugins[i]);
 				}
 			}
 			if (featuresToAddByRefresh.Count > 0)
@@ -962,13 +962,13 @@ namespace Fenvevo.Core.Workspace
 				Configuration.SaveWorkspace();
 				int iRet = Migration.RefreshWorkspace.Instance.StartRefresh(featuresToAddByRefresh);
 
-				if (iRet == 1)
+				if (iRet == Migration.RefreshWorkspace.WS_REFRESH_SUCCESSFUL)
 				{
 					Configuration.WorkspaceProperty.Set<string>("FeaturesInstalled", WorkspaceManager.Instance.GetFeatureList(Configuration.FeaturesInstalled));
 					Configuration.WorkspaceProperty.Set<bool>("RefreshCancelled", false);
 					Configuration.SaveWorkspace();
 				}
-				else if (iRet == -2)
+				else if (iRet == Migration.RefreshWorkspace.WS_REFRESH_CANCELLED)
 				{
 					Application.Exit();
 				}
@@ -990,7 +990,7 @@ namespace Fenvevo.Core.Workspace
 		private int MigrateWorkspace()
 		{
 			string sWBVersion = Configuration.WorkspaceProperty.Get("WBVersion");
-			if (sWBVersion == null || String.Compare(sWBVersion, "3.3") < 0)
+			if (sWBVersion == null || String.Compare(sWBVersion, WorkspaceConst.WS_VERSION_CURRENT) < 0)
 			{
 				//Migration is needed
 				if (!Configuration.CommandLine)
@@ -1025,7 +1025,7 @@ namespace Fenvevo.Core.Workspace
 				if (sBackupPath == null)
 				{
 					// Without a whole backup a failed migration could not be undone, so none starts.
-					ShowErrorMessage(WORKSPACE_NOT_ENOUGHT_SPACE);
+					ShowErrorMessage(WORKSPACE_NOT_ENOUGH_SPACE);
 					CloseWorkspace();
 					return MIGRATION_FAILED;
 				}
@@ -1033,7 +1033,7 @@ namespace Fenvevo.Core.Workspace
 				if (workspaceMigrator.StartMigration(sWBVersion))
 				{
 					// Passing true here deletes the backup folder itself as well as its contents.
-					DeleteWholeDirectry(sBackupPath, true);
+					DeleteWholeDirectory(sBackupPath, true);
 				}
 				else
 				{
@@ -1041,13 +1041,13 @@ namespace Fenvevo.Core.Workspace
 					CloseWorkspace();
 					// False empties the workspace folder but keeps it, so the backup can be copied
 					// back into the same path.
-					DeleteWholeDirectry(Configuration.WorkspaceDirectory, false);
+					DeleteWholeDirectory(Configuration.WorkspaceDirectory, false);
 					RestoreWorkspace(Configuration.WorkspaceDirectory, sBackupPath);
-					DeleteWholeDirectry(sBackupPath, true);
+					DeleteWholeDirectory(sBackupPath, true);
 					return MIGRATION_FAILED;
 				}
 
-				Configuration.WorkspaceProperty.Set<string>("WBVersion", "3.3");
+				Configuration.WorkspaceProperty.Set<string>("WBVersion", WorkspaceConst.WS_VERSION_CURRENT);
 				Configuration.SaveWorkspace();
 				return MIGRATION_SUCCESSFUL;
 			}
@@ -1096,8 +1096,8 @@ namespace Fenvevo.Core.Workspace
 			{
 				// A workspace that needs a temp database is refused when the temp folder itself is
 				// neither local nor ASCII-only, since the copy would face the same problem.
-				string sDBFullPath = System.IO.Path.GetTempPath();//GetLocalTmpPath
-				if (IsLocalDrive(sDBFullPath) == false || IsWideCharPath(sDBFullPath) == true)
+				string sTempPath = System.IO.Path.GetTempPath();//GetLocalTmpPath
+				if (IsLocalDrive(sTempPath) == false || IsWideCharPath(sTempPath) == true)
 				{
 					//FENVEVO, neigher litate to on-local drive or widechar path, could no longer support it.
 					return WORKSPACE_LIMITATION;
@@ -1145,7 +1145,7 @@ namespace Fenvevo.Core.Workspace
 						MessageBox.Show(ResourceService.GetString("msg_db_not_found"), sApplicationName,
 										MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					}
-					return bResult = false;
+					return false;
 				}
 				else
 				{
@@ -1285,29 +1285,29 @@ namespace Fenvevo.Core.Workspace
 			// Command-line runs and temporary workspaces never enter the recent list.
 			if (Configuration.CommandLine == false && WS_TEMPORARY == false)
 			{
-				Properties ws_proper = PropertyService.Get<Properties>(WS_HISTORY_PROP, new Properties());
-				ArrayList arryClone = new ArrayList();
+				Properties wsHistory = PropertyService.Get<Properties>(WS_HISTORY_PROP, new Properties());
+				ArrayList otherWorkspaces = new ArrayList();
 				// Keys are read as Workspace0..Count-1, which assumes the history holds only
 				// consecutive WorkspaceN entries. The current path is removed from wherever it
 				// was, so it is never listed twice.
-				for (int i = 0; i < ws_proper.Count; i++)
+				for (int i = 0; i < wsHistory.Count; i++)
 				{
 					String key = "Workspace" + i;
-					String ws = ws_proper[key];
+					String ws = wsHistory[key];
 					if (ws != sWorkspace)
 					{
-						arryClone.Add(ws_proper[key]);
+						otherWorkspaces.Add(wsHistory[key]);
 					}
 				}
 				// (1) add the load last ws directory to the list
-				ws_proper["Workspace0"] = sWorkspace;
+				wsHistory["Workspace0"] = sWorkspace;
 
 				// (2) save the rearranged directory path list
-				for (int i = 0; i < arryClone.Count; i++)
+				for (int i = 0; i < otherWorkspaces.Count; i++)
 				{
 					String key = "Workspace" + (i + 1);
 					// keep Workspace0 to be the latest
-					ws_proper[key] = (String)(arryClone[i]);
+					wsHistory[key] = (String)(otherWorkspaces[i]);
 					// Together with Workspace0 this keeps at most six entries, Workspace0 to
 					// Workspace5. Older entries at higher keys are not removed.
 					if (i == 4) // only store the first 5 elements
@@ -1533,33 +1533,33 @@ namespace Fenvevo.Core.Workspace
 		private bool IsFeatureRemovedOrAdded(string wsFeatures)
 		{
 			// 1. check removed features
-			ArrayList featuresToRefresh = new ArrayList();
+			ArrayList featuresOfWorkspace = new ArrayList();
 			if (string.IsNullOrEmpty(wsFeatures))
 			{
-				featuresToRefresh.Add(FEATURE_DEVICE);
+				featuresOfWorkspace.Add(FEATURE_DEVICE);
 			}
 			else
 			{
-				featuresToRefresh = new ArrayList(wsFeatures.Split(','));
+				featuresOfWorkspace = new ArrayList(wsFeatures.Split(','));
 			}
 			ArrayList featuresOfPlugins = Configuration.FeaturesInstalled;
-			ArrayList featuresAdded = new ArrayList();
 			ArrayList featuresRemoved = new ArrayList();
-			for (int i = 0; i < featuresToRefresh.Count; i++)
+			ArrayList featuresAdded = new ArrayList();
+			for (int i = 0; i < featuresOfWorkspace.Count; i++)
 			{
 				// Features stored in the workspace but not installed are collected in
-				// featuresAdded, and installed ones missing from the workspace in featuresRemoved.
+				// featuresRemoved, and installed ones missing from the workspace in featuresAdded.
 				// Either kind makes the result true.
-				if (!featuresOfPlugins.Contains((string)featuresToRefresh[i]))
+				if (!featuresOfPlugins.Contains(featuresOfWorkspace[i]))
 				{
-					featuresAdded.Add((string)featuresToRefresh[i]);
+					featuresRemoved.Add(featuresOfWorkspace[i]);
 				}
 			}
 			for (int i = 0; i < featuresOfPlugins.Count; i++)
 			{
-				if (!featuresToRefresh.Contains((string)featuresOfPlugins[i]))
+				if (!featuresOfWorkspace.Contains(featuresOfPlugins[i]))
 				{
-					featuresRemoved.Add((string)featuresOfPlugins[i]);
+					featuresAdded.Add(featuresOfPlugins[i]);
 				}
 			}
 			if (featuresAdded.Count > 0 || featuresRemoved.Count > 0)
@@ -1622,7 +1622,7 @@ namespace Fenvevo.Core.Workspace
 			// Only a workspace already at version "3.3" is checked for the missing column. Older
 			// ones are handled by migration, and a failed property load leaves the version empty
 			// and skips the check.
-			if (version.Equals("3.3"))
+			if (version.Equals(WorkspaceConst.WS_VERSION_CURRENT))
 			{
 				if (!IsValidTable(sourceWsPath, "ACC_DEVICE", new ArrayList { "MANAGEMENT_TYPE" }))
 				{
@@ -1634,7 +1634,7 @@ namespace Fenvevo.Core.Workspace
 			return false;
 		}
 
-		private bool DeleteWholeDirectry(String sDirFullPath, Boolean bDeleteContentOnly)
+		private bool DeleteWholeDirectory(String sDirFullPath, Boolean bDeleteDirItself)
 		{
 			if (!Directory.Exists(sDirFullPath))
 			{
@@ -1646,26 +1646,26 @@ namespace Fenvevo.Core.Workspace
 				//First Deleting all sub folders & their sub-folders/files recursively
 				foreach (String sSubDirFullPath in Directory.GetDirectories(sDirFullPath))
 				{
-					DeleteWholeDirectry(sSubDirFullPath, true);
+					DeleteWholeDirectory(sSubDirFullPath, true);
 				}
 				//Finally Deleting all files of current folder
 				foreach (String sFullPath in Directory.GetFiles(sDirFullPath))
 				{
 					File.Delete(sFullPath);
 				}
-				if (bDeleteContentOnly)
+				if (bDeleteDirItself)
 				{
 					Directory.Delete(sDirFullPath);
 				}
 			}
 			catch (Exception e)
 			{
-				logger.Debug("WorkspaceManager.DeleteWholeDirectry()", e);
+				logger.Debug("WorkspaceManager.DeleteWholeDirectory()", e);
 				bResult = false;
 			}
 			return bResult;
 		}
-		private bool CopyWholeDirectry(String sSrcDirFullPath, String sDesDirFullPath, bool bOverwrite)
+		private bool CopyWholeDirectory(String sSrcDirFullPath, String sDesDirFullPath, bool bOverwrite)
 		{
 			if (!Directory.Exists(sSrcDirFullPath))
 			{
@@ -1681,7 +1681,7 @@ namespace Fenvevo.Core.Workspace
 				{
 					Directory.CreateDirectory(sDesSubDirFullPath);
 				}
-				bResult = CopyWholeDirectry(sSubDirFullPath, sDesSubDirFullPath, bOverwrite) && bResult;
+				bResult = CopyWholeDirectory(sSubDirFullPath, sDesSubDirFullPath, bOverwrite) && bResult;
 			}
 			//Finally Copy all files of current directory
 			foreach (String sFullPath in Directory.GetFiles(sSrcDirFullPath))
@@ -1702,7 +1702,7 @@ namespace Fenvevo.Core.Workspace
 				}
 				catch (Exception e)
 				{
-					logger.Debug("WorkspaceManager.CopyWholeDirectry()", e);
+					logger.Debug("WorkspaceManager.CopyWholeDirectory()", e);
 					bResult = false;
 				}
 			}
@@ -1740,26 +1740,26 @@ namespace Fenvevo.Core.Workspace
 		{
 			String sBackupPath = null;
 			String sTempPath = Path.GetTempPath();
-			String sTempWSPath = "BackupWS";
+			String sBackupWSName = "BackupWS";
 			int i = 1;
 			logger.Debug("WorkspaceManager.BackupWorkspace(): started");
-			sBackupPath = System.IO.Path.Combine(sTempPath, sTempWSPath + i.ToString("0000"));
+			sBackupPath = System.IO.Path.Combine(sTempPath, sBackupWSName + i.ToString("0000"));
 			// Unlike the temp workspace search, existing backups are kept and the first free
 			// BackupWSnnnn name is taken.
 			while (Directory.Exists(sBackupPath))
 			{
 				i++;
-				sBackupPath = System.IO.Path.Combine(sTempPath, sTempWSPath + i.ToString("0000"));
+				sBackupPath = System.IO.Path.Combine(sTempPath, sBackupWSName + i.ToString("0000"));
 			}
 			Directory.CreateDirectory(sBackupPath);
-			bool bResult = CopyWholeDirectry(sourceWSPath, sBackupPath, true);
+			bool bResult = CopyWholeDirectory(sourceWSPath, sBackupPath, true);
 
 			logger.DebugFormat("WorkspaceManager.BackupWorkspace(): BackupFolder: {0}", sBackupPath);
 			logger.DebugFormat("WorkspaceManager.BackupWorkspace(): ended: Backup state: {0}", bResult);
 			if (!bResult)
 			{
 				// An incomplete backup could not restore the workspace: none is given.
-				DeleteWholeDirectry(sBackupPath, true);
+				DeleteWholeDirectory(sBackupPath, true);
 				return null;
 			}
 			return sBackupPath;
@@ -1767,7 +1767,7 @@ namespace Fenvevo.Core.Workspace
 		private bool RestoreWorkspace(string currentWSPath, string backupWSPath)
 		{
 			logger.Debug("WorkspaceManager.RestoreWorkspace(): started");
-			Boolean bResult = CopyWholeDirectry(backupWSPath, currentWSPath, true);
+			Boolean bResult = CopyWholeDirectory(backupWSPath, currentWSPath, true);
 			logger.DebugFormat("WorkspaceManager.RestoreWorkspace(): ended: Restore state: {0}", bResult);
 			return true;
 		}
@@ -1778,20 +1778,20 @@ namespace Fenvevo.Core.Workspace
 
 			string sTempDBFullPath = null;
 			string sTempPath = Path.GetTempPath();
-			string filenameWithoutEx = Path.GetFileNameWithoutExtension("garvezo.gdb");
-			string ex = Path.GetExtension("garvezo.gdb");
+			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension("garvezo.gdb");
+			string extension = Path.GetExtension("garvezo.gdb");
 			int i = 1;
-			string temName = new StringBuilder().Append(filenameWithoutEx).Append(i).Append(ex).ToString();
+			string tempName = new StringBuilder().Append(fileNameWithoutExtension).Append(i).Append(extension).ToString();
 			//get a none exist dbName temp;
-			sTempDBFullPath = System.IO.Path.Combine(sTempPath, temName);
+			sTempDBFullPath = System.IO.Path.Combine(sTempPath, tempName);
 			// Picks the first free name of the form garvezo1.gdb, garvezo2.gdb and so on in the temp
 			// folder. The copy uses overwrite false, so a file that appears meanwhile makes it
 			// fail and return null.
 			while (File.Exists(sTempDBFullPath))
 			{
 				i++;
-				temName = new StringBuilder().Append(filenameWithoutEx).Append(i).Append(ex).ToString();
-				sTempDBFullPath = System.IO.Path.Combine(sTempPath, temName);
+				tempName = new StringBuilder().Append(fileNameWithoutExtension).Append(i).Append(extension).ToString();
+				sTempDBFullPath = System.IO.Path.Combine(sTempPath, tempName);
 			}
 
 			// copy db to temp directory
