@@ -25,7 +25,7 @@ namespace Fenvevo.Core.LoggingManager
     {
         #region fields
         private readonly static ILog _logger = LogManager.GetLogger("fenvevo.log");
-        private readonly static IEventManager _eventMgr = (IEventManager)EventManagerFactory.GetEventManager();
+        private readonly static IEventManager _eventMgr = EventManagerFactory.GetEventManager();
 
         private const Environment.SpecialFolder _storeDirectory = Environment.SpecialFolder.CommonApplicationData;
         private const string _subDirectory = @"GARVEZO\AuditData";
@@ -35,11 +35,11 @@ namespace Fenvevo.Core.LoggingManager
         private static List<Operation> _loggingRecords;
         private const string AUDIT_LOG_OPERATION = "AUDIT_LOG_OPERATION";
 
-        static GlobalEventHandler _auditLogHandler = new GlobalEventHandler((obj, eghargs) =>
+        static GlobalEventHandler _auditLogHandler = new GlobalEventHandler((obj, eventArgs) =>
         {
-            var actiontype = eghargs["action_type"];
+            var actiontype = eventArgs["action_type"];
             if (actiontype != null)
-                LoggingMngr.PerformOpertaion((ActionType)actiontype, (object[])eghargs[LoggingMngr.AUDIT_LOG_OPERATION]);
+                LoggingMngr.PerformOperation((ActionType)actiontype, (object[])eventArgs[LoggingMngr.AUDIT_LOG_OPERATION]);
         });
         #endregion
 
@@ -49,7 +49,7 @@ namespace Fenvevo.Core.LoggingManager
             _targetFile = Path.Combine(Environment.GetFolderPath(_storeDirectory),
                                 _subDirectory, _storedFileName);
             _loggingRecords = new List<Operation>();
-            MakeStorePreperation();
+            MakeStorePreparation();
         }
         #endregion
         #region public methods
@@ -76,7 +76,7 @@ namespace Fenvevo.Core.LoggingManager
             args.GetProperties().Add("action_type", action);
             args.GetProperties().Add(AUDIT_LOG_OPERATION, parameters);
 
-            (EventManagerFactory.GetEventManager() as IEventManager)
+            EventManagerFactory.GetEventManager()
                 .FireEvent(AUDIT_LOG_OPERATION, null,args);
         }
 
@@ -150,7 +150,7 @@ namespace Fenvevo.Core.LoggingManager
             }
         }
         #region private helpers for storing information
-        private static void PerformOpertaion(ActionType actionType, object[] parameters)
+        private static void PerformOperation(ActionType actionType, object[] parameters)
         {
             switch (actionType)
             {
@@ -244,7 +244,7 @@ namespace Fenvevo.Core.LoggingManager
         }
         #endregion
         #region private helpers for opening/creating file
-        private static void MakeStorePreperation()
+        private static void MakeStorePreparation()
         {
             string subdir = Path.Combine(Environment.GetFolderPath(_storeDirectory),
                 _subDirectory);
