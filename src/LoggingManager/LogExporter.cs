@@ -19,7 +19,7 @@ namespace Fenvevo.Core.LoggingManager
     {
         public static ILog logger = LogManager.GetLogger("fenvevo.log");
 
-        private const string Quat = "\"";
+        private const string Quote = "\"";
         private const string separator = ",";
         private const string _res = @"res_";
         private const string PROPERTY_NAME = "LOG_SETTINGS_PROPERTY";
@@ -65,7 +65,7 @@ namespace Fenvevo.Core.LoggingManager
         /// Header row; its eight columns must stay in the order the cells are added per record
         /// below. Keys are lower-cased, e.g. "res_operationtype".
         /// </summary>
-        private readonly List<string> exportedFiels = new List<string>(new string[] { ResourceService.GetString(_res + "OperationType".ToLowerInvariant()),
+        private readonly List<string> exportedFields = new List<string>(new string[] { ResourceService.GetString(_res + "OperationType".ToLowerInvariant()),
                                                                                        ResourceService.GetString(_res + "DateAndTime".ToLowerInvariant()),
                                                                                        ResourceService.GetString(_res + "UserLoginName".ToLowerInvariant()),
                                                                                        ResourceService.GetString(_res + "Result".ToLowerInvariant()),
@@ -90,7 +90,7 @@ namespace Fenvevo.Core.LoggingManager
             try
             {
                 List<List<string>> items = new List<List<string>>();
-                items.Add(exportedFiels);
+                items.Add(exportedFields);
                 if (progress != null)
                 {
                     progress.SetLoadingStyle(ProgressLoadingStyle.ProgressDefined);
@@ -154,16 +154,16 @@ namespace Fenvevo.Core.LoggingManager
                         foreach (string cell in item)
                         {
                             // A double quote inside a cell is doubled, as CSV readers expect.
-                            string value = (cell ?? string.Empty).Replace(Quat, Quat + Quat);
+                            string value = (cell ?? string.Empty).Replace(Quote, Quote + Quote);
                             if (j != item.Count - 1)
                             {
                                 // Each cell is wrapped in double quotes, with a comma between
                                 // cells and none after the last.
-                                record.Append(Quat + value + Quat + separator);
+                                record.Append(Quote + value + Quote + separator);
                             }
                             else
                             {
-                                record.Append(Quat + value + Quat);
+                                record.Append(Quote + value + Quote);
                             }
                             j++;
                         }
