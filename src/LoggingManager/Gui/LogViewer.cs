@@ -141,12 +141,12 @@ namespace Fenvevo.Core.LoggingManager.Gui
 							localPassword = launchOperation.IsLocalPasswordUsed ? ResourceService.GetString("res_yes") : ResourceService.GetString("res_no");
 						}
 
-						string operaationType = KConfig.Oem ? ResourceService.GetString("res_launch_oem_operation") : ResourceService.GetString("res_launch_operation");
+						string operationType = KConfig.Oem ? ResourceService.GetString("res_launch_oem_operation") : ResourceService.GetString("res_launch_operation");
 
 						// Launch rows use the running-period constructor. Their
 						// IsLocalPasswordEnabled and IsLocalPasswordChanged stay null.
 						record = new UIAuditRecord(row.OperationID,
-												   operaationType,
+												   operationType,
 												   row.DateAndTime,
 												   launchOperation.RunningPeriod,
 												   row.UserLoginName,
@@ -192,7 +192,7 @@ namespace Fenvevo.Core.LoggingManager.Gui
 			_logger.Debug("LogVewer.LoadData(): Finish loading audit logs");
 		}
 
-		private void PreapareUiControls()
+		private void PrepareUiControls()
 		{
 			// Init controls captions
 			//
@@ -240,21 +240,21 @@ namespace Fenvevo.Core.LoggingManager.Gui
 			tsSearchField.ComboBox.SelectedIndex = 0;
 
 			// The box is as wide as its widest label plus 20 pixels. A 130-pixel label gives 150.
-			int maxWith = TextRenderer.MeasureText(tsSearchField.ComboBox.SelectedItem.ToString(), tsSearchField.ComboBox.Font).Width + 20;
+			int maxWidth = TextRenderer.MeasureText(tsSearchField.ComboBox.SelectedItem.ToString(), tsSearchField.ComboBox.Font).Width + 20;
 			foreach (string field in _filterFields)
 			{
 				LocalizedItem li = new LocalizedItem(field, ResourceService.GetString("res_" + field.ToLower()));
 				tsSearchField.ComboBox.Items.Add(li);
-				int nextWitdh = TextRenderer.MeasureText(li.ToString(), tsSearchField.ComboBox.Font).Width + 20;
-				if (nextWitdh > maxWith)
+				int nextWidth = TextRenderer.MeasureText(li.ToString(), tsSearchField.ComboBox.Font).Width + 20;
+				if (nextWidth > maxWidth)
 				{
-					maxWith = nextWitdh;
+					maxWidth = nextWidth;
 				}
 			}
 
 			tsSearchField.ComboBox.DisplayMember = "DisplayName";
 			tsSearchField.ComboBox.ValueMember = "Value";
-			tsSearchField.ComboBox.Size = new Size(maxWith, tsSearchField.ComboBox.Size.Height);
+			tsSearchField.ComboBox.Size = new Size(maxWidth, tsSearchField.ComboBox.Size.Height);
 		}
 
 		/// <summary>
@@ -265,7 +265,7 @@ namespace Fenvevo.Core.LoggingManager.Gui
 			_logger.Debug("LogVewer.LogViewerShown(): LogVewer form displayed");
 
 			// Columns must exist before LoadData binds the list.
-			this.PreapareUiControls();
+			this.PrepareUiControls();
 
 			// Loading is queued so that the Shown handler returns and the dialog paints first.
 			ThreadPool.QueueUserWorkItem(x =>
