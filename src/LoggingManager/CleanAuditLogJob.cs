@@ -1,6 +1,5 @@
 using ICSharpCode.Core;
 using Fenvevo.Core.LoggingManager;
-using Quartz.Util;
 using System;
 using Quartz;
 
@@ -18,7 +17,7 @@ namespace Fenvevo.Core.LoggingManager
         {
             // Expects a Properties entry under "clean-parameters". A missing or non-boolean
             // EnableExport makes Parse throw before anything runs, including the trim.
-            Properties property = (Properties)((DirtyFlagMap)context.MergedJobDataMap)["clean-parameters"];
+            Properties property = (Properties)context.MergedJobDataMap["clean-parameters"];
             if (Boolean.Parse(property["EnableExport"]))
             {
                 string strFile;

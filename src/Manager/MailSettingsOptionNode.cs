@@ -251,7 +251,7 @@ namespace Fenvevo.Core.Manager
             {
                 // A failure while loading is logged, and the remaining fields stay unset. Examples
                 // are invalid Base64 or an exception from Unprotect.
-                Properties prop = (Properties)PropertyService.Get(MailSettingsOptionNode.PROPERTY_NAME, new Properties());
+                Properties prop = PropertyService.Get(MailSettingsOptionNode.PROPERTY_NAME, new Properties());
                 if (prop != null)
                 {
                     this.txbHost.Text = prop["Server"];

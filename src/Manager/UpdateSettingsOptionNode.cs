@@ -103,7 +103,7 @@ namespace Fenvevo.Core.Manager
 			{
 				// Any failure while reading the settings is swallowed. prop then stays null, so
 				// the default address is shown.
-				prop = (Properties)PropertyService.Get(UpdateSettingsOptionNode.PROPERTY_NAME, new Properties());
+				prop = PropertyService.Get(UpdateSettingsOptionNode.PROPERTY_NAME, new Properties());
 				var configPath = PropertyService.ConfigDirectory;
 			}
 			catch 
