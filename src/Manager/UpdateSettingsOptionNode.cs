@@ -62,7 +62,6 @@ namespace Fenvevo.Core.Manager
 
 				PropertyService.Set(UpdateSettingsOptionNode.PROPERTY_NAME, updateProp);
 
-				var configPath = PropertyService.ConfigDirectory;
 				return true;
 			}
 			else
@@ -104,7 +103,6 @@ namespace Fenvevo.Core.Manager
 				// Any failure while reading the settings is swallowed. prop then stays null, so
 				// the default address is shown.
 				prop = PropertyService.Get(UpdateSettingsOptionNode.PROPERTY_NAME, new Properties());
-				var configPath = PropertyService.ConfigDirectory;
 			}
 			catch 
 			{ }
