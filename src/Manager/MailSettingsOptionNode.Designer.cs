@@ -149,7 +149,7 @@ namespace Fenvevo.Core.Manager
             resources.ApplyResources(this.btnTest, "btnTest");
             this.btnTest.Name = "btnTest";
             this.btnTest.UseVisualStyleBackColor = true;
-            this.btnTest.Click += new System.EventHandler(this.button1_Click);
+            this.btnTest.Click += new System.EventHandler(this.btnTest_Click);
             // 
             // lblPassword
             // 

@@ -169,7 +169,7 @@ namespace Fenvevo.Core.Manager
 		private bool validatePort(string port)
 		{
 			// Accepts 0 to 65535 with no leading zeros or sign. "0" and "65535" match; "65536",
-			// "080" and "+25" do not. So Int32.Parse in button1_Click cannot fail on text that
+			// "080" and "+25" do not. So Int32.Parse in btnTest_Click cannot fail on text that
 			// passed this check.
 			Regex regex = new Regex(@"^(6553[0-5]|655[0-2]\d|65[0-4]\d\d|6[0-4]\d{3}|[1-5]\d{4}|[1-9]\d{0,3}|0)$", RegexOptions.IgnoreCase);
 
@@ -211,7 +211,7 @@ namespace Fenvevo.Core.Manager
 			return (System.Text.Encoding.UTF8.GetBytes(s).Length != s.Length);
 		}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void btnTest_Click(object sender, System.EventArgs e)
 		{
 			string errMsg = this.validateServer();
 			if (null == errMsg)
