@@ -1,3 +1,0 @@
-namespace Fenvevo.Core.LoggingManager.Gui
-{
-}
