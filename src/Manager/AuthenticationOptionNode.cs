@@ -3,8 +3,8 @@ using System.Windows.Forms;
 
 using ICSharpCode.Core;
 using Fenvevo.Core.Common.Gui;
-using Ksg = Fenvevo.Core.Security.Protection;
-using Ksed = Fenvevo.Core.LoggingManager;
+using Protection = Fenvevo.Core.Security.Protection;
+using AuditLog = Fenvevo.Core.LoggingManager;
 using Fenvevo.Core.Workbench;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -61,13 +61,13 @@ namespace Fenvevo.Core.Manager
 		public bool Save()
 		{				
 			string err = null;
-			Ksed.Operation logOp = null;
+			AuditLog.Operation logOp = null;
 			
 			err = validateInput();
 			
 			// If nothing changed, this returns success without validating, showing a message or
 			// writing an audit entry.
-			if (cbLocalPassword.Checked == Ksg.ApplicationAuth.Instance.EnableLocalPassword && passwordTextChanged == false)
+			if (cbLocalPassword.Checked == Protection.ApplicationAuth.Instance.EnableLocalPassword && passwordTextChanged == false)
 			{
 				return true;
 			}					
@@ -85,15 +85,15 @@ namespace Fenvevo.Core.Manager
 				
 				// A rejected input is still audited as Failed, with the checkbox state and the
 				// change flag.
-				logOp = Ksed.LoggingMngr.GenerateLogOperation (Guid.NewGuid (), Ksed.OperationResult.Failed, cbLocalPassword.Checked, passwordTextChanged);
-				Ksed.LoggingMngr.FireAuditLogEvent (Ksed.ActionType.AddRecord, logOp);								
+				logOp = AuditLog.LoggingMngr.GenerateLogOperation (Guid.NewGuid (), AuditLog.OperationResult.Failed, cbLocalPassword.Checked, passwordTextChanged);
+				AuditLog.LoggingMngr.FireAuditLogEvent (AuditLog.ActionType.AddRecord, logOp);								
 				return false;
 
 			}
-			else if(cbLocalPassword.Checked == Ksg.ApplicationAuth.Instance.EnableLocalPassword && passwordTextChanged == false)
+			else if(cbLocalPassword.Checked == Protection.ApplicationAuth.Instance.EnableLocalPassword && passwordTextChanged == false)
 			{
-				logOp = Ksed.LoggingMngr.GenerateLogOperation (Guid.NewGuid (), Ksed.OperationResult.Success, cbLocalPassword.Checked, passwordTextChanged);
-				Ksed.LoggingMngr.FireAuditLogEvent (Ksed.ActionType.AddRecord, logOp);												
+				logOp = AuditLog.LoggingMngr.GenerateLogOperation (Guid.NewGuid (), AuditLog.OperationResult.Success, cbLocalPassword.Checked, passwordTextChanged);
+				AuditLog.LoggingMngr.FireAuditLogEvent (AuditLog.ActionType.AddRecord, logOp);												
 				return true;
 
 			}
@@ -113,12 +113,12 @@ namespace Fenvevo.Core.Manager
 						{					
 							MessageBox.Show(this, ResourceService.GetString("passwords_mismatch"), ResourceService.GetString("warning_msg_title"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 						}
-						logOp = Ksed.LoggingMngr.GenerateLogOperation (Guid.NewGuid (), Ksed.OperationResult.Failed, cbLocalPassword.Checked, passwordTextChanged);
-						Ksed.LoggingMngr.FireAuditLogEvent (Ksed.ActionType.AddRecord, logOp);								
+						logOp = AuditLog.LoggingMngr.GenerateLogOperation (Guid.NewGuid (), AuditLog.OperationResult.Failed, cbLocalPassword.Checked, passwordTextChanged);
+						AuditLog.LoggingMngr.FireAuditLogEvent (AuditLog.ActionType.AddRecord, logOp);								
 						return false;
 					}
 					//check the password policy but do not include the case when the user locked
-					if ( !Ksg.ApplicationAuth.Instance.IsLocalPasswordLocked() && !Regex.IsMatch(tbNewPassword.Text,"((?=.*\\d)(?=.*[A-Z])(?=.*[a-z])(?=.*\\W).{8})", RegexOptions.ECMAScript)) {
+					if ( !Protection.ApplicationAuth.Instance.IsLocalPasswordLocked() && !Regex.IsMatch(tbNewPassword.Text,"((?=.*\\d)(?=.*[A-Z])(?=.*[a-z])(?=.*\\W).{8})", RegexOptions.ECMAScript)) {
 						DialogResult result = DialogResult.No;
 						if (CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft) {
 							result = MessageBox.Show (this.ParentForm, ResourceService.GetString("passwords_policy_mesage"),
@@ -137,23 +137,23 @@ namespace Fenvevo.Core.Manager
 			bool bret = false;
 			// Locked and unchanged: the locked auth file is renamed instead of writing a password.
 			// Locked and changed: the locked file is deleted before the new password is set.
-			if(Ksg.ApplicationAuth.Instance.IsLocalPasswordLocked() && passwordTextChanged == false)
+			if(Protection.ApplicationAuth.Instance.IsLocalPasswordLocked() && passwordTextChanged == false)
 			{							
-				bret = Ksg.ApplicationAuth.Instance.RenameAuthFile(false);
+				bret = Protection.ApplicationAuth.Instance.RenameAuthFile(false);
 			}
-			else if(Ksg.ApplicationAuth.Instance.IsLocalPasswordLocked() && passwordTextChanged == true)
+			else if(Protection.ApplicationAuth.Instance.IsLocalPasswordLocked() && passwordTextChanged == true)
 			{
-				Ksg.ApplicationAuth.Instance.deleteLockedAuthFile();
-				bret = Ksg.ApplicationAuth.Instance.SetLocalPassword(cbLocalPassword.Checked, tbNewPassword.Text);
+				Protection.ApplicationAuth.Instance.deleteLockedAuthFile();
+				bret = Protection.ApplicationAuth.Instance.SetLocalPassword(cbLocalPassword.Checked, tbNewPassword.Text);
 			}
 			else
 			{
-				bret = Ksg.ApplicationAuth.Instance.SetLocalPassword(cbLocalPassword.Checked, tbNewPassword.Text);
+				bret = Protection.ApplicationAuth.Instance.SetLocalPassword(cbLocalPassword.Checked, tbNewPassword.Text);
 			}
 			
 			// Every save that reaches this point is audited with its real outcome.
-			logOp = Ksed.LoggingMngr.GenerateLogOperation (Guid.NewGuid (), ((bret) ? Ksed.OperationResult.Success : Ksed.OperationResult.Failed), cbLocalPassword.Checked, passwordTextChanged);
-			Ksed.LoggingMngr.FireAuditLogEvent (Ksed.ActionType.AddRecord, logOp);
+			logOp = AuditLog.LoggingMngr.GenerateLogOperation (Guid.NewGuid (), ((bret) ? AuditLog.OperationResult.Success : AuditLog.OperationResult.Failed), cbLocalPassword.Checked, passwordTextChanged);
+			AuditLog.LoggingMngr.FireAuditLogEvent (AuditLog.ActionType.AddRecord, logOp);
 			return bret;
 		}
 		
@@ -192,20 +192,20 @@ namespace Fenvevo.Core.Manager
 		
 		void loadData()
 		{			
-			cbLocalPassword.Checked = Ksg.ApplicationAuth.Instance.EnableLocalPassword;
+			cbLocalPassword.Checked = Protection.ApplicationAuth.Instance.EnableLocalPassword;
 			this.lbNewPassword.Enabled = cbLocalPassword.Checked;
 			this.lbRetypePassword.Enabled = cbLocalPassword.Checked;
 			this.tbNewPassword.Enabled = cbLocalPassword.Checked;
 			this.tbRetypePassword.Enabled = cbLocalPassword.Checked;
 			// When a password is set (enabled and the empty password is rejected) or locked, both
 			// boxes get eight spaces so they look filled.
-			if((cbLocalPassword.Checked == true && !Ksg.ApplicationAuth.Instance.AuthLocalPassword("")) || Ksg.ApplicationAuth.Instance.IsLocalPasswordLocked())
+			if((cbLocalPassword.Checked == true && !Protection.ApplicationAuth.Instance.AuthLocalPassword("")) || Protection.ApplicationAuth.Instance.IsLocalPasswordLocked())
 			{
 				tbNewPassword.Text = "        ";
 				tbRetypePassword.Text = "        ";
 			}
 			// Non-administrators see the settings but cannot change them.
-			if(!Ksg.ApplicationAuth.IsAdminUser)
+			if(!Protection.ApplicationAuth.IsAdminUser)
 			{
 				cbLocalPassword.Enabled = false;			
 				this.lbNewPassword.Enabled = false;
