@@ -122,7 +122,7 @@ namespace Fenvevo.Core.LoggingManager
 			resources.ApplyResources(this.btSelect, "btSelect");
 			this.btSelect.Name = "btSelect";
 			this.btSelect.UseVisualStyleBackColor = true;
-			this.btSelect.Click += new System.EventHandler(this.btSelect_Click_1);
+			this.btSelect.Click += new System.EventHandler(this.btSelect_Click);
 			// 
 			// chbEnableExport
 			// 

@@ -179,7 +179,7 @@ namespace Fenvevo.Core.LoggingManager
 			}
 		}
 
-		private void btSelect_Click_1(object sender, EventArgs e)
+		private void btSelect_Click(object sender, EventArgs e)
 		{
 			if (!String.IsNullOrEmpty(tbFilePath.Text))
 				dlgExportFile.InitialDirectory = Path.GetDirectoryName(tbFilePath.Text);
