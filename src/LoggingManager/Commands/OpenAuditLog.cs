@@ -5,7 +5,7 @@ namespace Fenvevo.Core.LoggingManager.Commands
 {
 	public sealed class OpenAuditLog : AbstractMenuCommand
 	{
-		#region -- Auxilliary Methods --
+		#region -- Auxiliary Methods --
 
 		public override void Run()
 		{

@@ -102,7 +102,7 @@ namespace Fenvevo.Core.LoggingManager.Gui
 			}), this, null);
 		}
 
-		#region -- Auxilliary methods --
+		#region -- Auxiliary methods --
 
 		/// <summary>
 		/// Load data and fill grid view
@@ -541,7 +541,7 @@ namespace Fenvevo.Core.LoggingManager.Gui
 
 		#endregion
 
-		#region -- Auxilliary Methods --
+		#region -- Auxiliary Methods --
 
 		protected override void RemoveSortCore()
 		{
