@@ -62,7 +62,6 @@ namespace Fenvevo.Core.Manager
 
 				PropertyService.Set(UpdateSettingsOptionNode.PROPERTY_NAME, updateProp);
 
-				var configPath = PropertyService.ConfigDirectory;
 				return true;
 			}
 			else
@@ -103,8 +102,7 @@ namespace Fenvevo.Core.Manager
 			{
 				// Any failure while reading the settings is swallowed. prop then stays null, so
 				// the default address is shown.
-				prop = (Properties)PropertyService.Get(UpdateSettingsOptionNode.PROPERTY_NAME, new Properties());
-				var configPath = PropertyService.ConfigDirectory;
+				prop = PropertyService.Get(UpdateSettingsOptionNode.PROPERTY_NAME, new Properties());
 			}
 			catch 
 			{ }
