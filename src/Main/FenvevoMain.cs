@@ -649,9 +649,9 @@ namespace Fenvevo.Core.Main
             }
 
             string version = VersionProvider.AssemblyInformationalVersion;
-            string forWindows = ResourceService.GetString("copyright");
-            string copyright = ResourceService.GetString("all_rights_reserved");
-            Splash.ShowSplash(version, forWindows, copyright);
+            string copyright = ResourceService.GetString("copyright");
+            string allRightsReserved = ResourceService.GetString("all_rights_reserved");
+            Splash.ShowSplash(version, copyright, allRightsReserved);
         }
 
         /// <summary>
