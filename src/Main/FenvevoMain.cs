@@ -134,12 +134,12 @@ namespace Fenvevo.Core.Main
             Thread.Sleep(300);
 
             Mutex masterMutex;
-            const bool createNew = true;
+            const bool initiallyOwned = true;
 
             // The mutex name is machine-wide, so createNewMutex is false for any second instance.
             // masterMutex must stay referenced until the end of Main, which is why GC.KeepAlive is
             // called at the bottom.
-            masterMutex = new Mutex(createNew, "FENVEVO", out bool createNewMutex);
+            masterMutex = new Mutex(initiallyOwned, "FENVEVO", out bool createNewMutex);
 
             Dictionary<string, string[]> argDict = processArgs(argstr);
 
