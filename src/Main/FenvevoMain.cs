@@ -613,16 +613,13 @@ namespace Fenvevo.Core.Main
         {
             try
             {
-                // The list read here is not used. Only the passed-in snapshot is acted on.
-                Process[] masterProcessByNames = Process.GetProcessesByName(Assembly.GetEntryAssembly().GetName().Name);
-
                 // The current process is skipped by Id. A kill that throws ends the loop for the
                 // remaining processes.
-                foreach (Process unused in processes)
+                foreach (Process process in processes)
                 {
-                    if (unused.Id != Process.GetCurrentProcess().Id)
+                    if (process.Id != Process.GetCurrentProcess().Id)
                     {
-                        unused.Kill();
+                        process.Kill();
                     }
                 }
             }
