@@ -833,14 +833,14 @@ namespace Fenvevo.Core.Main
 
             try
             {
-                string ErrString = Configuration.Oem ? "Network Print Monitor" : "Contoso Net Viewer";
+                string strAppName = Configuration.Oem ? "Network Print Monitor" : "Contoso Net Viewer";
 
-                bool IsForPointEightOrLater = false;
+                bool isFourPointEightOrLater = false;
 
-                Get48FromRegistry(out IsForPointEightOrLater);
-                if (IsForPointEightOrLater == false)
+                Get48FromRegistry(out isFourPointEightOrLater);
+                if (isFourPointEightOrLater == false)
                 {
-                    MessageBox.Show(StringResource.ERR_DOTNETREQUIRED, ErrString, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(StringResource.ERR_DOTNETREQUIRED, strAppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                     logger.Info("############# Shutting down GARVEZO/NPM #############");
 
@@ -855,28 +855,28 @@ namespace Fenvevo.Core.Main
             #endregion
         }
 
-        private static void Get48FromRegistry(out bool FourPointEightOrLater)
+        private static void Get48FromRegistry(out bool fourPointEightOrLater)
         {
             // Opens the 32-bit registry view. If the key is missing, ndpKey is null and the
             // exception goes to CheckDotNet.
             using (RegistryKey ndpKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full\"))
             {
                 int releaseKey = Convert.ToInt32(ndpKey.GetValue("Release"));
-                logger.Info(".NET Framework Version: " + CheckFor48DotVersion(releaseKey, out FourPointEightOrLater));
+                logger.Info(".NET Framework Version: " + CheckFor48DotVersion(releaseKey, out fourPointEightOrLater));
             }
         }
 
-        private static string CheckFor48DotVersion(int releaseKey, out bool OrLater)
+        private static string CheckFor48DotVersion(int releaseKey, out bool fourPointEightOrLater)
         {
             // 528040 is the lowest release value that the registry reports for .NET Framework 4.8.
             if (releaseKey >= 528040)
             {
-                OrLater = true;
+                fourPointEightOrLater = true;
                 return "4.8 or later";
             }
             else
             {
-                OrLater = false;
+                fourPointEightOrLater = false;
                 return "No 4.8 or later version detected";
             }
         }
