@@ -24,7 +24,7 @@ namespace Fenvevo.Core.CmdConsole.Gui
         /// Parallel to listBoxOperations.Items: entry i holds the LaunchPad key of list item i, so
         /// both lists must always be added to together.
         /// </summary>
-        private ArrayList operationName = new ArrayList();
+        private ArrayList operationNames = new ArrayList();
         Dictionary<String, String[]> args;
         private ILog logger = LogManager.GetLogger("fenvevo.log");
 
@@ -32,7 +32,7 @@ namespace Fenvevo.Core.CmdConsole.Gui
 
         #region Constructor
 
-        public OperationPanelDlg(Dictionary<String, String[]> args0)
+        public OperationPanelDlg(Dictionary<String, String[]> args)
 		{
 			//
 			// Required for Windows Form Designer support
@@ -49,7 +49,7 @@ namespace Fenvevo.Core.CmdConsole.Gui
                 Icon = StringResource.kmicon;
             }
 
-            args = args0;
+            this.args = args;
 
             FillOperations(args);	
 		}
@@ -71,7 +71,7 @@ namespace Fenvevo.Core.CmdConsole.Gui
                         if (launcher.Supported((args["a"])[0]))
                         {
                             listBoxOperations.Items.Add(launcher.TranslatedName);
-                            operationName.Add(lp.Key);
+                            operationNames.Add(lp.Key);
                         }
                     }
                     else
@@ -79,7 +79,7 @@ namespace Fenvevo.Core.CmdConsole.Gui
                         if (launcher.Type == OperationType.MultiDevice)
                         {
                             listBoxOperations.Items.Add(launcher.TranslatedName);
-                            operationName.Add(lp.Key);
+                            operationNames.Add(lp.Key);
                         }
                     }
                 }
@@ -108,7 +108,7 @@ namespace Fenvevo.Core.CmdConsole.Gui
             }
 
             String[] operationArray = new String[1];
-            operationArray[0] = (String)operationName[listBoxOperations.SelectedIndex];
+            operationArray[0] = (String)operationNames[listBoxOperations.SelectedIndex];
 
             // start the Operation UI
             Hide();
