@@ -73,27 +73,27 @@ namespace Fenvevo.Core.Launcher
 				{
 					launchers = new Dictionary<String, ILauncher>(); 
 
-					foreach (object codon in AddInTree.BuildItems("/Fenvevo/LaunchPad", null, false))
+					foreach (object item in AddInTree.BuildItems("/Fenvevo/LaunchPad", null, false))
 					{
-						if (codon is ILauncher)
+						if (item is ILauncher launcher)
 						{
-							logger.DebugFormat("Launcher {0} has been built \n", (codon as ILauncher).Name);
+							logger.DebugFormat("Launcher {0} has been built \n", launcher.Name);
 
-							if (!launchers.ContainsKey((codon as ILauncher).Name.ToLowerInvariant()))
+							if (!launchers.ContainsKey(launcher.Name.ToLowerInvariant()))
 							{
-								launchers.Add((codon as ILauncher).Name.ToLowerInvariant(), (codon as ILauncher));
+								launchers.Add(launcher.Name.ToLowerInvariant(), launcher);
 							}
 						}
 						else
 						{
 							// Non-launcher items are skipped, not fatal. The log records both
 							// assembly locations so a type loaded twice can be diagnosed.
-							Type type0 = codon.GetType();
-							Type type1 = typeof(ILauncher);
+							Type itemType = item.GetType();
+							Type launcherType = typeof(ILauncher);
 
 							logger.DebugFormat("LaunchPad.Launchers: Invalid cast of types: \n {0} location:'{1}' \n {2} location:'{3}'",
-								type0.AssemblyQualifiedName, type0.Assembly.Location,
-								type1.AssemblyQualifiedName, type1.Assembly.Location);
+								itemType.AssemblyQualifiedName, itemType.Assembly.Location,
+								launcherType.AssemblyQualifiedName, launcherType.Assembly.Location);
 						}
 					}
 				}
