@@ -85,14 +85,14 @@ namespace Fenvevo.Core.Launcher
                         }
                         else
                         {
-                            Type type0 = codon.AddIn.CreateObject(codon.Properties["class"]).GetType();
-                            Type type1 = typeof(ILauncher);
+                            Type classType = codon.AddIn.CreateObject(codon.Properties["class"]).GetType();
+                            Type launcherType = typeof(ILauncher);
                             
                             // Logging both assembly locations shows when ILauncher was loaded from
                             // two different assemblies, which makes the is-check fail.
                             logger.DebugFormat("LauncherDoozer.BuildItem: Invalid cast of types: \n {0} location:'{1}' \n {2} location:'{3}'", 
-                                type0.AssemblyQualifiedName, type0.Assembly.Location,
-                                type1.AssemblyQualifiedName, type1.Assembly.Location);
+                                classType.AssemblyQualifiedName, classType.Assembly.Location,
+                                launcherType.AssemblyQualifiedName, launcherType.Assembly.Location);
                         }
                     }
                 }
