@@ -234,14 +234,14 @@ namespace Fenvevo.Core.CmdConsole
                     // The operation launcher is expected to register its windows through this
                     // context. If FormCount stays zero, no message loop starts and the workspace
                     // is closed right away.
-                    LauncherAppContext appContext2 = new LauncherAppContext(operationArray, LaunchPad.Instance.Launchers, args);
+                    LauncherAppContext operationContext = new LauncherAppContext(operationArray, LaunchPad.Instance.Launchers, args);
 
                     // start message loop if there is OperationUI started.
-                    if (appContext2.FormCount != 0)
+                    if (operationContext.FormCount != 0)
                     {
                         logger.Debug("CmdConsole:Launch(): Entering message loop...\n");
 
-                        Application.Run(appContext2);
+                        Application.Run(operationContext);
                     }
                     else
                     {
