@@ -414,19 +414,19 @@ namespace Fenvevo.Core.Main
             ManagementObjectSearcher searcher = new ManagementObjectSearcher(
            "select * from Win32_OperatingSystem");
 
-            foreach (ManagementObject share in searcher.Get())
+            foreach (ManagementObject operatingSystem in searcher.Get())
             {
-                if (share["Caption"] != null)
+                if (operatingSystem["Caption"] != null)
                 {
-                    logger.Debug("Operating System Name  :  " + share["Caption"].ToString());
+                    logger.Debug("Operating System Name  :  " + operatingSystem["Caption"].ToString());
                 }
-                if (share["OSArchitecture"] != null)
+                if (operatingSystem["OSArchitecture"] != null)
                 {
-                    logger.Debug("Operating System Architecture  :  " + share["OSArchitecture"].ToString());
+                    logger.Debug("Operating System Architecture  :  " + operatingSystem["OSArchitecture"].ToString());
                 }
-                if (share["CSDVersion"] != null)
+                if (operatingSystem["CSDVersion"] != null)
                 {
-                    logger.Debug("Operating System Service Pack   :  " + share["CSDVersion"].ToString());
+                    logger.Debug("Operating System Service Pack   :  " + operatingSystem["CSDVersion"].ToString());
                 }
             }
         }
@@ -438,9 +438,9 @@ namespace Fenvevo.Core.Main
         public static void getRAMCapacity()
         {
             ManagementObjectSearcher search = new ManagementObjectSearcher("SELECT Capacity FROM Win32_PhysicalMemory");
-            foreach (ManagementObject share in search.Get())
+            foreach (ManagementObject memoryModule in search.Get())
             {
-                ulong Capacity = Convert.ToUInt64(share.Properties["Capacity"].Value) / (1024);  //KB
+                ulong Capacity = Convert.ToUInt64(memoryModule.Properties["Capacity"].Value) / (1024);  //KB
                 ulong CapacityMB = Capacity / 1024; //MB
                 ulong CapacityGB = CapacityMB / 1024; //GB
 
