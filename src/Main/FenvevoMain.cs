@@ -134,12 +134,12 @@ namespace Fenvevo.Core.Main
             Thread.Sleep(300);
 
             Mutex masterMutex;
-            const bool createNew = true;
+            const bool initiallyOwned = true;
 
             // The mutex name is machine-wide, so createNewMutex is false for any second instance.
             // masterMutex must stay referenced until the end of Main, which is why GC.KeepAlive is
             // called at the bottom.
-            masterMutex = new Mutex(createNew, "FENVEVO", out bool createNewMutex);
+            masterMutex = new Mutex(initiallyOwned, "FENVEVO", out bool createNewMutex);
 
             Dictionary<string, string[]> argDict = processArgs(argstr);
 
@@ -414,19 +414,19 @@ namespace Fenvevo.Core.Main
             ManagementObjectSearcher searcher = new ManagementObjectSearcher(
            "select * from Win32_OperatingSystem");
 
-            foreach (ManagementObject share in searcher.Get())
+            foreach (ManagementObject operatingSystem in searcher.Get())
             {
-                if (share["Caption"] != null)
+                if (operatingSystem["Caption"] != null)
                 {
-                    logger.Debug("Operating System Name  :  " + share["Caption"].ToString());
+                    logger.Debug("Operating System Name  :  " + operatingSystem["Caption"].ToString());
                 }
-                if (share["OSArchitecture"] != null)
+                if (operatingSystem["OSArchitecture"] != null)
                 {
-                    logger.Debug("Operating System Architecture  :  " + share["OSArchitecture"].ToString());
+                    logger.Debug("Operating System Architecture  :  " + operatingSystem["OSArchitecture"].ToString());
                 }
-                if (share["CSDVersion"] != null)
+                if (operatingSystem["CSDVersion"] != null)
                 {
-                    logger.Debug("Operating System Service Pack   :  " + share["CSDVersion"].ToString());
+                    logger.Debug("Operating System Service Pack   :  " + operatingSystem["CSDVersion"].ToString());
                 }
             }
         }
@@ -438,9 +438,9 @@ namespace Fenvevo.Core.Main
         public static void getRAMCapacity()
         {
             ManagementObjectSearcher search = new ManagementObjectSearcher("SELECT Capacity FROM Win32_PhysicalMemory");
-            foreach (ManagementObject share in search.Get())
+            foreach (ManagementObject memoryModule in search.Get())
             {
-                ulong Capacity = Convert.ToUInt64(share.Properties["Capacity"].Value) / (1024);  //KB
+                ulong Capacity = Convert.ToUInt64(memoryModule.Properties["Capacity"].Value) / (1024);  //KB
                 ulong CapacityMB = Capacity / 1024; //MB
                 ulong CapacityGB = CapacityMB / 1024; //GB
 
@@ -613,16 +613,13 @@ namespace Fenvevo.Core.Main
         {
             try
             {
-                // The list read here is not used. Only the passed-in snapshot is acted on.
-                Process[] masterProcessByNames = Process.GetProcessesByName(Assembly.GetEntryAssembly().GetName().Name);
-
                 // The current process is skipped by Id. A kill that throws ends the loop for the
                 // remaining processes.
-                foreach (Process unused in processes)
+                foreach (Process process in processes)
                 {
-                    if (unused.Id != Process.GetCurrentProcess().Id)
+                    if (process.Id != Process.GetCurrentProcess().Id)
                     {
-                        unused.Kill();
+                        process.Kill();
                     }
                 }
             }
@@ -649,9 +646,9 @@ namespace Fenvevo.Core.Main
             }
 
             string version = VersionProvider.AssemblyInformationalVersion;
-            string forWindows = ResourceService.GetString("copyright");
-            string copyright = ResourceService.GetString("all_rights_reserved");
-            Splash.ShowSplash(version, forWindows, copyright);
+            string copyright = ResourceService.GetString("copyright");
+            string allRightsReserved = ResourceService.GetString("all_rights_reserved");
+            Splash.ShowSplash(version, copyright, allRightsReserved);
         }
 
         /// <summary>
@@ -836,14 +833,14 @@ namespace Fenvevo.Core.Main
 
             try
             {
-                string ErrString = Configuration.Oem ? "Network Print Monitor" : "Contoso Net Viewer";
+                string strAppName = Configuration.Oem ? "Network Print Monitor" : "Contoso Net Viewer";
 
-                bool IsForPointEightOrLater = false;
+                bool isFourPointEightOrLater = false;
 
-                Get48FromRegistry(out IsForPointEightOrLater);
-                if (IsForPointEightOrLater == false)
+                Get48FromRegistry(out isFourPointEightOrLater);
+                if (isFourPointEightOrLater == false)
                 {
-                    MessageBox.Show(StringResource.ERR_DOTNETREQUIRED, ErrString, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(StringResource.ERR_DOTNETREQUIRED, strAppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                     logger.Info("############# Shutting down GARVEZO/NPM #############");
 
@@ -858,28 +855,28 @@ namespace Fenvevo.Core.Main
             #endregion
         }
 
-        private static void Get48FromRegistry(out bool FourPointEightOrLater)
+        private static void Get48FromRegistry(out bool fourPointEightOrLater)
         {
             // Opens the 32-bit registry view. If the key is missing, ndpKey is null and the
             // exception goes to CheckDotNet.
             using (RegistryKey ndpKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full\"))
             {
                 int releaseKey = Convert.ToInt32(ndpKey.GetValue("Release"));
-                logger.Info(".NET Framework Version: " + CheckFor48DotVersion(releaseKey, out FourPointEightOrLater));
+                logger.Info(".NET Framework Version: " + CheckFor48DotVersion(releaseKey, out fourPointEightOrLater));
             }
         }
 
-        private static string CheckFor48DotVersion(int releaseKey, out bool OrLater)
+        private static string CheckFor48DotVersion(int releaseKey, out bool fourPointEightOrLater)
         {
             // 528040 is the lowest release value that the registry reports for .NET Framework 4.8.
             if (releaseKey >= 528040)
             {
-                OrLater = true;
+                fourPointEightOrLater = true;
                 return "4.8 or later";
             }
             else
             {
-                OrLater = false;
+                fourPointEightOrLater = false;
                 return "No 4.8 or later version detected";
             }
         }
