@@ -402,6 +402,11 @@ namespace Fenvevo.Core.Workbench
 				{
 					cmenuQuickViewFolder.Dispose();
 				}
+
+				if (sysTray != null)
+				{
+					sysTray.Dispose();
+				}
 			}
 
             base.Dispose(disposing);

@@ -281,6 +281,20 @@ namespace Fenvevo.Tests
 			Assert.Equal(1, Configuration.WorkspaceProperty.Get<int>("QVCount"));
 		}
 
+		/// <summary>
+		/// Closing the window removes its tray icon; left to its finalizer, the icon holds the
+		/// program's exit on X.
+		/// </summary>
+		[Fact]
+		public void ClosingTheWindowDisposesItsTrayIcon()
+		{
+			WorkbenchForm form = ShowWorkbench(NewFolder());
+			bool disposed = false;
+			((NotifyIcon)typeof(WorkbenchForm).GetField("sysTray", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Disposed += (sender, e) => disposed = true;
+			form.Close();
+			Assert.True(disposed);
+		}
+
 		#endregion
 
 		#region Rules
